@@ -1,0 +1,76 @@
+namespace SeldeTo.EDI.Meta {
+    using System;
+    using System.Collections.Generic;
+    using System.Reflection;
+
+    /// <summary>
+    /// This class implements a cache for retrieving information about BradetroRecord attributes in a class.
+    /// </summary>
+    public class BradetroEDIRecordAttributeCache {
+        /// <summary>
+        /// Keyed by type, then by property, so each type is reflected only once per cache instance.
+        /// </summary>
+        private Dictionary<Type,Dictionary<PropertyInfo,BradetroEDIRecordAttributeCollection>> _cache;
+
+        public BradetroEDIRecordAttributeCache() {
+            _cache = new Dictionary<Type, Dictionary<PropertyInfo, BradetroEDIRecordAttributeCollection>>();
+
+        }//BradetroEDIRecordAttributeCache()
+
+        public Dictionary<PropertyInfo, BradetroEDIRecordAttributeCollection> GetCache4Type(Type type) {
+            // Built on the first request for a type; later calls return the same dictionary
+            // instance.
+            if(!_cache.TryGetValue( type, out var cache )) {
+                cache = CreatePropertyCache( type );
+                _cache.Add( type, cache );
+            }
+            return cache;
+        }
+
+        private Dictionary<PropertyInfo, BradetroEDIRecordAttributeCollection> CreatePropertyCache(Type type) {
+            var result = new Dictionary<PropertyInfo,BradetroEDIRecordAttributeCollection>();
+
+            // Only public properties are scanned. Properties without a StringPositionAttribute are
+            // not record fields and are left out.
+            foreach(var prop in type.GetProperties()) {
+
+                var stringPositionAttribute = prop.GetCustomAttribute<StringPositionAttribute>();
+                if(stringPositionAttribute != null) {
+
+                    var ceardCollection = new BradetroEDIRecordAttributeCollection();
+
+                    ceardCollection.StringPosition = stringPositionAttribute;
+                    // Mandatory and DefaultFormat stay null when their attribute is absent, so
+                    // readers must check for null.
+                    ceardCollection.Mandatory = prop.GetCustomAttribute<MandatoryAttribute>();
+                    ceardCollection.DataType = prop.GetCustomAttribute<DataTypeAttribute>();
+                    ceardCollection.DefaultFormat = prop.GetCustomAttribute<DefaultFormatAttribute>();
+
+                    // A positioned field without DataTypeAttribute throws before the type is
+                    // added, so no partial entry is cached.
+                    if(ceardCollection.DataType == null) throw new Exception($"Missing Format information for field [{prop.Name}] in class [{prop.ReflectedType}].");
+
+                    result.Add( prop, ceardCollection );
+                }
+            }
+            return result;
+        }//CreatePropertyCache()
+
+    }//BradetroEDIRecordAttributeCache
+
+    /// <summary>
+    /// Holds the attributes of one positioned property. When the cache builds it, StringPosition
+    /// and DataType are always set.
+    /// </summary>
+    public class BradetroEDIRecordAttributeCollection {
+        public StringPositionAttribute StringPosition{ get; set; }
+
+        public DataTypeAttribute DataType { get; set; }
+
+        public MandatoryAttribute Mandatory { get; set; }
+
+        public DefaultFormatAttribute DefaultFormat {get; set;}
+
+    }//BradetroEDIRecordAttributeCollection
+
+}//Namespace SeldeTo.EDI.Meta

@@ -1,0 +1,31 @@
+using System.ComponentModel;
+
+namespace SeldeTo.EDI.Validation
+{
+    /// <summary>
+    /// The hierarchy in the CWR does not mirror the validation hierachy. In particular the REV (Revision) transaction is, while a transaction, validated in the Group environment, since it can be seen as on level higher than the other transactions.
+    /// A deeper exploration of the hierarchy would result in separating every CWR transaction in its own group.
+    /// </summary>
+    public enum ValidationLevel
+    {
+        /// <summary>
+        /// The underlying values are implicit, so inserting a member shifts the values of all
+        /// members after it.
+        /// </summary>
+        [Description("File Level Validation")]
+        [Abbreviation("FIL")]
+        File,
+
+        [Description("Transaction Level Validation")]
+        [Abbreviation("TLV")]
+        Transaction,
+
+        [Description("Record Level Validation")]
+        [Abbreviation("RLV")]
+        Record,
+
+        [Description("Field Level Validation")]
+        [Abbreviation("FLV")]
+        Field
+    }
+}

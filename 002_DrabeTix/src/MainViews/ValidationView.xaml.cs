@@ -1,0 +1,160 @@
+using SeldeTo.EDI.Hierarchy;
+using SeldeTo.EDI.Validation;
+using DrabeTix.Records;
+using DrabeTix.Validation;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+
+namespace DrabeTix.MainViews
+{
+    /// <summary>
+    /// Interaktionslogik für ValidationView.xaml
+    /// </summary>
+    public partial class ValidationView : UserControl
+    {
+        public event EventHandler<DevFsFunctions.Events.EventArgs<ValidationMessage>> SelectedValidationItem;
+
+        public ValidationView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Rebuilds the group list from validationGrouping and reapplies the filter.
+        /// </summary>
+        public void Init(
+            List<ValidationGrouping> validationGrouping,
+            HashSet<string> filteredMessageIds)
+        {
+            // Handlers of the old views are detached before the views are discarded, so they no
+            // longer raise events into this view.
+            foreach (ValidationGroupView vg in StackPanel_ValidationGroups.Children)
+            {
+                vg.ValidationMessageSelected -= ValidationMessageSelectedHandler;
+                vg.Expanded -= ValidationGroupView_ExpandedHandler;
+            }
+
+            StackPanel_ValidationGroups.Children.Clear();
+
+            HashSet<ValidationGroupView> validationGroupsSortedByMessageCount = new HashSet<ValidationGroupView>();
+            foreach (ValidationGrouping group in validationGrouping)
+            {
+                var groupView = new ValidationGroupView(group);
+                groupView.Margin = new Thickness(0, 10, 0, 0);
+                groupView.ValidationMessageSelected += ValidationMessageSelectedHandler;
+                groupView.Expanded += ValidationGroupView_ExpandedHandler;
+                validationGroupsSortedByMessageCount.Add(groupView);
+            }
+
+            // Groups with the most messages come first. Equal counts are ordered by rejection
+            // level, lowest first.
+            foreach (ValidationGroupView groupView in validationGroupsSortedByMessageCount
+                .OrderByDescending(x => x.ValidationGrouping.Count)
+                .ThenBy(x => x.ValidationGrouping.ValidationMessageType.RejectionLevel))
+            {
+                StackPanel_ValidationGroups.Children.Add(groupView);
+            }
+
+            if (StackPanel_ValidationGroups.Children.Count == 0)
+            {
+                TextBlock_NoMessages.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                TextBlock_NoMessages.Visibility = Visibility.Collapsed;
+            }
+
+            // Applies the filter to the new views and updates the hidden-count border.
+            Refresh(filteredMessageIds);
+        }
+
+        /// <summary>
+        /// Only one group is shown expanded. Every listed group is collapsed, and a copy of the
+        /// sender is expanded in the bottom area.
+        /// </summary>
+        private void ValidationGroupView_ExpandedHandler(object sender, EventArgs e)
+        {
+            // Collapse all
+            foreach (ValidationGroupView groupView in StackPanel_ValidationGroups.Children)
+                groupView.Collapse();
+
+            // Expand and show selcted group view on bottom area
+            var selectedExpandedGroupView = sender as ValidationGroupView;
+            if (selectedExpandedGroupView != null)
+            {
+                var validationGroupCopy = selectedExpandedGroupView.CreateCopy();
+                validationGroupCopy.Expand();
+                validationGroupCopy.Collapsed += ValidationMessageTypeViewCollapsedHandler;
+                validationGroupCopy.ValidationMessageSelected += ValidationMessageSelectedHandler;
+                Border_ValidationMessageTypeDisplay.Child = validationGroupCopy;
+                ContentControl_ValidationMessageTypeDisplay.Visibility = Visibility.Visible;
+            }
+        }
+
+        /// <summary>
+        /// Collapsing the copy empties and hides the bottom area again.
+        /// </summary>
+        private void ValidationMessageTypeViewCollapsedHandler(object sender, EventArgs e)
+        {
+            Border_ValidationMessageTypeDisplay.Child = null;
+            ContentControl_ValidationMessageTypeDisplay.Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Selections from the listed views and from the bottom copy are both passed on as
+        /// SelectedValidationItem.
+        /// </summary>
+        private void ValidationMessageSelectedHandler(object sender, DevFsFunctions.Events.EventArgs<ValidationMessage> e)
+        {
+            SelectedValidationItem?.Invoke(this, e);
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            var button = sender as Button;
+            if (button != null)
+            {
+                var validationMessage = button.DataContext as ValidationMessage;
+                if (validationMessage != null)
+                    SelectedValidationItem?.Invoke(this, new DevFsFunctions.Events.EventArgs<ValidationMessage>(validationMessage));
+            }
+        }
+
+        /// <summary>
+        /// Groups whose message type id is in filteredMessageIds are hidden. The border reports how
+        /// many groups and messages that hides; for example, two hidden groups of 3 and 5 messages
+        /// show 2 and 8.
+        /// </summary>
+        public void Refresh(HashSet<string> filteredMessageIds)
+            {
+            int groupsHiddenCount = 0;
+            int messagesHiddenCount = 0;
+            // Set visible or hidden
+            foreach (ValidationGroupView gv in StackPanel_ValidationGroups.Children)
+            {
+                if (gv != null)
+                    if (filteredMessageIds.Contains(gv.ValidationGrouping.ValidationMessageType.Id))
+                    {
+                        gv.Visibility = Visibility.Collapsed;
+                        groupsHiddenCount++;
+                        messagesHiddenCount += gv.ValidationGrouping.ValidationMessages.Count;
+                    }
+                    else
+                        gv.Visibility = Visibility.Visible;
+            }
+            // With nothing hidden the border is collapsed rather than shown with zeros.
+            if (groupsHiddenCount > 0)
+            {
+                Border_HiddenMessageTypes.Visibility = Visibility.Visible;
+                TextBlock_GroupCount.Text = groupsHiddenCount.ToString();
+                TextBlock_MessageCount.Text = messagesHiddenCount.ToString();
+            }
+            else
+                Border_HiddenMessageTypes.Visibility = Visibility.Collapsed;
+            }
+    }
+}

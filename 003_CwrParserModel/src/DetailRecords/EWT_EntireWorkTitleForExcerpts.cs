@@ -1,0 +1,132 @@
+using SeldeTo.EDI;
+using SeldeTo.EDI.JSON;
+using SeldeTo.EDI.Meta;
+using SeldeTo.EDI.Records;
+using SeldeTo.EDI.Types;
+using SeldeTo.EDI.Validation;
+using DevFsFunctions.Logging;
+using MBOClassRepresentation.Classes;
+
+namespace CwrParser.Model.DetailRecords
+{
+    /// <summary>
+    /// 4.7.2.1.1 EWT Entire Work Title for Excerpts
+    /// </summary>
+    [BradetroEDIRecord("EWT")]
+    public class EWT_EntireWorkTitleForExcerpts : TransactionRecordBase
+    {
+        public EWT_EntireWorkTitleForExcerpts() : base("EWT") { }
+        public EWT_EntireWorkTitleForExcerpts(string line, int lineNumber, BradetroEDIParserResult parserResultItem, BradetroEDIRecordAttributeCache cache) : 
+            base("EWT", line, lineNumber, parserResultItem, cache) { }        
+
+        /// <summary>
+        /// No cross-field checks are made. Only the attribute-driven checks apply to this record.
+        /// </summary>
+        public override void FieldLevelValidation(ValidationManagerBase validationManager)
+        {
+        }
+
+        [StringPosition(19, 60)]
+        [Mandatory]
+        [JsonShort("ent")]
+        public string EntireWorkTitle { get; set; }
+
+        [StringPosition(79, 11)]
+        [JsonShort("iew")]
+        public string IswcOfEntireWork { get; set; }
+
+        /// <summary>
+        /// An invalid language code rejects only this record.
+        /// </summary>
+        [StringPosition(90, 2)]
+        [DataType(DataTypEnumeration.StandardCodeValues, RejectionLevel.Record, "CIS Language Code")]
+        [JsonShort("lng")]
+        public string LanguageCode { get; set; }
+
+
+        [StringPosition(92, 45)]
+        [JsonShort("w1l")]
+        public string Writer1LastName { get; set; }
+
+        [StringPosition(137, 30)]
+        [JsonShort("w1f")]
+        public string Writer1FirstName { get; set; }
+
+        /// <summary>
+        /// The source sits between the writer 1 names and the writer 1 IPI numbers, so the writer
+        /// fields are not contiguous in this layout.
+        /// </summary>
+        [StringPosition(167, 60)]
+        [JsonShort("src")]
+        public string Source { get; set; }
+
+        [StringPosition(227, 11)]
+        [DefaultFormat(DefaultFormatEnumeration.Numeric)]
+        [JsonShort("w1i")]
+        public string Writer1IpiNameNr { get; set; }
+
+        [StringPosition(238, 13)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNumber)]
+        [JsonShort("w1b")]
+        public string Writer1IpiBaseNr { get; set; }
+
+        [StringPosition(251, 45)]
+        [JsonShort("w2l")]
+        public string Writer2LastName { get; set; }
+
+        [StringPosition(296, 30)]
+        [JsonShort("w2f")]
+        public string Writer2FirstName { get; set; }
+
+        [StringPosition(326, 11)]
+        [DefaultFormat(DefaultFormatEnumeration.Numeric)]
+        [JsonShort("w2i")]
+        public string Writer2IpiNameNr { get; set; }
+
+
+        [StringPosition(337, 13)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNumber)]
+        [JsonShort("w2b")]
+        public string Writer2IpiBaseNr { get; set; }
+
+        [StringPosition(350, 14)]
+        [JsonShort("swn")]
+        public string SubmitterWorkNumber { get; set; }
+
+        /// <summary>
+        /// Unlike COM, an entire work with no authors still produces a record, with the writer
+        /// fields left empty. The excerptOf argument must not be null, because it is dereferenced
+        /// without a check.
+        /// </summary>
+        public static EWT_EntireWorkTitleForExcerpts CreateFromMBO(Work excerptOf, string sourceOfOriginalWork, Log log)
+        {
+            EWT_EntireWorkTitleForExcerpts New = new EWT_EntireWorkTitleForExcerpts();
+            New.EntireWorkTitle = excerptOf.NameDisplay;
+            New.IswcOfEntireWork = excerptOf.Iswc;
+            New.LanguageCode = excerptOf.TextLanguage;
+            if (excerptOf.AuthorWorkRightShares.Count > 0)
+            {
+                New.Writer1LastName = excerptOf.AuthorWorkRightShares[0].Author.LastName;
+                New.Writer1FirstName = excerptOf.AuthorWorkRightShares[0].Author.FirstName;
+                New.Writer1IpiBaseNr = excerptOf.AuthorWorkRightShares[0].Author.IpiBaseNumber;
+                // Only the first IPI name number of each author is used.
+                if (excerptOf.AuthorWorkRightShares[0].Author.IpiNameNumbers.Count > 0)
+                    New.Writer1IpiNameNr = excerptOf.AuthorWorkRightShares[0].Author.IpiNameNumbers[0];
+            }
+            // Authors after the second one have no slot in the record.
+            if (excerptOf.AuthorWorkRightShares.Count > 1)
+            {
+                New.Writer2LastName = excerptOf.AuthorWorkRightShares[1].Author.LastName;
+                New.Writer2FirstName = excerptOf.AuthorWorkRightShares[1].Author.FirstName;
+                New.Writer2IpiBaseNr = excerptOf.AuthorWorkRightShares[1].Author.IpiBaseNumber;
+                if (excerptOf.AuthorWorkRightShares[1].Author.IpiNameNumbers.Count > 0)
+                    New.Writer2IpiNameNr = excerptOf.AuthorWorkRightShares[1].Author.IpiNameNumbers[0];
+            }
+            // Here the submitter work number comes from the entire work's catalogue number.
+            New.SubmitterWorkNumber = excerptOf.WorkCatalogueNumber;
+            New.Source = sourceOfOriginalWork;
+            return New;
+        }
+
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace CwrParser.Model
+{
+    /// <summary>
+    /// The attribute used to attribute the format of a CWR-DF-2.1 string-based data part field.
+    /// </summary>
+    public class FormatAttribute : Attribute
+    {
+        /// <summary>
+        /// The expected field format, fixed at construction because the setter is private.
+        /// </summary>
+        public CwrFormatEnumeration Format { get; private set; }
+
+        public FormatAttribute(CwrFormatEnumeration format)
+        {
+            Format = format;
+        }
+    }
+}
