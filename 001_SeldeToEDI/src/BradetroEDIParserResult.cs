@@ -203,8 +203,8 @@ namespace SeldeTo.EDI
             FullFilename = filename;
 
             var onlyFilename = Path.GetFileNameWithoutExtension(filename);
-            // The name must carry an extension: on an empty extension Substring(1) throws.
-            var extension = Path.GetExtension(filename).Substring(1); // Remove '.' character
+            // A name without extension gives an empty version.
+            var extension = Path.GetExtension(filename).SaveSubString(1, 0); // Remove '.' character
 
             Version = extension;
 

@@ -221,8 +221,9 @@ namespace SeldeTo.EDI
 			{
 				_messagesTmp.Add(tt);
 				NextRecord();
-				// Indexes without a range check, so a file whose last rows are MSG records throws
-				// here once the cursor passes the end.
+				// MSG records at the end of the list stay buffered; there is no record to take them.
+				if (!CursorInRange)
+					return null;
 				t = _records[_cursor];
 			}
 
@@ -274,6 +275,8 @@ namespace SeldeTo.EDI
 		internal List<TransactionRecordBase> GetTransaction(TransactionHeaderRecordBase transactionHeader)
 		{
 			// Returns null for a null header or for a header that does not start a cached run.
+			if (transactionHeader == null)
+				return null;
 			_transactionCache.TryGetValue(transactionHeader, out List<TransactionRecordBase> records);
 			return records;
 		}

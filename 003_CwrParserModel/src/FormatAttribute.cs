@@ -1,4 +1,5 @@
 using System;
+using SeldeTo.EDI.Meta;
 
 namespace CwrParser.Model
 {
@@ -10,9 +11,9 @@ namespace CwrParser.Model
         /// <summary>
         /// The expected field format, fixed at construction because the setter is private.
         /// </summary>
-        public CwrFormatEnumeration Format { get; private set; }
+        public DataTypEnumeration Format { get; private set; }
 
-        public FormatAttribute(CwrFormatEnumeration format)
+        public FormatAttribute(DataTypEnumeration format)
         {
             Format = format;
         }

@@ -40,15 +40,11 @@ namespace SeldeTo.EDI.Meta {
                     var ceardCollection = new BradetroEDIRecordAttributeCollection();
 
                     ceardCollection.StringPosition = stringPositionAttribute;
-                    // Mandatory and DefaultFormat stay null when their attribute is absent, so
-                    // readers must check for null.
+                    // Mandatory, DataType and DefaultFormat stay null when their attribute is
+                    // absent, so readers must check for null.
                     ceardCollection.Mandatory = prop.GetCustomAttribute<MandatoryAttribute>();
                     ceardCollection.DataType = prop.GetCustomAttribute<DataTypeAttribute>();
                     ceardCollection.DefaultFormat = prop.GetCustomAttribute<DefaultFormatAttribute>();
-
-                    // A positioned field without DataTypeAttribute throws before the type is
-                    // added, so no partial entry is cached.
-                    if(ceardCollection.DataType == null) throw new Exception($"Missing Format information for field [{prop.Name}] in class [{prop.ReflectedType}].");
 
                     result.Add( prop, ceardCollection );
                 }
@@ -60,7 +56,7 @@ namespace SeldeTo.EDI.Meta {
 
     /// <summary>
     /// Holds the attributes of one positioned property. When the cache builds it, StringPosition
-    /// and DataType are always set.
+    /// is always set; DataType is null for a field without [DataType].
     /// </summary>
     public class BradetroEDIRecordAttributeCollection {
         public StringPositionAttribute StringPosition{ get; set; }

@@ -37,7 +37,7 @@ namespace SeldeTo.EDI.Meta {
 
             // Only assemblies already loaded into the current AppDomain are scanned.
             foreach( var asm in AppDomain.CurrentDomain.GetAssemblies() ) {
-                foreach( var type in asm.GetTypes() ) {
+                foreach( var type in GetLoadableTypes( asm ) ) {
                     if(type.IsSubclassOf( typeof(BradetroEDIRecordBase) ) && !type.IsAbstract) {
                         // With inherit set to true, a subclass picks up the prefix declared on a
                         // base class.
@@ -60,6 +60,18 @@ namespace SeldeTo.EDI.Meta {
                 }
             }
         }//Init()
+
+        /// <summary>
+        /// The types of the assembly that can be loaded; a type whose base lives in an assembly
+        /// that is not there (a view of a UI library, say) is left out instead of failing the scan.
+        /// </summary>
+        internal static IEnumerable<Type> GetLoadableTypes( System.Reflection.Assembly asm ) {
+            try {
+                return asm.GetTypes();
+            } catch(ReflectionTypeLoadException ex) {
+                return ex.Types.Where( t => t != null );
+            }
+        }
 
         /// <summary>
         /// Gets the <see cref="BradetroEDIRecordClassInfoItem"/> object related to the given record identifier.

@@ -30,7 +30,7 @@ namespace SeldeTo.EDI.Meta {
             _data.Clear();
 
             foreach( var asm in AppDomain.CurrentDomain.GetAssemblies() ) {
-                foreach( var type in asm.GetTypes() ) {
+                foreach( var type in BradetroEDIRecordClassAttributeCache.GetLoadableTypes( asm ) ) {
                     if(type.IsSubclassOf( typeof(TransactionBase) ) && !type.IsAbstract) {
                         var attribute = type.GetCustomAttribute<TransactionTypeAttribute>( true );
                         if(attribute != null) {

@@ -63,10 +63,9 @@ namespace SeldeTo.EDI.Records
             {
                 if (RawData.Length < it.Value.StringPosition.Start + it.Value.StringPosition.Length)
                 {
-                    // The message shows one-based positions. The end it shows is one past the last
-                    // character: start 3 with length 5 shows 4 to 9.
+                    // The message shows one-based positions: start 3 with length 5 shows 4 to 8.
                     if (it.Value.Mandatory != null)
-                        parserResultItem.ValidationResult.Add("Prefix", ValidationLevel.Field, 9, "Not enough characters in line [" + LineNumber + "] to be parsed. Property [" + it.Key.Name + "] is marked from [" + (it.Value.StringPosition.Start + 1) + "] to [" + (it.Value.StringPosition.Start + it.Value.StringPosition.Length + 1) + "], but the line contains only [" + RawData.Length + "] characters.", LineNumber, ValidatedFields.Create(this, ""));
+                        parserResultItem.ValidationResult.Add("Prefix", ValidationLevel.Field, 9, "Not enough characters in line [" + LineNumber + "] to be parsed. Property [" + it.Key.Name + "] is marked from [" + (it.Value.StringPosition.Start + 1) + "] to [" + (it.Value.StringPosition.Start + it.Value.StringPosition.Length) + "], but the line contains only [" + RawData.Length + "] characters.", LineNumber, ValidatedFields.Create(this, ""));
                 }
                 var stemp = RawData.SaveSubString(it.Value.StringPosition.Start, it.Value.StringPosition.Length).Trim();
                 it.Key.SetValue(this, stemp);

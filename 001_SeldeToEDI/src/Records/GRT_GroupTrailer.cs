@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using SeldeTo.EDI.Builder;
 using SeldeTo.EDI.Hierarchy;
 using SeldeTo.EDI.JSON;
 using SeldeTo.EDI.Meta;

@@ -1,10 +1,8 @@
-using SeldeTo.EDI.Builder;
 using SeldeTo.EDI.Meta;
 using SeldeTo.EDI.JSON;
 using SeldeTo.EDI.Validation;
 using DevFsFunctions.Logging;
 using System;
-using SeldeTo.EDI.SenderIdAndCodes;
 
 namespace SeldeTo.EDI.Records
 {
@@ -58,7 +56,7 @@ namespace SeldeTo.EDI.Records
                     ValidationResult.Add(RecordType, ValidationLevel.Field, 4,
                         "The sender ID has to be entered for sender type [" + SenderType + "].",
                         LineNumber, ValidatedFields.Create(this, nameof(SenderType), this, nameof(SenderID)));
-                else if (BradetroCodes.Instance.GetInformationByCode("Society Code", SenderID.Substring(SenderID.Length - 3), validationManager.Log) == null)
+                else if (BradetroCodes.Instance.GetInformationByCode("Society Code", SenderID.Substring(Math.Max(0, SenderID.Length - 3)), validationManager.Log) == null)
                     ValidationResult.Add(RecordType, ValidationLevel.Field, 4,
                     "The sender ID[" + SenderID + "] does not exist in the lookup table for society codes.",
                     LineNumber, ValidatedFields.Create(this, nameof(SenderType), this, nameof(SenderID)));

@@ -1,4 +1,3 @@
-using SeldeTo.EDI.Builder;
 using SeldeTo.EDI.JSON;
 using SeldeTo.EDI.Meta;
 using SeldeTo.EDI.Validation;

@@ -26,6 +26,47 @@ namespace SeldeTo.EDI.Validation
 
         [Description("Field Level Validation")]
         [Abbreviation("FLV")]
-        Field
+        Field,
+
+        // Severities and kinds of check that the CWR rules pass in the same place.
+        [Description("No Severity")]
+        [Abbreviation("NON")]
+        None,
+
+        [Description("Information")]
+        [Abbreviation("INF")]
+        Info,
+
+        [Description("Warning")]
+        [Abbreviation("WRN")]
+        Warning,
+
+        [Description("Error")]
+        [Abbreviation("ERR")]
+        Error,
+
+        [Description("Structural Validation")]
+        [Abbreviation("STR")]
+        Structural,
+
+        [Description("Exceptional Validation")]
+        [Abbreviation("EXC")]
+        Exceptional,
+
+        [Description("Rejection")]
+        [Abbreviation("REJ")]
+        Rejection,
+
+        [Description("Semantical Validation")]
+        [Abbreviation("SEM")]
+        Semantical,
+
+        [Description("Hierarchy Validation")]
+        [Abbreviation("HIE")]
+        HIERARCHY,
+
+        [Description("Completeness Validation")]
+        [Abbreviation("CPL")]
+        COMPLETELY
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using SeldeTo.EDI.Enums;
 
-using IxraRiaFunctions.EnumExtension;
 
 namespace CwrParser
 {

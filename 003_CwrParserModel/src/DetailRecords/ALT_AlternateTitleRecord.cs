@@ -4,9 +4,7 @@ using SeldeTo.EDI;
 using SeldeTo.EDI.Meta;
 using SeldeTo.EDI.Records;
 using SeldeTo.EDI.JSON;
-using SeldeTo.EDI.Objects;
 using SeldeTo.EDI.Validation;
-using SeldeTo.EDI.Exceptions;
 
 using MBOClassRepresentation.Classes;
 using DevFsFunctions.Logging;
@@ -61,7 +59,7 @@ namespace CwrParser.Model.DetailRecords
         /// Two characters at offset 79, right after the 60-character title at offset 19 (19 + 60 =
         /// 79).
         /// </summary>
-        [StringPosition(79, 2), DataType(DataTypEnumeration.CisLanguageCode, RejectionLevel.Rejection, "Title Type"), Mandatory]
+        [StringPosition(79, 2), DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Title Type"), Mandatory]
         [JsonShort("tlt")]
         public string TitleType { get; set; }
         #endregion
@@ -69,7 +67,7 @@ namespace CwrParser.Model.DetailRecords
         /// <summary>
         /// Two characters at offset 81 (79 + 2); a bad code only rejects the field, not the record.
         /// </summary>
-        [StringPosition(81, 2), DataType(DataTypEnumeration.CisLanguageCode, RejectionLevel.FieldRejection, "CIS Language Code")]
+        [StringPosition(81, 2), DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "CIS Language Code")]
         [JsonShort("lng")]
         public string LanguageCode { get; set; }
         #endregion

@@ -38,7 +38,7 @@ namespace CwrParser.Model.DetailRecords
         /// rejects the whole work group, not just this record.
         /// </summary>
         [StringPosition(19, 3)]
-        [DataType(DataTypEnumeration.StandardCodeValues, RejectionLevel.WorkGroup, "Society Code")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "Society Code")]
         [Mandatory]
         [JsonShort("soc")]
         public string SocietyNumber { get; set; }
@@ -51,13 +51,13 @@ namespace CwrParser.Model.DetailRecords
         /// An invalid right or subject code rejects only this record.
         /// </summary>
         [StringPosition(36, 3)]
-        [DataType(DataTypEnumeration.StandardCodeValues, RejectionLevel.Record, "Type of Right")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Type of Right")]
         [JsonShort("rgt")]
         public string TypeofRight { get; set; }
 
 
         [StringPosition(39, 2)]
-        [DataType(DataTypEnumeration.StandardCodeValues, RejectionLevel.Record, "Subject Codes")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Subject Codes")]
         [JsonShort("sub")]
         public string SubjectCode { get; set; }
 

@@ -2,7 +2,7 @@ using SeldeTo.EDI;
 using SeldeTo.EDI.JSON;
 using SeldeTo.EDI.Meta;
 using SeldeTo.EDI.Records;
-using SeldeTo.EDI.Types;
+using CwrParser.Model.TransactionHeaderRecords;
 using SeldeTo.EDI.Validation;
 using CwrParser.Model.Hierarchy;
 using DevFsFunctions.Logging;
@@ -33,7 +33,7 @@ namespace CwrParser.Model.DetailRecords
             // the header is flagged here.
             if (string.IsNullOrWhiteSpace(transactionParent.TransactionHeader.CompositeType))
                 ValidationResult.Add("COM", ValidationLevel.Warning, 1, "No Composite Type entered in the Transaction Header.",
-                    LineNumber, ValidatedFields.Create(transactionParent.TransactionHeader, nameof(Header_Version02.CompositeType)));
+                    LineNumber, ValidatedFields.Create(transactionParent.TransactionHeader, nameof(NwrRevIswExcRecord.CompositeType)));
 
             // A second writer's first name is ignored without a last name. The reverse case, a
             // last name without a first name, is allowed.
@@ -75,7 +75,7 @@ namespace CwrParser.Model.DetailRecords
         /// base number format.
         /// </summary>
         [StringPosition(185, 11)]
-        [DefaultFormat(DefaultFormatEnumeration.Numeric)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiNameNr)]
         [JsonShort("w1i")]
         public string Writer1IpiNameNr { get; set; }
 
@@ -89,18 +89,18 @@ namespace CwrParser.Model.DetailRecords
         public string Writer2FirstName { get; set; }
 
         [StringPosition(271, 11)]
-        [DefaultFormat(DefaultFormatEnumeration.Numeric)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiNameNr)]
         [JsonShort("w2i")]
         public string Writer2IpiNameNr { get; set; }
 
 
         [StringPosition(282, 13)]
-        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNumber)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNr)]
         [JsonShort("w1b")]
         public string Writer1IpiBaseNr { get; set; }
 
         [StringPosition(295, 13)]
-        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNumber)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNr)]
         [JsonShort("w2b")]
         public string Writer2IpiBaseNr { get; set; }
 

@@ -2,7 +2,6 @@ using SeldeTo.EDI;
 using SeldeTo.EDI.JSON;
 using SeldeTo.EDI.Meta;
 using SeldeTo.EDI.Records;
-using SeldeTo.EDI.Types;
 using SeldeTo.EDI.Validation;
 using DevFsFunctions.Logging;
 using MBOClassRepresentation.Classes;
@@ -39,7 +38,7 @@ namespace CwrParser.Model.DetailRecords
         /// An invalid language code rejects only this record.
         /// </summary>
         [StringPosition(90, 2)]
-        [DataType(DataTypEnumeration.StandardCodeValues, RejectionLevel.Record, "CIS Language Code")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "CIS Language Code")]
         [JsonShort("lng")]
         public string LanguageCode { get; set; }
 
@@ -61,12 +60,12 @@ namespace CwrParser.Model.DetailRecords
         public string Source { get; set; }
 
         [StringPosition(227, 11)]
-        [DefaultFormat(DefaultFormatEnumeration.Numeric)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiNameNr)]
         [JsonShort("w1i")]
         public string Writer1IpiNameNr { get; set; }
 
         [StringPosition(238, 13)]
-        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNumber)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNr)]
         [JsonShort("w1b")]
         public string Writer1IpiBaseNr { get; set; }
 
@@ -79,13 +78,13 @@ namespace CwrParser.Model.DetailRecords
         public string Writer2FirstName { get; set; }
 
         [StringPosition(326, 11)]
-        [DefaultFormat(DefaultFormatEnumeration.Numeric)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiNameNr)]
         [JsonShort("w2i")]
         public string Writer2IpiNameNr { get; set; }
 
 
         [StringPosition(337, 13)]
-        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNumber)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNr)]
         [JsonShort("w2b")]
         public string Writer2IpiBaseNr { get; set; }
 

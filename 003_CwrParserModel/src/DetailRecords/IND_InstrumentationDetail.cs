@@ -27,7 +27,7 @@ namespace CwrParser.Model.DetailRecords
         /// An unknown instrument code rejects the whole work group.
         /// </summary>
         [StringPosition(19, 3)]
-        [DataType(DataTypEnumeration.StandardCodeValues, RejectionLevel.WorkGroup, "Instrument")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "Instrument")]
         [Mandatory]
         [JsonShort("icd")]
         public string InstrumentCode { get; set; }

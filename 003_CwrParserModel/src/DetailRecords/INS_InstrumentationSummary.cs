@@ -2,7 +2,7 @@ using SeldeTo.EDI;
 using SeldeTo.EDI.JSON;
 using SeldeTo.EDI.Meta;
 using SeldeTo.EDI.Records;
-using SeldeTo.EDI.Types;
+using CwrParser.Model.TransactionHeaderRecords;
 using SeldeTo.EDI.Validation;
 using CwrParser.Model.Hierarchy;
 
@@ -32,7 +32,7 @@ namespace CwrParser.Model.DetailRecords
                 if (string.IsNullOrWhiteSpace(StandardInstrumentation) && parent.IND_InstrumentationDetails.Count == 0 && string.IsNullOrWhiteSpace(InstrumentationDescription))
                     ValidationResult.Add("INS", ValidationLevel.Warning, 6, "Musical Work Distribution Category is [SER], but Standard Instrumentation Type and " 
                         + "Instrumentation Description are not entered and there are no IND records.",
-                        LineNumber, ValidatedFields.Create(transactionParent.TransactionHeader, nameof(Header_Version02.MusicalWorkDistributionCategory), this, 
+                        LineNumber, ValidatedFields.Create(transactionParent.TransactionHeader, nameof(NwrRevIswExcRecord.MusicalWorkDistributionCategory), this, 
                         nameof(StandardInstrumentation), this, nameof(InstrumentationDescription)));
 
             // A standard instrumentation type takes precedence, so a description given alongside
@@ -60,7 +60,7 @@ namespace CwrParser.Model.DetailRecords
         public string NumberOfVoices { get; set; }
                 
         [StringPosition(22, 3)]
-        [DataType(DataTypEnumeration.StandardCodeValues, RejectionLevel.Record, "Standard Instrumentation")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Standard Instrumentation")]
         [JsonShort("sin")]
         public string StandardInstrumentation { get; set; }
         

@@ -65,9 +65,9 @@ namespace CwrParser.Model.DetailRecords
       // The agreement-type and role checks run only when a first name is present on this party.
       if (!String.IsNullOrWhiteSpace(InterestedPartyWriterFirstName))
       {
-        // The expected hierarchy is IPA under TerritoryInformation, which sits under
-        // Transaction_AGR. The parent's agreement record supplies the agreement type.
-        var t = validationManager.GetParent(this) as TerritoryInformation;
+        // The IPA sits in its assignor or acquirer, under TerritoryInformation, which sits under
+        // Transaction_AGR. The agreement record supplies the agreement type.
+        var t = validationManager.GetParent(validationManager.GetParent(this)) as TerritoryInformation;
         var a = validationManager.GetParent(t) as Transaction_AGR;
         // The agreement type counts as original-publisher when it is neither "OS" nor "OG".
         var isOriginalPublisher = !a.AGR_Transaction_Record.AgreementType.Equals("OS") && !a.AGR_Transaction_Record.AgreementType.Equals("OG");
@@ -138,7 +138,7 @@ namespace CwrParser.Model.DetailRecords
     /// gets or sets the Role played by the Interested Party in the original Agreement
     /// </summary>
     [StringPosition(19, 2)]
-    [DataType(DataTypEnumeration.List, RejectionLevel.Transaction, "Agreement Role Code")]
+    [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "Agreement Role Code")]
     [Mandatory]
     [JsonShort("arc")]
     public string AgreementRoleCode { get; set; }
@@ -149,14 +149,14 @@ namespace CwrParser.Model.DetailRecords
     /// (The IP_ROLE and AGR_TYPE code determine whether it is the IP Name number or the Society Assigned Agreement Number)
     /// </summary>
     [StringPosition(21, 11)]
-    [DefaultFormat(DefaultFormatEnumeration.Name)]
+    [DefaultFormat(DefaultFormatEnumeration.IpiNameNr)]
     [JsonShort("ipn")]
     public string InterestedPartyIpiNameNumber { get; set; }
     /// <summary>
     /// gets or sets the unique IP Base Number assigned by the CAE/DDEX to the named Interested Party.
     /// </summary>
     [StringPosition(32, 13)]
-    [DefaultFormat(DefaultFormatEnumeration.Base)]
+    [DefaultFormat(DefaultFormatEnumeration.IpiBaseNr)]
     [JsonShort("ipb")]
     public string InterestedPartyIpiBaseNumber { get; set; }
     /// <summary>
@@ -195,7 +195,7 @@ namespace CwrParser.Model.DetailRecords
     /// If <b>PerformingRightsShare</b> is entered this field is required*.
     /// </remarks>
     [StringPosition(129, 3)]
-    [DataType(DataTypEnumeration.List, RejectionLevel.Data, "Society Code")]
+    [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "Society Code")]
     [JsonShort("pra")]
     public string PerformingRightsAffiliationSociety { get; set; }
     /// <summary>
@@ -218,7 +218,7 @@ namespace CwrParser.Model.DetailRecords
     /// If <b>MechanicalRightsShare</b> is entered this field is required*.
     /// </remarks>
     [StringPosition(137, 3)]
-    [DataType(DataTypEnumeration.List, RejectionLevel.Data, "Society Code")]
+    [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "Society Code")]
     [JsonShort("mra")]
     public string MechanicalRightsAffiliationSociety { get; set; }
     /// <summary>
@@ -238,7 +238,7 @@ namespace CwrParser.Model.DetailRecords
     /// If <b>SynchronizationRightsShare</b> is entered this field is required*.
     /// </remarks>
     [StringPosition(145, 3)]
-    [DataType(DataTypEnumeration.List, RejectionLevel.Data, "Society Code")]
+    [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "Society Code")]
     [JsonShort("sra")]
     public string SynchronizationRightsAffiliationSociety { get; set; }
     /// <summary>

@@ -86,7 +86,7 @@ namespace CwrParser.Model.DetailRecords
     /// gets or sets the type of the title record.
     /// </summary>
     [StringPosition(659, 2)]
-    [DataType(DataTypEnumeration.List, RejectionLevel.Record, "Title Type")]
+    [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Title Type")]
     [Mandatory]
     [JsonShort("tlt")]
     public string TitleType { get; set; }
@@ -94,7 +94,7 @@ namespace CwrParser.Model.DetailRecords
     /// gets or sets the Language Code of the title given.
     /// </summary>
     [StringPosition(661, 2)]
-    [DataType(DataTypEnumeration.List, RejectionLevel.Data, "CIS Language Code")]
+    [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "CIS Language Code")]
     [JsonShort("lng")]
     public string LanguageCode { get; set; }
     #endregion properties

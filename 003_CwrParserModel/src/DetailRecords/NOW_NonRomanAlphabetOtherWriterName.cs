@@ -76,7 +76,7 @@ namespace CwrParser.Model.DetailRecords
     /// gets or sets the Language Code of the title given
     /// </summary>
     [StringPosition(339, 2)]
-    [DataType(DataTypEnumeration.List, RejectionLevel.Data, "CIS Language Code")]
+    [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "CIS Language Code")]
     [JsonShort("lng")]
     public string LanguageCode { get; set; }
     /// <summary>

@@ -53,9 +53,9 @@ namespace CwrParser.Model.DetailRecords
         ValidationResult.Add(RecordType, ValidationLevel.Warning, 1, "Submitters Interested Party Number is empty.", LineNumber, ValidatedFields.Create(this, nameof(SubmittersInterestedPartyNumber)));
       else
       {
-        // An NPA is expected to sit under TerritoryInformation within an agreement transaction, in
-        // the same way as its IPA.
-        var t = validationManager.GetParent(this) as TerritoryInformation;
+        // An NPA sits in its assignor or acquirer under TerritoryInformation within an agreement
+        // transaction, in the same way as its IPA.
+        var t = validationManager.GetParent(validationManager.GetParent(this)) as TerritoryInformation;
         var a = validationManager.GetParent(t) as Transaction_AGR;
         // The record just before this NPA within the agreement transaction is treated as the IPA
         // whose party this NPA names.
@@ -94,7 +94,7 @@ namespace CwrParser.Model.DetailRecords
     /// gets or sets the Language Code.
     /// </summary>
     [StringPosition(348, 2)]
-    [DataType(DataTypEnumeration.List, RejectionLevel.Data, "CIS Language Code")]
+    [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "CIS Language Code")]
     [JsonShort("lng")]
     public string LanguageCode { get; set; }
     #endregion properties

@@ -80,7 +80,7 @@ namespace CwrParser.Model.DetailRecords
     /// <para>If this party does not have an official IP Name number, then this is the name as provided by the submitter</para>
     /// </summary>
     [StringPosition(339, 11)]
-    [DefaultFormat(DefaultFormatEnumeration.Name)]
+    [DefaultFormat(DefaultFormatEnumeration.IpiNameNr)]
     [JsonShort("pai")]
     public string PerformingArtistIpiNameNumber { get; set; }
     /// <summary>
@@ -89,21 +89,21 @@ namespace CwrParser.Model.DetailRecords
     /// <para>If this party does not have an official IP Base number, then this is the name as provided by the submitter.</para>
     /// </summary>
     [StringPosition(350, 13)]
-    [DefaultFormat(DefaultFormatEnumeration.Base)]
+    [DefaultFormat(DefaultFormatEnumeration.IpiBaseNr)]
     [JsonShort("pab")]
     public string PerformingArtistIpiBaseNumber { get; set; }
     /// <summary>
     /// gets or sets the Language Code.
     /// </summary>
     [StringPosition(363, 2)]
-    [DataType(DataTypEnumeration.List, RejectionLevel.Data, "CIS Language Code")]
+    [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "CIS Language Code")]
     [JsonShort("lng")]
     public string LanguageCode { get; set; }
     /// <summary>
     /// gets or sets the Language of the Performance.
     /// </summary>
     [StringPosition(365, 2)]
-    [DataType(DataTypEnumeration.List, RejectionLevel.Data, "CIS Language Code")]
+    [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "CIS Language Code")]
     [JsonShort("pln")]
     public string PerformanceLanguage { get; set; }
     /// <summary>

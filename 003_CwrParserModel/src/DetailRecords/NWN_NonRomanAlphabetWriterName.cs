@@ -49,7 +49,7 @@ namespace CwrParser.Model.DetailRecords
         public string WriterFirstName { get; set; }
 
         [StringPosition(348, 2)]
-        [DataType(DataTypEnumeration.BradetroType2Alphanumeric, RejectionLevel.Record, "CIS Language Code")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "CIS Language Code")]
         [JsonShort("lng")]
         public string LanguageCode { get; set; }
     }

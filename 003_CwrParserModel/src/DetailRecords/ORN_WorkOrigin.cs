@@ -43,7 +43,7 @@ namespace CwrParser.Model.DetailRecords
         /// errors above can be reported.
         /// </summary>
         [StringPosition(19, 3)]
-        [DataType(DataTypEnumeration.BradetroType2Alphanumeric, RejectionLevel.Transaction, "Intended Purpose")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "Intended Purpose")]
         [Mandatory]
         [JsonShort("inp")]
         public string IntendedPurpose { get; set; }
@@ -105,7 +105,7 @@ namespace CwrParser.Model.DetailRecords
         public string YearOfProduction { get; set; }
 
         [StringPosition(283, 3)]
-        [DataType(DataTypEnumeration.BradetroType2Alphanumeric, RejectionLevel.Record, "Society Code")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Society Code")]
         [JsonShort("avs")]
         public string AviSocietyCode { get; set; }
 

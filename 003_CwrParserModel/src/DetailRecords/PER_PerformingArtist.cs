@@ -3,8 +3,8 @@ using SeldeTo.EDI.JSON;
 using SeldeTo.EDI.Meta;
 using SeldeTo.EDI.Records;
 using SeldeTo.EDI.Validation;
-using IxraRiaFunctions.Logging;
-using WELRANOClassRepresentation.Classes;
+using DevFsFunctions.Logging;
+using MBOClassRepresentation.Classes;
 
 namespace CwrParser.Model.DetailRecords
 {
@@ -34,12 +34,12 @@ namespace CwrParser.Model.DetailRecords
         public string PerformingArtistFirstName { get; set; }
 
         [StringPosition(94, 11)]
-        [DefaultFormat(DefaultFormatEnumeration.IpiNameNumber)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiNameNr)]
         [JsonShort("pai")]
         public string PerformingArtistIpiNameNumber { get; set; }
 
         [StringPosition(105, 13)]
-        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNumber)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNr)]
         [JsonShort("pab")]
         public string PerformingArtistIpiBaseNumber { get; set; }
 

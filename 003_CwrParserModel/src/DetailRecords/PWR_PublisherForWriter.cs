@@ -4,8 +4,8 @@ using SeldeTo.EDI.Meta;
 using SeldeTo.EDI.Records;
 using SeldeTo.EDI.Validation;
 using CwrParser.Model.Hierarchy;
-using IxraRiaFunctions.Logging;
-using WELRANOClassRepresentation.Classes;
+using DevFsFunctions.Logging;
+using MBOClassRepresentation.Classes;
 
 namespace CwrParser.Model.DetailRecords
 {

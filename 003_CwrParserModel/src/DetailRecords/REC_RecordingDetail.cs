@@ -4,8 +4,8 @@ using SeldeTo.EDI.JSON;
 using SeldeTo.EDI.Meta;
 using SeldeTo.EDI.Records;
 using SeldeTo.EDI.Validation;
-using IxraRiaFunctions.Logging;
-using WELRANOClassRepresentation.Classes;
+using DevFsFunctions.Logging;
+using MBOClassRepresentation.Classes;
 
 namespace CwrParser.Model.DetailRecords
 {
@@ -77,7 +77,7 @@ namespace CwrParser.Model.DetailRecords
         public string FirstReleaseCatalogNumber { get; set; }
 
         [StringPosition(236, 13)]
-        [DefaultFormat(DefaultFormatEnumeration.Ean)]
+        [DefaultFormat(DefaultFormatEnumeration.Ean13)]
         [JsonShort("ean")]
         public string Ean { get; set; }
 
@@ -87,17 +87,17 @@ namespace CwrParser.Model.DetailRecords
         public string Isrc { get; set; }
 
         [StringPosition(261, 1)]
-        [DataType(DataTypEnumeration.BradetroType2Alphanumeric, RejectionLevel.Record, "Recording Format")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Recording Format")]
         [JsonShort("rfm")]
         public string RecordingFormat { get; set; }
 
         [StringPosition(262, 1)]
-        [DataType(DataTypEnumeration.BradetroType2Alphanumeric, RejectionLevel.Record, "Recording Technique")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Recording Technique")]
         [JsonShort("rtc")]
         public string RecordingTechnique { get; set; }
 
         [StringPosition(263, 3)]
-        [DataType(DataTypEnumeration.BradetroType2Alphanumeric, RejectionLevel.Record, "BIEM/BRADETRO Media Type")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "BIEM/BRADETRO Media Type")]
         [JsonShort("mdt")]
         public string MediaType { get; set; }
 

@@ -152,7 +152,7 @@ namespace CwrParser.Model.DetailRecords
         /// Inclusion/Exclusion Indicator
         /// </summary>
         [StringPosition(49, 1)]
-        [DataType(DataTypEnumeration.AlphanumericUpperCase, RejectionLevel.Transaction, "Inclusion Exclusion Indicator")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "Inclusion Exclusion Indicator")]
         [Mandatory]
         [JsonShort("iei")]
         public string InclusionExclusionIndicator { get; set; }
@@ -162,7 +162,7 @@ namespace CwrParser.Model.DetailRecords
         /// TIS Numeric Code
         /// </summary>
         [StringPosition(50, 4)]
-        [DefaultFormat(DefaultFormatEnumeration.Numeric)]
+        [DefaultFormat(DefaultFormatEnumeration.TisCode)]
         [Mandatory]
         [JsonShort("tis")]
         public string TisNumericCode { get; set; }

@@ -182,7 +182,7 @@ namespace CwrParser.Model.DetailRecords
         /// Publisher Type
         /// </summary>
         [StringPosition(76, 2)]
-        [DataType(DataTypEnumeration.AlphanumericUpperCase, RejectionLevel.Record, "Publisher Type")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Publisher Type")]
         [JsonShort("pbt")]
         public string PublisherType { get; set; }
 
@@ -199,7 +199,7 @@ namespace CwrParser.Model.DetailRecords
         /// Publisher Ipi Name Number
         /// </summary>
         [StringPosition(87, 11)]
-        [DefaultFormat(DefaultFormatEnumeration.NumericZeroPadded)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiNameNr)]
         [JsonShort("pin")]
         public string PublisherIpiNameNumber { get; set; }
 
@@ -216,7 +216,7 @@ namespace CwrParser.Model.DetailRecords
         /// PR Affiliation Society Number
         /// </summary>
         [StringPosition(112, 3)]
-        [DataType(DataTypEnumeration.AlphanumericUpperCase, RejectionLevel.Record, "Society Code")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Society Code")]
         [JsonShort("pra")]
         public string PrAffiliationSocietyNumber { get; set; }
 
@@ -233,7 +233,7 @@ namespace CwrParser.Model.DetailRecords
         /// MR Affiliation Society Number
         /// </summary>
         [StringPosition(120, 3)]
-        [DataType(DataTypEnumeration.AlphanumericUpperCase, RejectionLevel.Record, "Society Code")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Society Code")]
         [JsonShort("mrs")]
         public string MrSociety { get; set; }
 		/// <summary>
@@ -248,7 +248,7 @@ namespace CwrParser.Model.DetailRecords
         /// SR Affiliation Society Number
         /// </summary>
         [StringPosition(128, 3)]
-        [DataType(DataTypEnumeration.AlphanumericUpperCase, RejectionLevel.Record, "Society Code")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Society Code")]
         [JsonShort("srs")]
         public string SrSociety { get; set; }
 
@@ -265,7 +265,7 @@ namespace CwrParser.Model.DetailRecords
         /// Special Agreement Indicator
         /// </summary>
         [StringPosition(136, 1)]
-        [DataType(DataTypEnumeration.AlphanumericUpperCase, RejectionLevel.Record, "Special Agreement Indicator")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Special Agreement Indicator")]
         [JsonShort("sai")]
         public string SpecialAgreementsIndicator { get; set; }
 
@@ -290,7 +290,7 @@ namespace CwrParser.Model.DetailRecords
         /// Publisher IPI Base Number
         /// </summary>
         [StringPosition(139, 13)]
-        [DefaultFormat(DefaultFormatEnumeration.AlphanumericUpperCase)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNr)]
         [JsonShort("pib")]
         public string PublisherIpiBaseNumber { get; set; }
 
@@ -315,7 +315,7 @@ namespace CwrParser.Model.DetailRecords
         /// Agreement Type
         /// </summary>
         [StringPosition(180, 2)]
-        [DataType(DataTypEnumeration.AlphanumericUpperCase, RejectionLevel.Record, "Agreement Type")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Agreement Type")]
         [JsonShort("agt")]
         public string AgreementType { get; set; }
 
@@ -324,7 +324,7 @@ namespace CwrParser.Model.DetailRecords
         /// USA License Indicator
         /// </summary>
         [StringPosition(182, 1)]
-        [DataType(DataTypEnumeration.AlphanumericUpperCase, RejectionLevel.Record, "USA License Indicator")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "USA License Indicator")]
         [JsonShort("usa")]
         public string UsaLicenseIndicator { get; set; }
         #endregion

@@ -6,6 +6,7 @@ using SeldeTo.EDI.Validation;
 using CwrParser.Model.Hierarchy;
 using DevFsFunctions.Extensions;
 using System;
+using System.Linq;
 
 namespace CwrParser.Model.DetailRecords
 {
@@ -72,11 +73,11 @@ namespace CwrParser.Model.DetailRecords
             // two warnings is raised.
             if (PublisherType.Equals("AQ"))
             {
-                // Walks two levels up, from sub-publisher block to controlled publisher block.
-                // Either cast can give null if the record sits elsewhere in the hierarchy.
-                SubPublisherInformation sp = validationManager.GetParent(this) as SubPublisherInformation;
+                // Walks two levels up, from the publisher block holding it (the parser starts a
+                // chain with an AQ) to the controlled publisher block.
+                PublisherInformation sp = validationManager.GetParent(this) as PublisherInformation;
                 ControlledPublisherInformation cp = validationManager.GetParent(sp) as ControlledPublisherInformation;
-                if (!this.Equals(cp.SubpublisherInformations[0].SPU_PublisherControlledBySubmitter))
+                if (!this.Equals(cp.SubpublisherInformations.FirstOrDefault()?.SPU_PublisherControlledBySubmitter))
                     ValidationResult.Add("SPU", ValidationLevel.Warning, 32, "The [SPU] record with pulisher type [AQ] has to be the first [SPU] record in the (sub)publisher chain, but it's not.", LineNumber, ValidatedFields.Create(this, nameof(PublisherType)));
                 else if (!cp.OriginalPublisherInformation.SPU_PublisherControlledBySubmitter.PublisherType.Equals("E"))
                     ValidationResult.Add("SPU", ValidationLevel.Warning, 32, $"The [SPU] record with pulisher type [AQ] has to be in the publisher chain of an Original Publisher [E], but publisher type is [{cp.OriginalPublisherInformation.SPU_PublisherControlledBySubmitter.PublisherType}].", LineNumber, ValidatedFields.Create(this, nameof(PublisherType), cp.OriginalPublisherInformation.SPU_PublisherControlledBySubmitter, nameof(PublisherType)));

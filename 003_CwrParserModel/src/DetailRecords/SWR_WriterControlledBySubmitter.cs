@@ -104,7 +104,7 @@ namespace CwrParser.Model.DetailRecords
         public string WriterUnknownIndicator { get; set; }
 
         [StringPosition(104, 2)]
-        [DataType(DataTypEnumeration.Set, RejectionLevel.Transaction, "Writer Designation")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "Writer Designation")]
         [JsonShort("wdc")]
         public string WriterDesignationCode { get; set; }
 
@@ -113,12 +113,12 @@ namespace CwrParser.Model.DetailRecords
         public string TaxIDNumber { get; set; }
 
         [StringPosition(115, 11)]
-        [DefaultFormat(DefaultFormatEnumeration.Ipi)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiNameNr)]
         [JsonShort("win")]
         public string WriterIpiNameNumber { get; set; }
 
         [StringPosition(126, 3)]
-        [DataType(DataTypEnumeration.Set, RejectionLevel.Transaction, "Society Code")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "Society Code")]
         [JsonShort("pra")]
         public string PrAffiliationSocietyNumber { get; set; }
 
@@ -127,7 +127,7 @@ namespace CwrParser.Model.DetailRecords
         public string PrOwnershipShare { get; set; }
 
         [StringPosition(134, 3)]
-        [DataType(DataTypEnumeration.Set, RejectionLevel.Transaction, "Society Code")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "Society Code")]
         [JsonShort("mrs")]
         public string MrSociety { get; set; }
 
@@ -136,7 +136,7 @@ namespace CwrParser.Model.DetailRecords
         public string MrOwnershipShare { get; set; }
 
         [StringPosition(142, 3)]
-        [DataType(DataTypEnumeration.Set, RejectionLevel.Transaction, "Society Code")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "Society Code")]
         [JsonShort("srs")]
         public string SrSociety { get; set; }
 
@@ -161,7 +161,7 @@ namespace CwrParser.Model.DetailRecords
         public string Filler { get; set; }
 
         [StringPosition(154, 13)]
-        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNumber)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNr)]
         [JsonShort("wrb")]
         public string WriterIpiBaseNumber { get; set; }
 
@@ -170,7 +170,7 @@ namespace CwrParser.Model.DetailRecords
         public string PersonalNumber { get; set; }
 
         [StringPosition(179, 1)]
-        [DataType(DataTypEnumeration.Set, RejectionLevel.Transaction, "USA License Indicator")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "USA License Indicator")]
         [JsonShort("usa")]
         public string UsaLicenseIndicator { get; set; }
     }

@@ -102,13 +102,13 @@ namespace CwrParser.Model.DetailRecords
         public string SrCollectionShare { get; set; }
 
         [StringPosition(43, 1)]
-        [DataType(DataTypEnumeration.Set, RejectionLevel.Component, "Inclusion Exclusion Indicator")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Inclusion Exclusion Indicator")]
         [Mandatory]
         [JsonShort("iei")]
         public string InclusionExclusionIndicator { get; set; }
 
         [StringPosition(44, 4)]
-        [DefaultFormat(DefaultFormatEnumeration.Default)]
+        [DefaultFormat(DefaultFormatEnumeration.TisCode)]
         [Mandatory]
         [JsonShort("tis")]
         public string TisNumericCode { get; set; }

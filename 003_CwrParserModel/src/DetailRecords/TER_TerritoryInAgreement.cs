@@ -24,13 +24,13 @@ namespace CwrParser.Model.DetailRecords
         }
 
         [StringPosition(19, 1)]
-        [DataType(DataTypEnumeration.Set, RejectionLevel.Component, "Inclusion Exclusion Indicator")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Inclusion Exclusion Indicator")]
         [Mandatory]
         [JsonShort("iei")]
         public string InclusionExclusionIndicator { get; set; }
 
         [StringPosition(20, 4)]
-        [DefaultFormat(DefaultFormatEnumeration.Default)]
+        [DefaultFormat(DefaultFormatEnumeration.TisCode)]
         [Mandatory]
         [JsonShort("tis")]
         public string TisNumericCode { get; set; }

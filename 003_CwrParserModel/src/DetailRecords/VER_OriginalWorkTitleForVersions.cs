@@ -5,7 +5,6 @@ using SeldeTo.EDI.Validation;
 using DevFsFunctions.Logging;
 using MBOClassRepresentation.Classes;
 using System.Linq;
-using DevFsFunctions;
 
 namespace CwrParser.Model.DetailRecords
 {
@@ -35,7 +34,7 @@ namespace CwrParser.Model.DetailRecords
         public string OriginalWorkIswc { get; set; }
 
         [StringPosition(90, 2)]
-        [DataType(DataTypEnumeration.Set, RejectionLevel.Transaction, "CIS Language Code")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "CIS Language Code")]
         [JsonShort("owl")]
         public string OriginalWorkLanguage { get; set; }
 
@@ -56,12 +55,12 @@ namespace CwrParser.Model.DetailRecords
         public string Source { get; set; }
 
         [StringPosition(227, 11)]
-        [DefaultFormat(DefaultFormatEnumeration.Ipi)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiNameNr)]
         [JsonShort("w1i")]
         public string Writer1IpiNameNr { get; set; }
 
         [StringPosition(238, 13)]
-        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNumber)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNr)]
         [JsonShort("w1b")]
         public string Writer1IpiBaseNr { get; set; }
 
@@ -74,12 +73,12 @@ namespace CwrParser.Model.DetailRecords
         public string Writer2FirstName { get; set; }
 
         [StringPosition(326, 11)]
-        [DefaultFormat(DefaultFormatEnumeration.Ipi)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiNameNr)]
         [JsonShort("w2i")]
         public string Writer2IpiNameNr { get; set; }
 
         [StringPosition(337, 13)]
-        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNumber)]
+        [DefaultFormat(DefaultFormatEnumeration.IpiBaseNr)]
         [JsonShort("w2b")]
         public string Writer2IpiBaseNr { get; set; }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using SeldeTo.EDI;
 using SeldeTo.EDI.Records;
 using SeldeTo.EDI.JSON;
-using SeldeTo.EDI.Tools;
 using SeldeTo.EDI.Meta;
 using CwrParser.Model.DetailRecords;
 using CwrParser.Model.TransactionHeaderRecords;
@@ -39,17 +38,17 @@ namespace CwrParser.Model.Hierarchy
         #region //--- Parse ------------------------------------------------
         public override void Parse()
         {
-            // No initial NextRecord here; the first CreateTerritoryInformation call is passed
-            // true, which handles the first territory differently from the rest.
+            // The first CreateTerritoryInformation call is passed true, which handles the first
+            // territory differently from the rest.
             BradetroEDIParserWorkerData parserWorker = new BradetroEDIParserWorkerData(new List<BradetroEDIRecordBase>(Records), ValidationResult);
+            parserWorker.NextRecord();
             //--- Information for Territory (Tis) ---------------------------------
             TerritoryInformation tis = Parser.CreateTerritoryInformation(true, parserWorker);
             while (tis != null)
             {
                 Territory_Information.Add(tis);
-                // Each territory group is followed by a step onto the next record before the next
-                // group is read with false.
-                parserWorker.NextRecord();
+                // The cursor already stands on the record after the group; the next group is read
+                // with false.
                 tis = Parser.CreateTerritoryInformation(false, parserWorker);
             }
         }

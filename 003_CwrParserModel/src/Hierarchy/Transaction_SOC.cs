@@ -3,8 +3,6 @@ using SeldeTo.EDI.JSON;
 using SeldeTo.EDI.Meta;
 using CwrParser.Model.TransactionHeaderRecords;
 using SeldeTo.EDI.Records;
-using SeldeTo.EDI.CsvImport;
-using SeldeTo.EDI.CsvImport.CsvTables;
 using SeldeTo.EDI.Validation;
 using System.Collections.Generic;
 

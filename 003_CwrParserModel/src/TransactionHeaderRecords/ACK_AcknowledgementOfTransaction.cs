@@ -63,7 +63,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
         /// </summary>
         [StringPosition(46, 3)]
         [JsonShort("ott")]
-        [DataType(DataTypEnumeration.AlphaNumeric, RejectionLevel.EntireFile, "Original Transaction Type")]
+        [DataType(DataTypEnumeration.Alphanumeric, RejectionLevel.File, "Original Transaction Type")]
         public string OriginalTransactionType { get; set; }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
         [StringPosition(157, 2)]
         [JsonShort("tst")]
         [Mandatory()]
-        [DataType(DataTypEnumeration.AlphaNumeric, RejectionLevel.Transaction, "Transaction Status")]
+        [DataType(DataTypEnumeration.Alphanumeric, RejectionLevel.Transaction, "Transaction Status")]
         public string TransactionStatus { get; set; }
         #endregion
     }

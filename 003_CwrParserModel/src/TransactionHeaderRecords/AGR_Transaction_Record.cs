@@ -20,6 +20,10 @@ namespace CwrParser.Model.TransactionHeaderRecords
     [BradetroEDIRecord("AGR")]
     public class AGR_Transaction_Record : TransactionHeaderRecordBase
     {
+        /// <summary>
+        /// The context of the agreement's validation messages.
+        /// </summary>
+        private const string TAG = "AGR";
 
         /// <summary>
         /// Initializes a new instance of the <see cref="AGR_Transaction_Record"/> class.
@@ -174,7 +178,8 @@ namespace CwrParser.Model.TransactionHeaderRecords
 
             // The number of comparisons grows with the square of the number of agreements, because
             // every AGR record runs this loop against all siblings. A duplicate is reported once
-            // on each of the records involved.
+            // on each of the records involved. An AGR inside an ACK has no group to compare with.
+            if (groupTransaction != null)
             foreach (var transaction in groupTransaction.Transactions)
             {
                 // Skips non-agreement transactions in the group.
@@ -197,11 +202,11 @@ namespace CwrParser.Model.TransactionHeaderRecords
             }
 
             // AGR - Agreement CheckRetention End Date must be after the Agreement End Date
-            if (System.DateTime.TryParseExact(this.RetentionEndDate, "dd.MM.yyyy", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var retetionEndDate))
+            if (System.DateTime.TryParseExact(this.RetentionEndDate, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var retetionEndDate))
             {
                 // The order check runs only when both dates parse. A missing or malformed date
                 // produces no warning here.
-                if (System.DateTime.TryParseExact(this.AgreementEndDate, "dd.MM.yyyy", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var agreementEndDate))
+                if (System.DateTime.TryParseExact(this.AgreementEndDate, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var agreementEndDate))
                 {
                     // Equal dates pass. Only a retention end strictly before the agreement end is
                     // flagged.
@@ -236,11 +241,11 @@ namespace CwrParser.Model.TransactionHeaderRecords
                 else
                 {
                     // AGR -> PriorRoyaltyStartDate Must be before AGR -> AgreementStartDate
-                    if (System.DateTime.TryParseExact(this.PriorRoyaltyStartDate, "dd.MM.yyyy", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var priorRoyaltyStartDate))
+                    if (System.DateTime.TryParseExact(this.PriorRoyaltyStartDate, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var priorRoyaltyStartDate))
                     {
                         // If the agreement start date does not parse, the order check is silently
                         // skipped.
-                        if (System.DateTime.TryParseExact(this.AgreementStartDate, "dd.MM.yyyy", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var agreementStartDate))
+                        if (System.DateTime.TryParseExact(this.AgreementStartDate, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var agreementStartDate))
                         {
                             // The prior royalty start must be strictly earlier, so a date equal to
                             // the agreement start is flagged.
@@ -285,12 +290,12 @@ namespace CwrParser.Model.TransactionHeaderRecords
             {
                 // A non-blank value that fails to parse goes to the else branch and is reported as
                 // an invalid date.
-                if (System.DateTime.TryParseExact(this.PosttermCollectionEndDate, "dd.MM.yyyy", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var postTermCollectionEndDate))
+                if (System.DateTime.TryParseExact(this.PosttermCollectionEndDate, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var postTermCollectionEndDate))
                 {
                     // The retention end date takes precedence as the reference. The agreement end
                     // date is used only when retention does not parse, which includes when it is
                     // blank.
-                    if (System.DateTime.TryParseExact(this.RetentionEndDate, "dd.MM.yyyy", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var retentionEndDate))
+                    if (System.DateTime.TryParseExact(this.RetentionEndDate, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var retentionEndDate))
                     {
                         // Post-term collection must end strictly after retention, so an equal date
                         // is flagged.
@@ -306,7 +311,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
                     else
                     {
                         // If neither reference date parses, no ordering warning is produced.
-                        if (System.DateTime.TryParseExact(this.AgreementEndDate, "dd.MM.yyyy", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var agreementEndDate))
+                        if (System.DateTime.TryParseExact(this.AgreementEndDate, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var agreementEndDate))
                             if (postTermCollectionEndDate <= agreementEndDate)
                                 this.ValidationResult.Add(
                                     TAG,
@@ -350,7 +355,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
                 {
                     // The parsed value is not used. This check only confirms that the date is
                     // well-formed.
-                    if (!System.DateTime.TryParseExact(this.PosttermCollectionEndDate, "dd.MM.yyyy", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var posTermCollectionEndDate))
+                    if (!System.DateTime.TryParseExact(this.PosttermCollectionEndDate, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var posTermCollectionEndDate))
                         this.ValidationResult.Add(
                             TAG,
                             ValidationLevel.Warning,
@@ -430,8 +435,8 @@ namespace CwrParser.Model.TransactionHeaderRecords
         /// <summary>
         /// Type of agreement whether assigned to a publisher or administrator, or sub-assigned to another entity or a licence to use the composition as detailed in the Remarks below
         /// </summary>
-        [StringPosition(47, 2)]
-        [DataType(DataTypEnumeration.List, RejectionLevel.MajorRejection, "Agreement Type")]
+        [StringPosition(47, 3)]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "Agreement Type")]
         [Mandatory]
         [JsonShort("agt")]
         public string AgreementType { get; set; }
@@ -439,7 +444,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
         /// <summary>
         /// First date on which the publisher or administrator can enjoy the rights assigned in respect of works of the Agreement 
         /// </summary>
-        [StringPosition(49, 8)]
+        [StringPosition(50, 8)]
         [Mandatory]
         [JsonShort("asd")]
         public string AgreementStartDate { get; set; }
@@ -447,14 +452,14 @@ namespace CwrParser.Model.TransactionHeaderRecords
         /// <summary>
         /// Date on which the rights assigned in respect of works of the Agreement return to the composer and or author
         /// </summary>
-        [StringPosition(57, 8)]
+        [StringPosition(58, 8)]
         [JsonShort("aed")]
         public string AgreementEndDate { get; set; }
 
         /// <summary>
         /// Date on which rights in respect of works of the Agreement cease to be assigned to the publisher or administrator
         /// </summary>
-        [StringPosition(65, 8)]
+        [StringPosition(66, 8)]
         [JsonShort("red")]
         public string RetentionEndDate { get; set; }
 
@@ -466,8 +471,8 @@ namespace CwrParser.Model.TransactionHeaderRecords
         ///  D: The prior royalty start date is an actual date i.e. works that were created prior to such date are included in the Royalties Payable reporting category.
         /// </para>
         /// </summary>
-        [StringPosition(73, 1)]
-        [DataType(DataTypEnumeration.List, RejectionLevel.MajorRejection, "Prior Royalty Status")]
+        [StringPosition(74, 1)]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "Prior Royalty Status")]
         [Mandatory]
         [JsonShort("pry")]
         public string PriorRoyaltyStatus { get; set; }
@@ -475,7 +480,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
         /// <summary>
         /// Date on which the publisher or administrator acquired the right to administer works prior to the Agreement
         /// </summary>
-        [StringPosition(74, 8)]
+        [StringPosition(75, 8)]
         [JsonShort("psd")]
         public string PriorRoyaltyStartDate { get; set; }
 
@@ -487,8 +492,8 @@ namespace CwrParser.Model.TransactionHeaderRecords
         /// D: The post-term collection provision start date is an actual date i.e. works are only covered by post-term collection provisions when the royalties for such works fall due for payment after this date.
         /// </para>
         /// </summary>
-        [StringPosition(82, 1)]
-        [DataType(DataTypEnumeration.List, RejectionLevel.MajorRejection, "Post Term Collection Status")]
+        [StringPosition(83, 1)]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Transaction, "Post Term Collection Status")]
         [Mandatory]
         [JsonShort("ptc")]
         public string PosttermCollectionStatus { get; set; }
@@ -496,21 +501,21 @@ namespace CwrParser.Model.TransactionHeaderRecords
         /// <summary>
         /// Date on which the post-term collection provision of the Agreement terminates
         /// </summary>
-        [StringPosition(83, 8)]
+        [StringPosition(84, 8)]
         [JsonShort("pte")]
         public string PosttermCollectionEndDate { get; set; }
 
         /// <summary>
         /// Date on which the agreement was signed 
         /// </summary>
-        [StringPosition(91, 8)]
+        [StringPosition(92, 8)]
         [JsonShort("dsa")]
         public string DateOfSignatureOfAgreement { get; set; }
 
         /// <summary>
         /// Number of works which are the subject of the Agreement 
         /// </summary>
-        [StringPosition(99, 5)]
+        [StringPosition(100, 5)]
         [Mandatory]
         [JsonShort("now")]
         public string NumberOfWorks { get; set; }
@@ -518,8 +523,8 @@ namespace CwrParser.Model.TransactionHeaderRecords
         /// <summary>
         /// Whether there is a sales or manufacturer's clause relevant to the agreement. Sales or manufacturer clauses reduce the entitlement to mechanical income under the agreement in the event of the music being part of product sold by another publisher's or administrator's sales or recording company, subject to any caveat in the sales/manufacturer clause itself. According to the Berne Convention sales/manufacturer clauses apply only in respect of mechanical reproduction right
         /// </summary>
-        [StringPosition(104, 1)]
-        [DataType(DataTypEnumeration.List, RejectionLevel.Reject, "Sales Manufacture Clause")]
+        [StringPosition(105, 1)]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Sales Manufacture Clause")]
         [JsonShort("smc")]
         public string SalesOrManufactureClause { get; set; }
 
@@ -532,7 +537,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
         ///  N: No
         /// </para>
         /// </summary>
-        [StringPosition(105, 1)]
+        [StringPosition(106, 1)]
         [JsonShort("shc")]
         public string SharesChange { get; set; }
 
@@ -544,14 +549,14 @@ namespace CwrParser.Model.TransactionHeaderRecords
         ///  N: No
         /// </para>
         /// </summary>
-        [StringPosition(106, 1)]
+        [StringPosition(107, 1)]
         [JsonShort("adg")]
         public string AdvanceGiven { get; set; }
 
         /// <summary>
         /// Identification unique number allocated to an Agreement by a BRADETRO member society, the number within the member society must be unique 
         /// </summary>
-        [StringPosition(107, 14)]
+        [StringPosition(108, 14)]
         [JsonShort("saa")]
         public string SocietyassignedAgreementNumber { get; set; }
 

@@ -290,11 +290,11 @@ namespace CwrParser.Model.TransactionHeaderRecords
             #endregion
 
             // The duplicate work number check needs the CWR manager's index across the whole file.
-            // With any other manager this check is skipped. The current record is removed from the
-            // returned set so that it does not count as its own duplicate.
+            // With any other manager this check is skipped. The current record is removed from a
+            // copy of the returned set so that it does not count as its own duplicate.
             if (validationManager is CwrValidationManager cwrValidationManager)
             {
-                HashSet<NwrRevIswExcRecord> otherRecords = cwrValidationManager.GetTransactionsWithSubmitterWorkNumber(SubmitterWorkNumber);
+                HashSet<NwrRevIswExcRecord> otherRecords = new HashSet<NwrRevIswExcRecord>(cwrValidationManager.GetTransactionsWithSubmitterWorkNumber(SubmitterWorkNumber));
                 otherRecords.Remove(this);
                 if (otherRecords.Count > 0)
                 {
@@ -409,7 +409,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
         public string WorkTitle { get; set; }
 
         [StringPosition(79, 2)]
-        [DataType(DataTypEnumeration.a,RejectionLevel.IgnoreField,"CIS Language Code"),JsonShort("lng")]
+        [DataType(DataTypEnumeration.ListOrTableLookup,RejectionLevel.Field,"CIS Language Code"),JsonShort("lng")]
         public string LanguageCode { get; set; }
 
         [StringPosition(81, 14)]
@@ -430,7 +430,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
 
 
         [StringPosition(126, 3)]
-        [DataType(DataTypEnumeration.a, RejectionLevel.RejectFileOrRecord, "Musical Work Distribution Category")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Musical Work Distribution Category")]
         [Mandatory, JsonShort("mwd")]
         public string MusicalWorkDistributionCategory { get; set; }
 
@@ -443,33 +443,33 @@ namespace CwrParser.Model.TransactionHeaderRecords
         public string RecordedIndicator { get; set; }
 
         [StringPosition(136, 3)]
-        [DataType(DataTypEnumeration.a, RejectionLevel.IgnoreField, "Text Music Relationship")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "Text Music Relationship")]
         [JsonShort("tmr")]
         public string TextMusicRelationShip { get; set; }
 
         [StringPosition(139, 3)]
-        [DataType(DataTypEnumeration.a, RejectionLevel.IgnoreField, "Composite Type")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "Composite Type")]
         [JsonShort("cmt")]
         public string CompositeType { get; set; }
 
         [StringPosition(142, 3)]
-        [DataType(DataTypEnumeration.a, RejectionLevel.RejectFileOrRecord, "Version Type")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Record, "Version Type")]
         [Mandatory]
         [JsonShort("vrt")]
         public string VersionType { get; set; }
 
         [StringPosition(145, 3)]
-        [DataType(DataTypEnumeration.a, RejectionLevel.IgnoreField, "Excerpt Type")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "Excerpt Type")]
         [JsonShort("ext")]
         public string ExcerptType { get; set; }
 
         [StringPosition(148, 3)]
-        [DataType(DataTypEnumeration.a, RejectionLevel.IgnoreField, "Music Arrangement")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "Music Arrangement")]
         [JsonShort("mar")]
         public string MusicArrangement { get; set; }
 
         [StringPosition(151, 3)]
-        [DataType(DataTypEnumeration.a, RejectionLevel.IgnoreField, "Lyric Adaptation")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "Lyric Adaptation")]
         [JsonShort("lya")]
         public string LyricAdaptation { get; set; }
 
@@ -482,7 +482,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
         public string ContactID { get; set; }
 
         [StringPosition(194, 2)]
-        [DataType(DataTypEnumeration.a, RejectionLevel.IgnoreField, "CWR Work Type")]
+        [DataType(DataTypEnumeration.ListOrTableLookup, RejectionLevel.Field, "CWR Work Type")]
         [JsonShort("wrt")]
         public string CwrWorkType { get; set; }
 
@@ -532,7 +532,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
             // The colons are stripped so that "00:03:25" becomes "000325", matching the
             // six-character field. The result is not padded.
             headerRecord.Duration = work.Duration.Replace(":", "");
-            headerRecord.RecordedIndicator = Converter.NullableBool2Cwr(work.IsWorkRecorded);
+            headerRecord.RecordedIndicator = Converter.NullableBool2Cwr(work.IsWorkRecorded, true);
             headerRecord.TextMusicRelationShip = TextMusicRelationship2CwrCode(work.TextMusicRelationship, log);
             headerRecord.CompositeType = CompositeType2CwrCode(work.CompositeType, log);
             // Only an explicit false gives MOD; a null IsOriginalWork counts as original.
@@ -551,7 +551,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
             // above still fire on a created record with no components.
             headerRecord.CompositeComponentCount = work.CompositeComponents.Count.ToString("000");
             headerRecord.DateOfPublicationOfPrintedEdition = "";
-            headerRecord.ExceptionalClause = Converter.NullableBool2Cwr(work.ExceptionalClauseGEMA);
+            headerRecord.ExceptionalClause = Converter.NullableBool2Cwr(work.ExceptionalClauseGEMA, true);
             headerRecord.OpusNumber = "";
             headerRecord.CatalogueNumber = "";
             headerRecord.PriorityFlag = "";

@@ -49,7 +49,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
         /// below is rejected at BUSINESS level.
         /// </summary>
         [StringPosition(46, 3)]
-        [DataType(SeldeTo.EDI.Meta.DataTypEnumeration.ALLOW_ONLY, SeldeTo.EDI.Meta.RejectionLevel.SYNTAX, "Original Transaction Type")]
+        [DataType(SeldeTo.EDI.Meta.DataTypEnumeration.ListOrTableLookup, SeldeTo.EDI.Meta.RejectionLevel.Record, "Original Transaction Type")]
         [JSON.JsonShort("ott")]
         public string OriginalTransactionType { get; set; }
 
@@ -75,7 +75,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
         public string ProcessingDate { get; set; }
 
         [StringPosition(157, 2)]
-        [DataType(SeldeTo.EDI.Meta.DataTypEnumeration.ALLOW_ONLY, SeldeTo.EDI.Meta.RejectionLevel.BUSINESS, "Transaction Status")]
+        [DataType(SeldeTo.EDI.Meta.DataTypEnumeration.ListOrTableLookup, SeldeTo.EDI.Meta.RejectionLevel.Transaction, "Transaction Status")]
         [Mandatory]
         [JSON.JsonShort("tst")]
         public string TransactionStatus { get; set; }

@@ -1,4 +1,4 @@
-using SeldeTo.EDI.BRADETRO;
+using SeldeTo.EDI;
 using SeldeTo.EDI.Hierarchy;
 using SeldeTo.EDI.Records;
 using SeldeTo.EDI.Validation;
@@ -155,9 +155,8 @@ namespace CwrParser.Model.Validation
             // Expected shape: CW, two-digit year, four-digit sequence, then _label, e.g.
             // CW231234_ABC.
             var fileName = Path.GetFileNameWithoutExtension(cwrParserResult.FileName); //CWr1234_Label.extension
-            // Substring(1) drops the leading dot; a name with no extension gives an empty string,
-            // and Substring(1) on it throws.
-            var fileExtension = Path.GetExtension(cwrParserResult.FileName).Substring(1); //fileNane CWr1234_Label.extension --> extension.Substring(1) --> .extension --> extension
+            // SaveSubString(1, 0) drops the leading dot; a name with no extension gives "".
+            var fileExtension = Path.GetExtension(cwrParserResult.FileName).SaveSubString(1, 0); //fileNane CWr1234_Label.extension --> extension.Substring(1) --> .extension --> extension
 
             // The version is checked independently of the name, so a wrong version and a malformed
             // name can both be reported.

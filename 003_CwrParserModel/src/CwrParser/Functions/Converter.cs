@@ -2,16 +2,13 @@ using System;
 using System.Globalization;
 using SeldeTo.EDI;
 using CwrParser.Model.Dokumentation;
-using SeldeTo.EDI.Enums;
-using SeldeTo.EDI.Functions;
 using SeldeTo.EDI.Validation;
 using CwrParser.Model;
 using CwrParser.Model.DetailRecords;
 using CwrParser.Model.Hierarchy;
-using CwrParser.Model.TransactionData;
-using IxraRiaFunctions.Documentation;
-using IxraRiaFunctions.Logging;
-using WELRANOClassRepresentation.ValueWrapper;
+using DevFsFunctions.Documentation;
+using DevFsFunctions.Logging;
+using MBOClassRepresentation.ValueWrapper;
 
 namespace CwrParser.Functions
 {

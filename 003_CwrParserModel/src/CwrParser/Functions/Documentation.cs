@@ -6,11 +6,9 @@ using System.Reflection;
 using System.Text;
 using SeldeTo.EDI.JSON;
 using CwrParser.Model.DetailRecords;
-using CwrParser.Model.Records;
-using CwrParser.Model.TransactionData;
-using IxraRiaFunctions.CSV;
-using IxraRiaFunctions.Documentation;
-using IxraRiaFunctions.Logging;
+using DevFsFunctions.CSV;
+using DevFsFunctions.Documentation;
+using DevFsFunctions.Logging;
 using CwrParser.Model.Dokumentation;
 using CwrParser.Model.Hierarchy;
 

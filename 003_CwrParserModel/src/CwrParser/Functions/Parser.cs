@@ -1,11 +1,8 @@
 using System;
 using SeldeTo.EDI;
-using SeldeTo.EDI.Enums;
 using SeldeTo.EDI.Validation;
 using CwrParser.Model.DetailRecords;
 using CwrParser.Model.Hierarchy;
-using CwrParser.Model.Records;
-using CwrParser.Resources;
 
 namespace CwrParser.Functions
 {
@@ -272,9 +269,7 @@ namespace CwrParser.Functions
             while (api != null)
             {
                 ti.AssignorInformations.Add(api);
-                // NextRecord here runs after ParseAssignorInformation has already advanced past
-                // the IPA and any NPA, so one more record is skipped on every pass.
-                workerData.NextRecord();
+                // ParseAssignorInformation has already advanced past the IPA and any NPA.
                 api = ParseAssignorInformation(workerData);
             }
 
@@ -285,7 +280,6 @@ namespace CwrParser.Functions
             while (aci != null)
             {
                 ti.AcquirerInformations.Add(aci);
-                workerData.NextRecord();
                 aci = ParseAcquirerInformation(workerData);
             }
 
@@ -302,6 +296,7 @@ namespace CwrParser.Functions
                 workerData.CurrentItem<IPA_InterestedPartyOfAgreement>(context, level, number);
             if (ipa == null) return null;
             var aci = AcquirerInformation.Create(ipa);
+            if (aci == null) return null;
 
             // Consumes the IPA, then an NPA directly after it if there is one.
             workerData.NextRecord();
@@ -318,6 +313,8 @@ namespace CwrParser.Functions
                 workerData.CurrentItem<IPA_InterestedPartyOfAgreement>(context, level, number);
             if (ipa == null) return null;
             var api = AssignorInformation.Create(ipa);
+            // An IPA of another role is left for the acquirer step.
+            if (api == null) return null;
 
             workerData.NextRecord();
             if ((api.NPA_NonRomanAlphabetAgreementPartyName = workerData.CurrentItem<NPA_NonRomanAlphabetAgreementPartyName>()) != null)

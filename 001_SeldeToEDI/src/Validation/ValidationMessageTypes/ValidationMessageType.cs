@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using SeldeTo.EDI.JSON;
+using SeldeTo.EDI.Meta;
+
+namespace SeldeTo.EDI.Validation.ValidationMessageTypes
+{
+    /// <summary>
+    /// One validation rule: its context (record type or area) and number. There is one instance
+    /// per id, handed out by ValidationMessageTypeProvider.
+    /// </summary>
+    public class ValidationMessageType
+    {
+        internal ValidationMessageType(string context, ValidationLevel level, int rule)
+        {
+            Context = context;
+            ValidationLevel = level;
+            Rule = rule;
+            Id = CreateId(context, rule);
+            RejectionLevel = ToRejectionLevel(level);
+            var levelText = typeof(ValidationLevel).GetField(level.ToString())?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? level.ToString();
+            Description = context + " rule " + rule + " (" + levelText + ")";
+        }
+
+        [JsonShort("id")]
+        public string Id { get; }
+
+        [JsonShort("ctx")]
+        public string Context { get; }
+
+        [JsonShort("lvl")]
+        public ValidationLevel ValidationLevel { get; }
+
+        [JsonShort("rul")]
+        public int Rule { get; }
+
+        [JsonShort("rjl")]
+        public RejectionLevel RejectionLevel { get; }
+
+        [JsonShort("dsc")]
+        public string Description { get; }
+
+        internal static string CreateId(string context, int rule)
+        {
+            return context + "-" + rule;
+        }
+
+        private static RejectionLevel ToRejectionLevel(ValidationLevel level)
+        {
+            switch (level)
+            {
+                case ValidationLevel.File:
+                case ValidationLevel.Structural:
+                    return RejectionLevel.File;
+                case ValidationLevel.Transaction:
+                case ValidationLevel.HIERARCHY:
+                case ValidationLevel.COMPLETELY:
+                case ValidationLevel.Exceptional:
+                    return RejectionLevel.Transaction;
+                case ValidationLevel.Record:
+                case ValidationLevel.Rejection:
+                case ValidationLevel.Semantical:
+                case ValidationLevel.Error:
+                    return RejectionLevel.Record;
+                default:
+                    return RejectionLevel.Field;
+            }
+        }
+
+        public override string ToString()
+        {
+            return Id;
+        }
+    }
+
+    /// <summary>
+    /// Hands out the single ValidationMessageType of each id; a type is known once a rule has used it.
+    /// </summary>
+    public class ValidationMessageTypeProvider
+    {
+        public static ValidationMessageTypeProvider Instance { get; } = new ValidationMessageTypeProvider();
+
+        private readonly Dictionary<string, ValidationMessageType> _types = new Dictionary<string, ValidationMessageType>();
+
+        private ValidationMessageTypeProvider() { }
+
+        public IEnumerable<ValidationMessageType> AllValidationMessageTypes
+        {
+            get { lock (_types) return _types.Values.OrderBy(t => t.Context).ThenBy(t => t.Rule).ToList(); }
+        }
+
+        public ValidationMessageType GetById(string id)
+        {
+            lock (_types)
+            {
+                _types.TryGetValue(id ?? string.Empty, out var type);
+                return type;
+            }
+        }
+
+        internal ValidationMessageType Get(string context, ValidationLevel level, int rule)
+        {
+            lock (_types)
+            {
+                var id = ValidationMessageType.CreateId(context, rule);
+                if (!_types.TryGetValue(id, out var type))
+                {
+                    type = new ValidationMessageType(context, level, rule);
+                    _types.Add(id, type);
+                }
+                return type;
+            }
+        }
+    }
+}

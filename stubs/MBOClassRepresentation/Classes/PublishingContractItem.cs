@@ -1,0 +1,64 @@
+// Stand-in for the host program's business-object model (not published), written from its callers
+// (003_CwrParserModel, 004_CwrParserPlugin).
+
+using System.Collections.Generic;
+using MBOClassRepresentation.Individuals;
+
+namespace MBOClassRepresentation.Classes
+{
+    /// <summary>
+    /// A publisher's contract on a work: either in a publisher chain (original publisher, with
+    /// administrators/sub-publishers as children) or representing an author's share.
+    /// </summary>
+    public class PublishingContractItem
+    {
+        private PublishingContractItem(Publisher publisher, Work work)
+        {
+            Publisher = publisher;
+            Work = work;
+            SubPublishingContractItems = new List<PublishingContractItem>();
+        }
+
+        /// <summary>
+        /// Contract in a publisher chain; a non-null parent gets the new item in its
+        /// SubPublishingContractItems. Not added to publisher.OwnsWorkRightShares (callers do that).
+        /// </summary>
+        public static PublishingContractItem Create(Publisher publisher, PublishingContractItem parent, Work work)
+        {
+            var item = new PublishingContractItem(publisher, work);
+            item.Parent = parent;
+            if (parent != null)
+                parent.SubPublishingContractItems.Add(item);
+            return item;
+        }
+
+        /// <summary>
+        /// Publisher representing an author's share; registers itself in
+        /// authorWorkRightShare.PublishersRepresentAuthor.
+        /// </summary>
+        public static PublishingContractItem Create(Publisher publisher, AuthorWorkRightShare authorWorkRightShare, Work work)
+        {
+            var item = new PublishingContractItem(publisher, work);
+            item.AuthorWorkRightShare = authorWorkRightShare;
+            if (authorWorkRightShare != null)
+                authorWorkRightShare.PublishersRepresentAuthor.Add(item);
+            return item;
+        }
+
+        public Publisher Publisher { get; }
+        public Work Work { get; }
+        /// <summary>The original publisher's contract for administrators and sub-publishers; else null.</summary>
+        public PublishingContractItem Parent { get; private set; }
+        public IList<PublishingContractItem> SubPublishingContractItems { get; }
+        /// <summary>The author share this contract represents, if created for one.</summary>
+        public AuthorWorkRightShare AuthorWorkRightShare { get; private set; }
+
+        public EnumPublisherRole PublisherRole { get; set; }
+        public EnumPublisherAgreementType PublisherAgreementType { get; set; }
+        public string AgreementNumberByPublisher { get; set; }
+        public string AgreementNumberBySociety { get; set; }
+        public string InternationalStandardAgreementCode { get; set; }
+        public bool? FirstRecordingRefusal { get; set; }
+        public EnumUsaLicenceIndicator UsaLicenceIndicator { get; set; }
+    }
+}

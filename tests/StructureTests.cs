@@ -1,0 +1,114 @@
+using System.Linq;
+using CwrParser.Model.DetailRecords;
+using CwrParser.Model.Hierarchy;
+using SeldeTo.EDI;
+using Xunit;
+
+namespace CwrValidator.Tests
+{
+    /// <summary>
+    /// Each CWR transaction type is built into its transaction and information classes.
+    /// </summary>
+    public class StructureTests
+    {
+        private static T SingleTransaction<T>(BradetroEDIParserResult result, int group = 0) where T : class
+        {
+            return Assert.IsType<T>(Assert.Single(result.Hierarchy.Groups[group].Transactions));
+        }
+
+        [Fact]
+        public void NwrBuildsPublisherChainWritersAndDetails()
+        {
+            var result = TestData.CreateManager().Parse(TestData.Path("CW240010_SAM_GEM.V21"), false, null);
+            var work = SingleTransaction<Transaction_WorkNWR>(result);
+
+            Assert.Equal("SAMPLE SONG", work.TransactionHeader.WorkTitle);
+            Assert.Equal("SW0001", work.TransactionHeader.SubmitterWorkNumber);
+            Assert.Equal("T0345246801", work.TransactionHeader.Iswc);
+            Assert.Equal("POP", work.TransactionHeader.MusicalWorkDistributionCategory);
+
+            var chain = Assert.Single(work.ControlledPublisherInformations);
+            Assert.Equal("E", chain.OriginalPublisherInformation.SPU_PublisherControlledBySubmitter.PublisherType);
+            Assert.Equal("EDITION SAMPLE NPN", chain.OriginalPublisherInformation.NPN_NonRomanAlphabetPublisherName.PublisherName);
+            Assert.Equal("2136", Assert.Single(chain.OriginalPublisherInformation.SPT_PublisherTerritoriesOfControl).TisNumericCode);
+            Assert.Equal("ADMIN SAMPLE", Assert.Single(chain.AdministratorInformations).SPU_PublisherControlledBySubmitter.PublisherName);
+            var sub = Assert.Single(chain.SubpublisherInformations);
+            Assert.Equal("02500", Assert.Single(sub.SPT_PublisherTerritoriesOfControl).PrCollectionShare);
+            Assert.Equal("SUBADMIN SAMPLE", Assert.Single(sub.AdministeringSubPublishers).SPU_PublisherControlledBySubmitter.PublisherName);
+            Assert.Equal("OTHER PUBLISHER", Assert.Single(work.OPU_OtherPublishers).PublisherName);
+
+            Assert.Equal(2, work.ControlledWriterInformations.Count);
+            var writer = work.ControlledWriterInformations[1];
+            Assert.Equal("AUTHOR", writer.SWR_WriterControlledBySubmitter.WriterLastName);
+            Assert.Equal("02500", writer.SWR_WriterControlledBySubmitter.PrOwnershipShare);
+            Assert.Single(writer.SWT_WriterTerritoriesOfControl);
+            Assert.Equal("W00000002", Assert.Single(writer.PWR_PublishersForWriter).WriterIpNumber);
+            Assert.Equal("OTTO", Assert.Single(work.OWR_OtherWriters).WriterFirstName);
+
+            Assert.Equal("AT", Assert.Single(work.ALT_AlternateTitleRecords).TitleType);
+            Assert.Equal("THE PERFORMERS", Assert.Single(work.PER_PerformingArtists).PerformingArtistLastName);
+            Assert.Equal("DEA122300001", work.REC_RecordingDetail.Isrc);
+            Assert.Equal("SAMPLE FILM", work.ORN_WorkOrigin.ProductionTitle);
+            Assert.Equal("PIA", Assert.Single(Assert.Single(work.InstrumentationInformations).IND_InstrumentationDetails).InstrumentCode);
+            Assert.Equal("SAMPLE COMPONENT", Assert.Single(work.InformationsForComponents).COM_CompositeComponent.Title);
+            Assert.Equal("SAMPLE NOTE", Assert.Single(work.ARI_AdditionalRelatedInformations).Note);
+        }
+
+        [Fact]
+        public void RevIswAndExcWithEwtEachBuildTheirTransaction()
+        {
+            var result = TestData.CreateManager().Parse(TestData.Path("CW240011_SAM_GEM.V21"), false, null);
+
+            Assert.Equal(3, result.Hierarchy.Groups.Count);
+            Assert.Equal("REVISED SONG", SingleTransaction<Transaction_WorkREV>(result, 0).TransactionHeader.WorkTitle);
+            Assert.Equal("SW0003", SingleTransaction<Transaction_WorkISW>(result, 1).TransactionHeader.SubmitterWorkNumber);
+            var exc = SingleTransaction<Transaction_WorkEXC>(result, 2);
+            Assert.Equal("ENTIRE WORK", exc.InformationForExcerpts.EWT_EntireWorkTitleForExcerpts.EntireWorkTitle);
+        }
+
+        [Fact]
+        public void AgrBuildsEveryTerritoryBlockWithItsParties()
+        {
+            var result = TestData.CreateManager().Parse(TestData.Path("CW240012_SAM_GEM.V21"), false, null);
+            var agr = SingleTransaction<Transaction_AGR>(result);
+
+            Assert.Equal("OS", agr.AGR_Transaction_Record.AgreementType);
+            Assert.Equal("20230101", agr.AGR_Transaction_Record.AgreementStartDate);
+            Assert.Equal("S", agr.AGR_Transaction_Record.SalesOrManufactureClause);
+            Assert.Equal(new[] { "2136", "0276" }, agr.Territory_Information.Select(t => Assert.Single(t.TER_TerritoryInAgreement).TisNumericCode));
+            foreach (var block in agr.Territory_Information)
+            {
+                Assert.Equal(new[] { "EDITION SAMPLE", "SECOND ASSIGNOR" }, block.AssignorInformations.Select(a => a.IPA_InterestedPartyOfAgreement.InterestedPartyLastName));
+                Assert.Equal("EDITION NPA", block.AssignorInformations[0].NPA_NonRomanAlphabetAgreementPartyName.InterestedPartyName);
+                Assert.Equal(new[] { "SUBPUB SAMPLE", "SECOND ACQUIRER" }, block.AcquirerInformations.Select(a => a.IPA_InterestedPartyOfAgreement.InterestedPartyLastName));
+            }
+            Assert.Empty(agr.ValidationResult);
+        }
+
+        [Fact]
+        public void AckCarriesItsWorkAndMsgAttachesToTheFollowingRecord()
+        {
+            var result = TestData.CreateManager().Parse(TestData.Path("CW240013_GEM_SAM.V21"), false, null);
+            var transactions = result.Hierarchy.Groups[0].Transactions;
+
+            var ack = Assert.IsType<Transaction_ACK4NWR>(transactions[0]);
+            Assert.Equal("AS", ack.ACK_AcknowledgementOfTransaction.TransactionStatus);
+            Assert.Equal("SW0001", ack.Transaction_WorkNWR.TransactionHeader.SubmitterWorkNumber);
+            Assert.Equal("FIELD CORRECTED", Assert.Single(ack.Transaction_WorkNWR.TransactionHeader.Messages).MessageText);
+            Assert.Single(ack.Transaction_WorkNWR.ControlledWriterInformations);
+
+            var rejected = Assert.IsType<Transaction_ACK4REV>(transactions[1]);
+            Assert.Equal("RJ", rejected.ACK_AcknowledgementOfTransaction.TransactionStatus);
+            Assert.Contains(rejected.Records, r => r.RecordType == "MSG");
+            Assert.Equal(0, result.Log.CountByType(DevFsFunctions.Logging.EnumLogLevel.Error));
+        }
+
+        [Fact]
+        public void SocBuildsItsTransaction()
+        {
+            var result = TestData.CreateManager().Parse(TestData.Path("CW240014_GEM_SAM.V21"), false, null);
+
+            Assert.Equal("SW0001", SingleTransaction<Transaction_SOC>(result).Records[0] is CwrParser.Model.TransactionHeaderRecords.SOC_Transaction_Record soc ? soc.SubmitterCreationNumber : null);
+        }
+    }
+}
