@@ -14,7 +14,7 @@ namespace CwrValidator.Tests
         [Fact]
         public void EnvelopeOnlyFileGivesOneGroupThroughEveryOverload()
         {
-            var file = TestData.Path("CW240001_ABC_DEF.V21");
+            var file = TestData.Path("CW240001SAM_GEM.V21");
             var manager = TestData.CreateManager();
 
             var results = new List<BradetroEDIParserResult>
@@ -39,10 +39,10 @@ namespace CwrValidator.Tests
         [Fact]
         public void StructuralFaultsBecomeFileMessagesAndUnknownLinesAreSkipped()
         {
-            var noTrailer = TestData.CreateManager().Parse(TestData.Path("CW240002_ABC_DEF.V21"), false, null);
+            var noTrailer = TestData.CreateManager().Parse(TestData.Path("CW240002SAM_GEM.V21"), false, null);
             Assert.Contains(noTrailer.ValidationResult.Items, m => m.ValidationMessageType.Id == "File-4");
 
-            var unknownLine = TestData.CreateManager().Parse(TestData.Path("CW240003_ABC_DEF.V21"), false, null);
+            var unknownLine = TestData.CreateManager().Parse(TestData.Path("CW240003SAM_GEM.V21"), false, null);
             Assert.Contains(unknownLine.ValidationResult.Items, m => m.ValidationMessageType.Id == "Prefix-1" && m.Reason.Contains("[XYZ]"));
             Assert.DoesNotContain(unknownLine.Flat, r => r.RecordType == "XYZ");
             Assert.Equal(1, unknownLine.Log.CountByType(EnumLogLevel.Error));
@@ -51,7 +51,7 @@ namespace CwrValidator.Tests
         [Fact]
         public void MissingFileGivesResultWithLoggedError()
         {
-            var result = TestData.CreateManager().Parse(TestData.Path("CW249999_NOT_HERE.V21"), true, null);
+            var result = TestData.CreateManager().Parse(TestData.Path("CW249999NOT_HER.V21"), true, null);
 
             Assert.NotNull(result);
             Assert.Null(result.Hierarchy);
@@ -62,7 +62,7 @@ namespace CwrValidator.Tests
         public void ShortLineNamesTheFieldPositions()
         {
             var rows = new[] { "HDRPB000000123SAMPLE" };
-            var result = TestData.CreateManager().Parse(rows, "CW240004_ABC_DEF.V21", false, null);
+            var result = TestData.CreateManager().Parse(rows, "CW240004SAM_GEM.V21", false, null);
 
             Assert.Contains(result.ValidationResult.Items, m => m.Reason.Contains("[SenderName] is marked from [15] to [59]"));
         }

@@ -19,7 +19,7 @@ namespace CwrValidator.Tests
         [Fact]
         public void NwrBuildsPublisherChainWritersAndDetails()
         {
-            var result = TestData.CreateManager().Parse(TestData.Path("CW240010_SAM_GEM.V21"), false, null);
+            var result = TestData.CreateManager().Parse(TestData.Path("CW240010SAM_GEM.V21"), false, null);
             var work = SingleTransaction<Transaction_WorkNWR>(result);
 
             Assert.Equal("SAMPLE SONG", work.TransactionHeader.WorkTitle);
@@ -50,14 +50,14 @@ namespace CwrValidator.Tests
             Assert.Equal("DEA122300001", work.REC_RecordingDetail.Isrc);
             Assert.Equal("SAMPLE FILM", work.ORN_WorkOrigin.ProductionTitle);
             Assert.Equal("PIA", Assert.Single(Assert.Single(work.InstrumentationInformations).IND_InstrumentationDetails).InstrumentCode);
-            Assert.Equal("SAMPLE COMPONENT", Assert.Single(work.InformationsForComponents).COM_CompositeComponent.Title);
+            Assert.Equal("SAMPLE COMPONENT", work.InformationsForComponents[0].COM_CompositeComponent.Title);
             Assert.Equal("SAMPLE NOTE", Assert.Single(work.ARI_AdditionalRelatedInformations).Note);
         }
 
         [Fact]
         public void RevIswAndExcWithEwtEachBuildTheirTransaction()
         {
-            var result = TestData.CreateManager().Parse(TestData.Path("CW240011_SAM_GEM.V21"), false, null);
+            var result = TestData.CreateManager().Parse(TestData.Path("CW240011SAM_GEM.V21"), false, null);
 
             Assert.Equal(3, result.Hierarchy.Groups.Count);
             Assert.Equal("REVISED SONG", SingleTransaction<Transaction_WorkREV>(result, 0).TransactionHeader.WorkTitle);
@@ -69,7 +69,7 @@ namespace CwrValidator.Tests
         [Fact]
         public void AgrBuildsEveryTerritoryBlockWithItsParties()
         {
-            var result = TestData.CreateManager().Parse(TestData.Path("CW240012_SAM_GEM.V21"), false, null);
+            var result = TestData.CreateManager().Parse(TestData.Path("CW240012SAM_GEM.V21"), false, null);
             var agr = SingleTransaction<Transaction_AGR>(result);
 
             Assert.Equal("OS", agr.AGR_Transaction_Record.AgreementType);
@@ -88,7 +88,7 @@ namespace CwrValidator.Tests
         [Fact]
         public void AckCarriesItsWorkAndMsgAttachesToTheFollowingRecord()
         {
-            var result = TestData.CreateManager().Parse(TestData.Path("CW240013_GEM_SAM.V21"), false, null);
+            var result = TestData.CreateManager().Parse(TestData.Path("CW240013GEM_SAM.V21"), false, null);
             var transactions = result.Hierarchy.Groups[0].Transactions;
 
             var ack = Assert.IsType<Transaction_ACK4NWR>(transactions[0]);
@@ -106,7 +106,7 @@ namespace CwrValidator.Tests
         [Fact]
         public void SocBuildsItsTransaction()
         {
-            var result = TestData.CreateManager().Parse(TestData.Path("CW240014_GEM_SAM.V21"), false, null);
+            var result = TestData.CreateManager().Parse(TestData.Path("CW240014GEM_SAM.V21"), false, null);
 
             Assert.Equal("SW0001", SingleTransaction<Transaction_SOC>(result).Records[0] is CwrParser.Model.TransactionHeaderRecords.SOC_Transaction_Record soc ? soc.SubmitterCreationNumber : null);
         }

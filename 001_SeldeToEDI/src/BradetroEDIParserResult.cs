@@ -126,10 +126,10 @@ namespace SeldeTo.EDI
 			{
 				if (Hierarchy != null)
 				{
-					// Walks the object graph by reflection, starting at the hierarchy. The visited
-					// set stops cycles and shared nodes from being walked twice, and messages come
-					// back lazily in no fixed order.
-					HashSet<object> toVisit = new HashSet<object> { Hierarchy };
+					// Walks the object graph by reflection, starting at the hierarchy and the file's
+					// own messages. The visited set stops cycles and shared nodes from being walked
+					// twice, and messages come back lazily in no fixed order.
+					HashSet<object> toVisit = new HashSet<object> { Hierarchy, ValidationResult };
 					HashSet<object> visited = new HashSet<object>();
 
 					while (toVisit.Count > 0)

@@ -1,0 +1,107 @@
+using System.IO;
+using System.Linq;
+using DevFsFunctions.Logging;
+using Xunit;
+
+namespace CwrValidator.Tests
+{
+    /// <summary>
+    /// Validation through Parse with a CwrValidationManager: a valid file stays clean, each broken
+    /// rule is reported on its record and field.
+    /// </summary>
+    public class ValidationTests
+    {
+        [Fact]
+        public void ValidNwrFileGivesNoMessages()
+        {
+            var result = TestData.ParseValidated("CW240015SAM_GEM.V21");
+
+            Assert.Equal(1, result.TransactionCount);
+            Assert.Empty(result.AllValidationMessages);
+            Assert.Equal(0, result.Log.CountByType(EnumLogLevel.Error));
+        }
+
+        [Theory]
+        [InlineData("CW240020SAM_GEM.V21", "HDR-3", "HDR", "SenderID")]
+        [InlineData("CW240021SAM_GEM.V21", "GRH-2", "GRH", "TransactionTypeVersionNumber")]
+        [InlineData("CW240021SAM_GEM.V21", "GRT-2", "GRT", "TransactionCount")]
+        [InlineData("CW240021SAM_GEM.V21", "GRT-3", "GRT", "RecordCount")]
+        [InlineData("CW240021SAM_GEM.V21", "TRL-3", "TRL", "RecordCount")]
+        [InlineData("CW240022SAM_GEM.V21", "NWR/REV/ISW/EXC-4", "SPU", "PrOwnershipShare")]
+        [InlineData("CW240022SAM_GEM.V21", "NWR/REV/ISW/EXC-9", "SWR", "PrOwnershipShare")]
+        [InlineData("CW240023SAM_GEM.V21", "SPT-13", "SPT", "SequenceNumber")]
+        [InlineData("CW240023SAM_GEM.V21", "SPU-5", "SPU", "PublisherType")]
+        [InlineData("CW240024SAM_GEM.V21", "SWR-1", "SWR", "InterestedPartyNumber")]
+        [InlineData("CW240024SAM_GEM.V21", "SWT-3", "SWT", "PrCollectionShare")]
+        [InlineData("CW240024SAM_GEM.V21", "PWR-1", "PWR", "PublisherIpNumber")]
+        [InlineData("CW240025SAM_GEM.V21", "OPU-27", "OPU", "SpecialAgreementsIndicator")]
+        [InlineData("CW240025SAM_GEM.V21", "OWR-6", "OWR", "WriterUnknownIndicator")]
+        [InlineData("CW240025SAM_GEM.V21", "ALT-1", "ALT", "TitleType")]
+        [InlineData("CW240026SAM_GEM.V21", "Field-1", "NWR", "WorkTitle")]
+        [InlineData("CW240026SAM_GEM.V21", "Field-2", "HDR", "CreationDate")]
+        [InlineData("CW240026SAM_GEM.V21", "Field-3", "NWR", "LanguageCode")]
+        [InlineData("CW240027SAM_GEM.V21", "AGR-5", "IPA", "PerformingRightsShare")]
+        [InlineData("CW240027SAM_GEM.V21", "AGR-7", "AGR", "RetentionEndDate")]
+        [InlineData("CW240027SAM_GEM.V21", "IPA-3", "IPA", "PerformingRightsShare")]
+        [InlineData("CW240028GEM_SAM.V21", "ACK-9", "ACK", "CreationTitle")]
+        public void BrokenRuleIsReportedOnItsRecordAndField(string file, string ruleId, string recordType, string field)
+        {
+            var result = TestData.ParseValidated(file);
+
+            var messages = result.AllValidationMessages.Where(m => m.ValidationMessageType.Id == ruleId).ToList();
+            Assert.NotEmpty(messages);
+            Assert.Contains(messages, m => m.ValidatedFields.Items.Any(f => f.TargetRecord.RecordType == recordType && f.TargetProperty?.Name == field));
+        }
+
+        [Fact]
+        public void EveryWorkSharingASubmitterWorkNumberIsWarned()
+        {
+            var result = TestData.ParseValidated("CW240022SAM_GEM.V21");
+
+            var warned = result.AllValidationMessages.Where(m => m.ValidationMessageType.Id == "NWR/REV/ISW/EXC-3")
+                .Select(m => m.ValidatedFields.Items.Single().TargetRecord).Distinct();
+            Assert.Equal(2, warned.Count());
+        }
+
+        [Fact]
+        public void WronglyNamedFileGivesFilenameMessagesAmongAllMessages()
+        {
+            var rows = File.ReadAllLines(TestData.Path("CW240015SAM_GEM.V21"));
+            var manager = TestData.CreateManager(out var validationManager);
+
+            var wrongName = manager.Parse(rows, "SAMPLE.V22", false, validationManager);
+            var ids = wrongName.AllValidationMessages.Select(m => m.ValidationMessageType.Id).ToList();
+            Assert.Equal(new[] { "Filename-1", "Filename-2", "Filename-3", "Filename-4", "Filename-5" }, ids.Where(i => i.StartsWith("Filename")).OrderBy(i => i));
+            Assert.All(wrongName.ValidationResult.Items, m => Assert.Contains(m, wrongName.AllValidationMessages));
+
+            var noExtension = manager.Parse(rows, "CW240015SAM_GEM", false, validationManager);
+            Assert.Equal("", noExtension.Version);
+            Assert.Contains(noExtension.AllValidationMessages, m => m.ValidationMessageType.Id == "Filename-1");
+        }
+
+        [Fact]
+        public void FileWithParseErrorIsNotValidated()
+        {
+            var result = TestData.ParseValidated("CW240029SAM_GEM.V21");
+
+            Assert.Equal(1, result.Log.CountByType(EnumLogLevel.Error));
+            Assert.Equal(new[] { "Prefix-1" }, result.AllValidationMessages.Select(m => m.ValidationMessageType.Id));
+        }
+
+        [Fact]
+        public void ParentsLeadFromEveryRecordToTheTransmission()
+        {
+            var manager = TestData.CreateManager(out var validationManager);
+            var result = manager.Parse(TestData.Path("CW240012SAM_GEM.V21"), false, validationManager);
+            var agreement = (CwrParser.Model.Hierarchy.Transaction_AGR)result.Hierarchy.Groups[0].Transactions[0];
+            var assignor = agreement.Territory_Information[1].AssignorInformations[0];
+
+            Assert.Same(assignor, validationManager.GetParent(assignor.NPA_NonRomanAlphabetAgreementPartyName));
+            Assert.Same(agreement.Territory_Information[1], validationManager.GetParent(assignor));
+            Assert.Same(agreement, validationManager.GetTransaction(assignor.IPA_InterestedPartyOfAgreement));
+            Assert.Same(result.Hierarchy.Groups[0], validationManager.GetParent(agreement));
+            Assert.Same(result.Hierarchy, validationManager.GetParent(result.Hierarchy.Trailer));
+            Assert.Null(validationManager.GetParent(result.Hierarchy));
+        }
+    }
+}
