@@ -22,9 +22,9 @@ namespace DrabeTix.MainViews
         }
 
         /// <summary>
-        /// The status is green when there are no severe errors or warnings, red when any severe
-        /// error exists, and orange when there are only warnings. Severe errors are checked first,
-        /// so a log with both is red. Other log levels do not affect the status.
+        /// The status is green when there are no errors or warnings, red when any error exists,
+        /// and orange when there are only warnings. Errors are checked first, so a log with both
+        /// is red. Other log levels (Critical and Escalation too) do not affect the status.
         /// </summary>
         public void Init(BradetroEDIParserResult bradetroEDIParserResult)
         {
@@ -32,13 +32,13 @@ namespace DrabeTix.MainViews
             TextBlock_FileName.Text = bradetroEDIParserResult.FileName;
 
             // Parser status
-            if (bradetroEDIParserResult.Log.CountByType(EnumLogLevel.SevereError) +
+            if (bradetroEDIParserResult.Log.CountByType(EnumLogLevel.Error) +
                 bradetroEDIParserResult.Log.CountByType(EnumLogLevel.Warning) == 0)
             {
                 TextBlock_ParserStatus.Text = "successfully parsed.";
                 Rectangle_OverallResult.Fill = new SolidColorBrush( Color.FromRgb(0x00, 0x66, 0x00));
             }
-            else if (bradetroEDIParserResult.Log.CountByType(EnumLogLevel.SevereError) > 0)
+            else if (bradetroEDIParserResult.Log.CountByType(EnumLogLevel.Error) > 0)
             {
                 TextBlock_ParserStatus.Text = "parsed with severe errors. Importet results, if any, will probably be erroneous.";
                 Rectangle_OverallResult.Fill = new SolidColorBrush(Color.FromRgb(0x99, 0x00, 0x00));
