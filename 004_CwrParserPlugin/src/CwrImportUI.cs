@@ -142,7 +142,7 @@ namespace CwrParserPlugin
             Grid_Header.Visibility = Visibility.Visible;
 
             TextBlock_ViewImportLog_Details.Text = bradetroEDIParserResult.Log.CountByType(DevFsFunctions.Logging.EnumLogLevel.Error).ToString() + " errors, "
-                + bradetroEDIParserResult.Log.CountByType(DevFsFunctions.Logging.EnumLogLevel.Warn).ToString() + " warnings";
+                + bradetroEDIParserResult.Log.CountByType(DevFsFunctions.Logging.EnumLogLevel.Warning).ToString() + " warnings";
 
             TextBlock_ViewValidationResult_Details.Text = vMsgsCount.ToString() + " validation messages";
             TextBlock_ViewCwrData_Details.Text = bradetroEDIParserResult.TransactionCount.ToString() + " transactions";
@@ -171,7 +171,7 @@ namespace CwrParserPlugin
 
             // display log info if we have schema or validation errors
             if (bradetroEDIParserResult.Log.CountByType(DevFsFunctions.Logging.EnumLogLevel.Error) == 0
-                && bradetroEDIParserResult.Log.CountByType(DevFsFunctions.Logging.EnumLogLevel.Warn) == 0)
+                && bradetroEDIParserResult.Log.CountByType(DevFsFunctions.Logging.EnumLogLevel.Warning) == 0)
                 DisplayValidationResult();
             else
                 DisplayImportLog();

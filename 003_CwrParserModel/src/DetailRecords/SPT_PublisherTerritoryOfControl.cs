@@ -208,9 +208,8 @@ namespace CwrParser.Model.DetailRecords
             r.MrCollectionShare = Converter.Double2Cwr(collectionShare.CollectionShareMechanical, 5, 2, log);
             r.SrCollectionShare = Converter.Double2Cwr(collectionShare.CollectionShareSynchronisation, 5, 2, log);
             r.InclusionExclusionIndicator = include ? "I" : "E";
-            // The TIS code is written without padding; the numeric default format on the field is
-            // left to format it for the four-character slot.
-            r.TisNumericCode =tisCode.ToString();
+            // The TIS code is zero-padded to its four-character slot, so Germany is "0276".
+            r.TisNumericCode =tisCode.ToString("0000");
             r.ShareChanges = Converter.NullableBool2Cwr(collectionShare.SharesChange, false);
             r.SequenceNumber = sequenceNumber.ToString("000");
 

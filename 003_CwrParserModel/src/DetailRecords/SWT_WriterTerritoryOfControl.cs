@@ -126,8 +126,7 @@ namespace CwrParser.Model.DetailRecords
 
         /// <summary>
         /// Builds an SWT from catalogue shares and advances the caller's counter, so consecutive
-        /// calls number records 1, 2, 3 and so on. The number is written without padding, so 1
-        /// becomes "1", not "001".
+        /// calls number records 001, 002, 003 and so on.
         /// </summary>
         public static SWT_WriterTerritoryOfControl Create(CollectionShare collectionShare, Author author, ref int sequenceNumber, bool include, int tisCode, DevFsFunctions.Logging.Log log)
         {
@@ -140,10 +139,10 @@ namespace CwrParser.Model.DetailRecords
             // The include flag maps true to "I" and false to "E". The shares are copied either
             // way.
             swtr.InclusionExclusionIndicator = include ? "I" : "E";
-            swtr.TisNumericCode = tisCode.ToString();
+            swtr.TisNumericCode = tisCode.ToString("0000");
             // A null SharesChange is passed as-is with false as the second argument.
             swtr.SharesChange = Functions.Converter.NullableBool2Cwr(collectionShare.SharesChange, false);
-            swtr.SequenceNumber = sequenceNumber.ToString();
+            swtr.SequenceNumber = sequenceNumber.ToString("000");
             sequenceNumber++;
             return swtr;
         }

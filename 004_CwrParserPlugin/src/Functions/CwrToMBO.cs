@@ -123,9 +123,9 @@ namespace CwrParserPlugin.Functions
             {
                 foreach (CwrTransactionBase transaction in group.Transactions)
                 {
-                    // Sums the record count of every transaction, not the number of transactions.
-                    // This total is the denominator for the progress percentage below.
-                    transCount += transaction.Records.Count();
+                    // The number of transactions is the denominator for the progress percentage
+                    // below.
+                    transCount++;
                 }
             }
 
@@ -422,7 +422,12 @@ namespace CwrParserPlugin.Functions
             string recipientCreationNumber = transaction.ACK_AcknowledgementOfTransaction.RecipientCreationNumber;
 
             // The acknowledged NWR is converted like a plain work registration. Only the work
-            // number source is different.
+            // number source is different. An acknowledgement without its work is only logged.
+            if (transaction.Transaction_WorkNWR == null)
+            {
+                result.Log.Add("Acknowledgement [" + recipientCreationNumber + "] carries no work.", EnumLogLevel.Notice, LogMsgType.DataNotSet);
+                return;
+            }
             WorkRegistration2MBO(transaction.Transaction_WorkNWR, result, society, recipientCreationNumber);
 
             if (transaction.Transaction_WorkEXC != null)
@@ -443,6 +448,11 @@ namespace CwrParserPlugin.Functions
             // get the registration number from the acknowledgement transaction
             string recipientCreationNumber = transaction.ACK_AcknowledgementOfTransaction.RecipientCreationNumber;
 
+            if (transaction.Transaction_WorkREV == null)
+            {
+                result.Log.Add("Acknowledgement [" + recipientCreationNumber + "] carries no work.", EnumLogLevel.Notice, LogMsgType.DataNotSet);
+                return;
+            }
             WorkRegistration2MBO(transaction.Transaction_WorkREV, result, society, recipientCreationNumber);
 
             if (transaction.Transaction_WorkEXC != null)

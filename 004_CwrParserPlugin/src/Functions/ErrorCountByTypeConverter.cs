@@ -21,7 +21,7 @@ namespace CwrParserPlugin.Functions
                             return log.CountByType(EnumLogLevel.Warning);
                          else
                             if (parameter.ToString().Equals("Info"))
-                                return log.CountByType(EnumLogLevel.Information);
+                                return log.CountByType(EnumLogLevel.Info);
                             else
                                 if (parameter.ToString().Equals("Undefined"))
                                     return log.CountByType(EnumLogLevel.Undefined);

@@ -4,7 +4,7 @@ using System.Linq;
 using MBOClassRepresentation;
 using SeldeTo;
 using MBOClassRepresentation.Individuals;
-using IxraRiaFunctions.Logging;
+using DevFsFunctions.Logging;
 using CwrParser.Model;
 using CwrParser.Model.DetailRecords;
 using CwrParser;
@@ -42,14 +42,14 @@ namespace CwrParserPlugin.Functions
 
             // With no society set, the field gets "000". When a society is set but the code list
             // has no matching name, the field is null instead of "000".
-            swrOwrRecord.PrAffiliationSocietyNumber = ownershipShareAuthor.PerformanceShareSociety != null ? bradetroCodes.GetInformationByName("Society Code", ownershipShareAuthor.PerformanceShareSociety.NameDisplay, log)?.Name : "000";
+            swrOwrRecord.PrAffiliationSocietyNumber = ownershipShareAuthor.PerformanceShareSociety != null ? bradetroCodes.GetInformationByName("Society Code", ownershipShareAuthor.PerformanceShareSociety.NameDisplay, log)?.Code : "000";
             // Shares are written as 5 characters with 2 implied decimals, so a share of 33.33
             // becomes "03333" when Converter.Double2Cwr pads with zeros.
             swrOwrRecord.PrOwnershipShare = Converter.Double2Cwr(ownershipShareAuthor.OwnershipSharePerformance, 5, 2, log);
 
-            swrOwrRecord.MrSociety = ownershipShareAuthor.MechanicalShareSociety != null ? bradetroCodes.GetInformationByName("Society Code", ownershipShareAuthor.MechanicalShareSociety.NameDisplay, log)?.Name : "000";
+            swrOwrRecord.MrSociety = ownershipShareAuthor.MechanicalShareSociety != null ? bradetroCodes.GetInformationByName("Society Code", ownershipShareAuthor.MechanicalShareSociety.NameDisplay, log)?.Code : "000";
             swrOwrRecord.MrOwnershipShare = Converter.Double2Cwr(ownershipShareAuthor.OwnershipShareMechanical, 5, 2, log);
-            swrOwrRecord.SrSociety = ownershipShareAuthor.SynchronisationShareSociety != null ? bradetroCodes.GetInformationByName("Society Code", ownershipShareAuthor.SynchronisationShareSociety.NameDisplay, log)?.Name : "000";
+            swrOwrRecord.SrSociety = ownershipShareAuthor.SynchronisationShareSociety != null ? bradetroCodes.GetInformationByName("Society Code", ownershipShareAuthor.SynchronisationShareSociety.NameDisplay, log)?.Code : "000";
             swrOwrRecord.SrOwnershipShare = Converter.Double2Cwr(ownershipShareAuthor.OwnershipShareSynchronisation, 5, 2, log);
             swrOwrRecord.ReversionaryIndicator = Converter.NullableBool2Cwr(ownershipShareAuthor.ReversionaryRights, false);
             // A null flag counts as false, so the field is always "Y" or "N" and never empty.
@@ -85,11 +85,11 @@ namespace CwrParserPlugin.Functions
             spuOpuRecord.SubmitterAgreementNumber = publishingContractItem.AgreementNumberByPublisher;
             // Unlike the writer records, a missing publisher society is not replaced by "000". The
             // name lookup receives null and the field ends up with whatever the lookup returns.
-            spuOpuRecord.PrAffiliationSocietyNumber = bradetroCodes.GetInformationByName("Society Code", ownershipSharePublisher.PerformanceShareSociety?.NameDisplay, log)?.Name;
+            spuOpuRecord.PrAffiliationSocietyNumber = bradetroCodes.GetInformationByName("Society Code", ownershipSharePublisher.PerformanceShareSociety?.NameDisplay, log)?.Code;
             spuOpuRecord.PrOwnershipShare = Converter.Double2Cwr(ownershipSharePublisher.OwnershipSharePerformance, 5, 2, log);
-            spuOpuRecord.MrSociety = bradetroCodes.GetInformationByName("Society Code", ownershipSharePublisher.MechanicalShareSociety?.NameDisplay, log)?.Name;
+            spuOpuRecord.MrSociety = bradetroCodes.GetInformationByName("Society Code", ownershipSharePublisher.MechanicalShareSociety?.NameDisplay, log)?.Code;
             spuOpuRecord.MrOwnershipShare = Converter.Double2Cwr(ownershipSharePublisher.OwnershipShareMechanical, 5, 2, log);
-            spuOpuRecord.SrSociety = bradetroCodes.GetInformationByName("Society Code", ownershipSharePublisher.SynchronisationShareSociety?.NameDisplay, log)?.Name;
+            spuOpuRecord.SrSociety = bradetroCodes.GetInformationByName("Society Code", ownershipSharePublisher.SynchronisationShareSociety?.NameDisplay, log)?.Code;
             spuOpuRecord.SrOwnershipShare = Converter.Double2Cwr(ownershipSharePublisher.OwnershipShareSynchronisation, 5, 2, log);
             spuOpuRecord.SpecialAgreementsIndicator = OwnershipShare2SpecialAgreement(ownershipSharePublisher, log);
             spuOpuRecord.FirstRecordingRefusalIndicator = Converter.NullableBool2Cwr(publishingContractItem.FirstRecordingRefusal, false);

@@ -1,6 +1,6 @@
 using DrabeTix.MainViews;
-using IxraRiaFunctions.Documentation;
-using IxraRiaFunctions.Events;
+using DevFsFunctions.Documentation;
+using DevFsFunctions.Events;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -4,8 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using CwrParserPlugin.Models;
-using IxraRiaFunctions.Events;
-using IxraRiaFunctions.Logging;
+using DevFsFunctions.Events;
+using DevFsFunctions.Logging;
 using MBOClassRepresentation.Classes;
 
 namespace CwrParserPlugin.Views.Export

@@ -1,5 +1,5 @@
 using CwrParserPlugin.Models;
-using IxraRiaFunctions.Logging;
+using DevFsFunctions.Logging;
 using MBOClassRepresentation.Classes;
 using System;
 using System.Collections.Generic;
