@@ -6,6 +6,7 @@ using CwrParserPlugin;
 using CwrParserPlugin.Models;
 using DevFsFunctions.Logging;
 using SeldeTo.EDI;
+using SeldeTo.EDI.Validation.ValidationMessageTypes;
 using Xunit;
 
 namespace CwrValidator.Tests
@@ -64,6 +65,11 @@ namespace CwrValidator.Tests
 
             Assert.False(string.IsNullOrWhiteSpace(preset.Name));
             Assert.Equal(new[] { "ARI-3", "INS-7" }, preset.RuleIds.OrderBy(x => x));
+            // The filter view makes a group for every rule id of a preset, also for rules the
+            // current file has not broken.
+            Assert.All(preset.RuleIds, id => Assert.Equal(id, ValidationMessageTypeProvider.Instance.GetById(id).Id));
+            Assert.Same(ValidationMessageTypeProvider.Instance.GetById("INS-7"), ValidationMessageTypeProvider.Instance.GetById("INS-7"));
+            Assert.Null(ValidationMessageTypeProvider.Instance.GetById("no rule"));
         }
 
         [Fact]

@@ -94,7 +94,7 @@ namespace DrabeTix.Helper
             string message = $"{Excape4Mailto(TextBox_Message.Text)}%0D%0A%0D%0A{Excape4Mailto(TextBox_Details.Text)}"; // %0D%0A ... new line
 
             string uri = $"mailto:{email}?subject={subject}&body={message}";
-            System.Diagnostics.Process.Start(uri);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(uri) { UseShellExecute = true });
         }
 
         string Excape4Mailto(string source)

@@ -29,7 +29,7 @@ namespace DrabeTix.Validation
         public ValidationGroupView(ValidationGrouping validationGrouping)
         {
             InitializeComponent();
-            ValidationGrouping = validationGrouping ?? throw new ArgumentNullException(nameof(validationGrouping));
+            ValidationGrouping = validationGrouping;
 
             TextBlock_Id.Text = validationGrouping.ValidationMessageType.Id;
             TextBlock_Description.Text = validationGrouping.ValidationMessageType.Description;

@@ -1,7 +1,6 @@
 using SeldeTo.EDI.Meta;
 using SeldeTo.EDI.Validation;
 using SeldeTo.EDI.Validation.ValidationMessageTypes;
-using System;
 using System.Collections.Generic;
 
 namespace DrabeTix.Validation
@@ -14,7 +13,7 @@ namespace DrabeTix.Validation
     {
         private ValidationGrouping(ValidationMessageType validationMessageType)
         {
-            ValidationMessageType = validationMessageType ?? throw new ArgumentNullException(nameof(validationMessageType));
+            ValidationMessageType = validationMessageType;
         }
 
         /// <summary>
@@ -22,8 +21,6 @@ namespace DrabeTix.Validation
         /// </summary>
         public static ValidationGrouping Create(ValidationMessage validationMessage)
         {
-            if (validationMessage == null)
-                throw new ArgumentNullException(nameof(validationMessage));
             var grouping = new ValidationGrouping(validationMessage.ValidationMessageType);
             grouping.ValidationMessages.Add(validationMessage);
             return grouping;

@@ -32,8 +32,8 @@ namespace CwrParserPlugin.Views
 
         private void OnNavigate(object sender, RequestNavigateEventArgs e)
         {
-            // On .NET Framework this opens the link in the system's default handler.
-            Process.Start(e.Uri.AbsoluteUri);
+            // The shell opens the link in the system's default handler.
+            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
             // Marking it handled keeps the Hyperlink from trying to navigate the control itself.
             e.Handled = true;
         }

@@ -91,12 +91,20 @@ namespace SeldeTo.EDI.Validation.ValidationMessageTypes
             get { lock (_types) return _types.Values.OrderBy(t => t.Context).ThenBy(t => t.Rule).ToList(); }
         }
 
+        /// <summary>
+        /// An id that no rule has used yet in this run (a filter preset's, say) gets its type now,
+        /// from the context and rule number it is made of; null for an id of another form.
+        /// </summary>
         public ValidationMessageType GetById(string id)
         {
             lock (_types)
             {
-                _types.TryGetValue(id ?? string.Empty, out var type);
-                return type;
+                if (_types.TryGetValue(id ?? string.Empty, out var type))
+                    return type;
+                var cut = id?.LastIndexOf('-') ?? -1;
+                if (cut > 0 && int.TryParse(id.Substring(cut + 1), out var rule))
+                    return Get(id.Substring(0, cut), ValidationLevel.None, rule);
+                return null;
             }
         }
 
