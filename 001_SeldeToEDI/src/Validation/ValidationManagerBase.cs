@@ -163,7 +163,7 @@ namespace SeldeTo.EDI.Validation
 
                 if (!FitsFormat(dataType.Format, value))
                     record.ValidationResult.Add(AttributeContext, ValidationLevel.Field, FormatRule, "The value [" + value + "] of field [" + name + "] does not fit the format [" + dataType.Format + "].", record.LineNumber, ValidatedFields.Create(record, name));
-                else if (dataType.Format == DataTypEnumeration.ListOrTableLookup && !string.IsNullOrWhiteSpace(dataType.LookupTableName)
+                else if (!string.IsNullOrWhiteSpace(dataType.LookupTableName)
                     && BradetroCodes.Instance.GetInformationByCode(dataType.LookupTableName, value, Log) == null)
                     record.ValidationResult.Add(AttributeContext, ValidationLevel.Field, LookupRule, "The value [" + value + "] of field [" + name + "] is not in the table [" + dataType.LookupTableName + "].", record.LineNumber, ValidatedFields.Create(record, name));
             }
