@@ -100,6 +100,10 @@ namespace CwrValidator.Tests
             var rejected = Assert.IsType<Transaction_ACK4REV>(transactions[1]);
             Assert.Equal("RJ", rejected.ACK_AcknowledgementOfTransaction.TransactionStatus);
             Assert.Contains(rejected.Records, r => r.RecordType == "MSG");
+
+            var agreement = Assert.IsType<Transaction_ACK4AGR>(transactions[2]).Transaction_AGR;
+            Assert.Equal("AGR001", agreement.AGR_Transaction_Record.SubmitterAgreementNumber);
+            Assert.Equal(2, Assert.Single(agreement.Territory_Information).AcquirerInformations.Count);
             Assert.Equal(0, result.Log.CountByType(DevFsFunctions.Logging.EnumLogLevel.Error));
         }
 

@@ -23,6 +23,7 @@ namespace CwrValidator.Tests
 
         [Theory]
         [InlineData("CW240020SAM_GEM.V21", "HDR-3", "HDR", "SenderID")]
+        [InlineData("CW240031GEM_SAM.V21", "HDR-4", "HDR", "SenderID")]
         [InlineData("CW240021SAM_GEM.V21", "GRH-2", "GRH", "TransactionTypeVersionNumber")]
         [InlineData("CW240021SAM_GEM.V21", "GRT-2", "GRT", "TransactionCount")]
         [InlineData("CW240021SAM_GEM.V21", "GRT-3", "GRT", "RecordCount")]
@@ -31,6 +32,7 @@ namespace CwrValidator.Tests
         [InlineData("CW240022SAM_GEM.V21", "NWR/REV/ISW/EXC-9", "SWR", "PrOwnershipShare")]
         [InlineData("CW240023SAM_GEM.V21", "SPT-13", "SPT", "SequenceNumber")]
         [InlineData("CW240023SAM_GEM.V21", "SPU-5", "SPU", "PublisherType")]
+        [InlineData("CW240032SAM_GEM.V21", "SPU-32", "SPU", "PublisherType")]
         [InlineData("CW240024SAM_GEM.V21", "SWR-1", "SWR", "InterestedPartyNumber")]
         [InlineData("CW240024SAM_GEM.V21", "SWT-3", "SWT", "PrCollectionShare")]
         [InlineData("CW240024SAM_GEM.V21", "PWR-1", "PWR", "PublisherIpNumber")]
@@ -77,6 +79,15 @@ namespace CwrValidator.Tests
             var noExtension = manager.Parse(rows, "CW240015SAM_GEM", false, validationManager);
             Assert.Equal("", noExtension.Version);
             Assert.Contains(noExtension.AllValidationMessages, m => m.ValidationMessageType.Id == "Filename-1");
+        }
+
+        [Fact]
+        public void AcknowledgementsWithTheirWorksAndAgreementsAreValidated()
+        {
+            var result = TestData.ParseValidated("CW240013GEM_SAM.V21");
+
+            Assert.Equal(0, result.Log.CountByType(EnumLogLevel.Error));
+            Assert.Equal(new[] { "ACK-1" }, result.AllValidationMessages.Select(m => m.ValidationMessageType.Id));
         }
 
         [Fact]
