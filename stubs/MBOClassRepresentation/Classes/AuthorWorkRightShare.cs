@@ -9,18 +9,17 @@ namespace MBOClassRepresentation.Classes
     /// <summary>An author's right in a work, with the publishers that represent the author.</summary>
     public class AuthorWorkRightShare
     {
-        private AuthorWorkRightShare(Author author, EnumAuthorRole authorRole, Work work)
+        private AuthorWorkRightShare(Author author, EnumAuthorRole authorRole)
         {
             Author = author;
             AuthorRole = authorRole;
-            Work = work;
             PublishersRepresentAuthor = new List<PublishingContractItem>();
         }
 
         /// <summary>Creates the share and adds it to work.AuthorWorkRightShares.</summary>
         public static AuthorWorkRightShare Create(Author author, EnumAuthorRole authorRole, Work work)
         {
-            var share = new AuthorWorkRightShare(author, authorRole, work);
+            var share = new AuthorWorkRightShare(author, authorRole);
             if (work != null)
                 work.AuthorWorkRightShares.Add(share);
             return share;
@@ -33,7 +32,6 @@ namespace MBOClassRepresentation.Classes
         }
 
         public Author Author { get; }
-        public Work Work { get; }
         public EnumAuthorRole AuthorRole { get; set; }
         public bool? FirstRecordingRefusal { get; set; }
         public bool? WorkForHire { get; set; }

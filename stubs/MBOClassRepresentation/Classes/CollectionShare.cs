@@ -12,7 +12,6 @@ namespace MBOClassRepresentation.Classes
     {
         private CollectionShare(OwnershipShare owner)
         {
-            Owner = owner;
             IncludingTerritory = new List<int>();
             ExcludingTerritory = new List<int>();
             if (owner != null)
@@ -30,8 +29,6 @@ namespace MBOClassRepresentation.Classes
         {
             return new CollectionShare(owner);
         }
-
-        public OwnershipShare Owner { get; }
 
         public double? CollectionSharePerformance { get; set; }
         public double? CollectionShareMechanical { get; set; }

@@ -11,17 +11,12 @@ namespace MBOClassRepresentation.Classes
     /// </summary>
     public abstract class OwnershipShare
     {
-        protected OwnershipShare(Work work, WorkRegisteredWithSociety workRegisteredWithSociety)
+        protected OwnershipShare(WorkRegisteredWithSociety workRegisteredWithSociety)
         {
-            Work = work;
-            WorkRegisteredWithSociety = workRegisteredWithSociety;
             CollectionShares = new List<CollectionShare>();
             if (workRegisteredWithSociety != null)
                 workRegisteredWithSociety.OwnershipShares.Add(this);
         }
-
-        public Work Work { get; }
-        public WorkRegisteredWithSociety WorkRegisteredWithSociety { get; }
 
         public CopyrightCollectingSociety PerformanceShareSociety { get; set; }
         public CopyrightCollectingSociety MechanicalShareSociety { get; set; }

@@ -9,7 +9,7 @@ namespace MBOClassRepresentation.Classes
     public class OwnershipShareAuthor : OwnershipShare
     {
         private OwnershipShareAuthor(Author author, EnumAuthorRole authorRole, Work work, WorkRegisteredWithSociety workRegisteredWithSociety)
-            : base(work, workRegisteredWithSociety)
+            : base(workRegisteredWithSociety)
         {
             Author = author;
             AuthorRole = authorRole;

@@ -9,7 +9,7 @@ namespace MBOClassRepresentation.Classes
     public class OwnershipSharePublisher : OwnershipShare
     {
         private OwnershipSharePublisher(Publisher publisher, EnumPublisherRole publisherRole, Work work, WorkRegisteredWithSociety workRegisteredWithSociety)
-            : base(work, workRegisteredWithSociety)
+            : base(workRegisteredWithSociety)
         {
             Publisher = publisher;
             PublisherRole = publisherRole;

@@ -1,7 +1,6 @@
 // Stand-in for the host program's business-object model (not published), written from its callers
 // (003_CwrParserModel, 004_CwrParserPlugin).
 
-using System.Collections.Generic;
 using MBOClassRepresentation.Individuals;
 
 namespace MBOClassRepresentation.Classes
@@ -12,24 +11,19 @@ namespace MBOClassRepresentation.Classes
     /// </summary>
     public class PublishingContractItem
     {
-        private PublishingContractItem(Publisher publisher, Work work)
+        private PublishingContractItem(Publisher publisher)
         {
             Publisher = publisher;
-            Work = work;
-            SubPublishingContractItems = new List<PublishingContractItem>();
         }
 
         /// <summary>
-        /// Contract in a publisher chain; a non-null parent gets the new item in its
-        /// SubPublishingContractItems. Not added to publisher.OwnsWorkRightShares (callers do that).
+        /// Contract in a publisher chain (parent: the original publisher's contract for
+        /// administrators and sub-publishers). Not added to publisher.OwnsWorkRightShares (callers
+        /// do that).
         /// </summary>
         public static PublishingContractItem Create(Publisher publisher, PublishingContractItem parent, Work work)
         {
-            var item = new PublishingContractItem(publisher, work);
-            item.Parent = parent;
-            if (parent != null)
-                parent.SubPublishingContractItems.Add(item);
-            return item;
+            return new PublishingContractItem(publisher);
         }
 
         /// <summary>
@@ -38,20 +32,13 @@ namespace MBOClassRepresentation.Classes
         /// </summary>
         public static PublishingContractItem Create(Publisher publisher, AuthorWorkRightShare authorWorkRightShare, Work work)
         {
-            var item = new PublishingContractItem(publisher, work);
-            item.AuthorWorkRightShare = authorWorkRightShare;
+            var item = new PublishingContractItem(publisher);
             if (authorWorkRightShare != null)
                 authorWorkRightShare.PublishersRepresentAuthor.Add(item);
             return item;
         }
 
         public Publisher Publisher { get; }
-        public Work Work { get; }
-        /// <summary>The original publisher's contract for administrators and sub-publishers; else null.</summary>
-        public PublishingContractItem Parent { get; private set; }
-        public IList<PublishingContractItem> SubPublishingContractItems { get; }
-        /// <summary>The author share this contract represents, if created for one.</summary>
-        public AuthorWorkRightShare AuthorWorkRightShare { get; private set; }
 
         public EnumPublisherRole PublisherRole { get; set; }
         public EnumPublisherAgreementType PublisherAgreementType { get; set; }
