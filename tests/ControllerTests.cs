@@ -84,6 +84,8 @@ namespace CwrValidator.Tests
             var preset = new FilterPresetItem { Name = "Mine; with separator", Description = "Hides \"SPT\" rules", CreationTimestamp = created, LastModifiedTimestamp = created.AddDays(1) };
             preset.RuleIds.Add("SPT-13");
             preset.RuleIds.Add("NWR/REV/ISW/EXC-3");
+            // No file of the tests breaks ORN-1: the provider learns it from the loaded preset.
+            preset.RuleIds.Add("ORN-1");
             controller.FilterPresetsUser.Add(preset);
             var log = new Log();
             controller.Exit(log);
@@ -95,6 +97,7 @@ namespace CwrValidator.Tests
             Assert.Equal(created, loaded.CreationTimestamp);
             Assert.Equal(created.AddDays(1), loaded.LastModifiedTimestamp);
             Assert.True(preset.RuleIds.SetEquals(loaded.RuleIds));
+            Assert.All(loaded.RuleIds, id => Assert.Contains(ValidationMessageTypeProvider.Instance.AllValidationMessageTypes, t => t.Id == id));
         }
 
         [Fact]

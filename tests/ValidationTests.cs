@@ -1,6 +1,9 @@
 using System.IO;
 using System.Linq;
 using DevFsFunctions.Logging;
+using SeldeTo.EDI.Meta;
+using SeldeTo.EDI.Validation;
+using SeldeTo.EDI.Validation.ValidationMessageTypes;
 using Xunit;
 
 namespace CwrValidator.Tests
@@ -19,6 +22,21 @@ namespace CwrValidator.Tests
             Assert.Equal(1, result.TransactionCount);
             Assert.Empty(result.AllValidationMessages);
             Assert.Equal(0, result.Log.CountByType(EnumLogLevel.Error));
+        }
+
+        [Fact]
+        public void RuleFirstNamedByItsIdTakesItsOwnLevelWhenBroken()
+        {
+            // A filter preset asks for its rule ids before any file broke them; only this test
+            // validates the file that breaks NWR/REV/ISW/EXC-13.
+            var named = ValidationMessageTypeProvider.Instance.GetById("NWR/REV/ISW/EXC-13");
+
+            var result = TestData.ParseValidated("CW240011SAM_GEM.V21");
+
+            var type = result.AllValidationMessages.Select(m => m.ValidationMessageType).First(t => t.Id == named.Id);
+            Assert.Same(named, type);
+            Assert.Equal(ValidationLevel.Error, type.ValidationLevel);
+            Assert.Equal(RejectionLevel.Record, type.RejectionLevel);
         }
 
         [Theory]

@@ -4,6 +4,7 @@ using DevFsFunctions.CSV;
 using DevFsFunctions.Events;
 using DevFsFunctions.Logging;
 using SeldeTo.EDI;
+using SeldeTo.EDI.Validation.ValidationMessageTypes;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -161,7 +162,12 @@ namespace CwrParserPlugin
                 using (var stream = File.OpenRead(fileName))
                     presets = CsvParser.ReadCsv<FilterPresetItem>(stream, CsvSeparator, true, Encoding.UTF8, Log);
                 foreach (var preset in presets)
+                {
                     preset.CreateIdsFromString();
+                    // The provider knows every rule a preset names, so the views list them before a file broke them.
+                    foreach (var id in preset.RuleIds)
+                        ValidationMessageTypeProvider.Instance.GetById(id);
+                }
                 return presets;
             }
             catch (Exception ex)

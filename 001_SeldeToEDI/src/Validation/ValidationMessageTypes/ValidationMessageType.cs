@@ -16,12 +16,9 @@ namespace SeldeTo.EDI.Validation.ValidationMessageTypes
         internal ValidationMessageType(string context, ValidationLevel level, int rule)
         {
             Context = context;
-            ValidationLevel = level;
             Rule = rule;
             Id = CreateId(context, rule);
-            RejectionLevel = ToRejectionLevel(level);
-            var levelText = typeof(ValidationLevel).GetField(level.ToString())?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? level.ToString();
-            Description = context + " rule " + rule + " (" + levelText + ")";
+            SetLevel(level);
         }
 
         [JsonShort("id")]
@@ -31,16 +28,28 @@ namespace SeldeTo.EDI.Validation.ValidationMessageTypes
         public string Context { get; }
 
         [JsonShort("lvl")]
-        public ValidationLevel ValidationLevel { get; }
+        public ValidationLevel ValidationLevel { get; private set; }
 
         [JsonShort("rul")]
         public int Rule { get; }
 
         [JsonShort("rjl")]
-        public RejectionLevel RejectionLevel { get; }
+        public RejectionLevel RejectionLevel { get; private set; }
 
         [JsonShort("dsc")]
-        public string Description { get; }
+        public string Description { get; private set; }
+
+        /// <summary>
+        /// Sets the level and what follows from it; a type first made from a bare id (level None)
+        /// gets the level of the rule once the rule reports it.
+        /// </summary>
+        internal void SetLevel(ValidationLevel level)
+        {
+            ValidationLevel = level;
+            RejectionLevel = ToRejectionLevel(level);
+            var levelText = typeof(ValidationLevel).GetField(level.ToString())?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? level.ToString();
+            Description = Context + " rule " + Rule + " (" + levelText + ")";
+        }
 
         internal static string CreateId(string context, int rule)
         {
@@ -76,7 +85,8 @@ namespace SeldeTo.EDI.Validation.ValidationMessageTypes
     }
 
     /// <summary>
-    /// Hands out the single ValidationMessageType of each id; a type is known once a rule has used it.
+    /// Hands out the single ValidationMessageType of each id; a type is known once a rule or a
+    /// filter preset has used it.
     /// </summary>
     public class ValidationMessageTypeProvider
     {
@@ -118,6 +128,8 @@ namespace SeldeTo.EDI.Validation.ValidationMessageTypes
                     type = new ValidationMessageType(context, level, rule);
                     _types.Add(id, type);
                 }
+                else if (type.ValidationLevel == ValidationLevel.None && level != ValidationLevel.None)
+                    type.SetLevel(level);
                 return type;
             }
         }

@@ -415,8 +415,8 @@ namespace CwrParserPlugin.Views.Validation
             this.TextBlock_LastModified.Text = configurationItem.LastModifiedTimestamp.ToString();
 
             ObservableCollection<ValidationMessageType> observableValidationMessages = new ObservableCollection<ValidationMessageType>();
-            // The list follows the provider's order. Rule IDs in the preset that are unknown to
-            // the provider are not shown, and they are dropped on the next write-back.
+            // The list follows the provider's order; the Controller made every rule ID of a loaded
+            // preset known to the provider.
             foreach (ValidationMessageType type in ValidationMessageTypeProvider.Instance.AllValidationMessageTypes)
             {
                 if (configurationItem.FilterContainsRuleId(type.Id))

@@ -128,6 +128,7 @@ namespace CwrParserPlugin.Views.Validation
 
             view.Refresh();
 
+            Controller.Instance.CurrentFilterPreset = ComboBox_FilterPresets.SelectedItem as FilterPresetItem;
             Controller.Instance.CurrentFilterPresetChanged = false;
         }
         #endregion Private
