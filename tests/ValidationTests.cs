@@ -78,9 +78,10 @@ namespace CwrValidator.Tests
         {
             var result = TestData.ParseValidated("CW240022SAM_GEM.V21");
 
-            var warned = result.AllValidationMessages.Where(m => m.ValidationMessageType.Id == "NWR/REV/ISW/EXC-3")
-                .Select(m => m.ValidatedFields.Items.Single().TargetRecord).Distinct();
-            Assert.Equal(2, warned.Count());
+            var messages = result.AllValidationMessages.Where(m => m.ValidationMessageType.Id == "NWR/REV/ISW/EXC-3").ToList();
+            Assert.Equal(2, messages.Select(m => m.ValidatedFields.Items.Single().TargetRecord).Distinct().Count());
+            // Each names the line of the other work record.
+            Assert.Equal(new[] { "in line(s) [27].", "in line(s) [3]." }, messages.OrderBy(m => m.Line).Select(m => m.Reason.Substring(m.Reason.IndexOf("in line(s)"))));
         }
 
         [Fact]

@@ -92,6 +92,8 @@ namespace DrabeTix.MainViews
                 validationGroupCopy.ValidationMessageSelected += ValidationMessageSelectedHandler;
                 Border_ValidationMessageTypeDisplay.Child = validationGroupCopy;
                 ContentControl_ValidationMessageTypeDisplay.Visibility = Visibility.Visible;
+                // The expanded group shares the height with the list, so its messages scroll within the window.
+                RowDefinition_ValidationMessageTypeDisplay.Height = new GridLength(1, GridUnitType.Star);
             }
         }
 
@@ -102,6 +104,7 @@ namespace DrabeTix.MainViews
         {
             Border_ValidationMessageTypeDisplay.Child = null;
             ContentControl_ValidationMessageTypeDisplay.Visibility = Visibility.Collapsed;
+            RowDefinition_ValidationMessageTypeDisplay.Height = GridLength.Auto;
         }
 
         /// <summary>

@@ -14,6 +14,7 @@ using MBOClassRepresentation.Classes;
 using MBOClassRepresentation.Individuals;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace CwrParser.Model.TransactionHeaderRecords
 {
@@ -298,7 +299,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
                 otherRecords.Remove(this);
                 if (otherRecords.Count > 0)
                 {
-                    base.ValidationResult.Add("NWR/REV/ISW/EXC", ValidationLevel.Warning, 3, "The Submitter Work Number [" + SubmitterWorkNumber + "] appears in another Work Record in line(s) [" + IListExtension.ToDisplay(otherRecords, ",") + "].", LineNumber, ValidatedFields.Create(this, "SubmitterWorkNumber"));
+                    base.ValidationResult.Add("NWR/REV/ISW/EXC", ValidationLevel.Warning, 3, "The Submitter Work Number [" + SubmitterWorkNumber + "] appears in another Work Record in line(s) [" + IListExtension.ToDisplay(otherRecords.Select(x => x.LineNumber), ",") + "].", LineNumber, ValidatedFields.Create(this, "SubmitterWorkNumber"));
                 }
             }
 
