@@ -1,6 +1,7 @@
 using CwrParserPlugin.Models;
 using DevFsFunctions.Logging;
 using MBOClassRepresentation.Classes;
+using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -65,7 +66,11 @@ namespace CwrParserPlugin.Views.Export {
         }
 
         private void Button_SelectFolder_Click(object sender, RoutedEventArgs e) {
+            var folderDialog = new OpenFolderDialog();
 
+            if (folderDialog.ShowDialog() == true) {
+                TextBox_FolderName.Text = folderDialog.FolderName;
+            }
         }
 
         private void Button_OneNew2Update_Click(object sender, RoutedEventArgs e) {
@@ -81,15 +86,16 @@ namespace CwrParserPlugin.Views.Export {
         }
 
         private void Button_AllNew2Update_Click(object sender, RoutedEventArgs e) {
-
+            // Copied first, as MoveItems removes each item from the list it enumerates.
+            MoveItems(ListView_NewWorkRegistration.Items.Cast<Work>().ToList(), ListView_NewWorkRegistration, ListView_WorkInformationUpdate);
         }
 
         private void Button_AllUpdate2New_Click(object sender, RoutedEventArgs e) {
-
+            MoveItems(ListView_WorkInformationUpdate.Items.Cast<Work>().ToList(), ListView_WorkInformationUpdate, ListView_NewWorkRegistration);
         }
 
         private void Button_OneUpdate2New_Click(object sender, RoutedEventArgs e) {
-
+            MoveItems(ListView_WorkInformationUpdate.SelectedItems.Cast<Work>().ToList(), ListView_WorkInformationUpdate, ListView_NewWorkRegistration);
         }
 
         /// <summary>
