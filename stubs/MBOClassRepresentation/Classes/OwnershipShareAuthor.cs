@@ -8,7 +8,7 @@ namespace MBOClassRepresentation.Classes
     /// <summary>An author's ownership share in a society registration.</summary>
     public class OwnershipShareAuthor : OwnershipShare
     {
-        private OwnershipShareAuthor(Author author, EnumAuthorRole authorRole, Work work, WorkRegisteredWithSociety workRegisteredWithSociety)
+        private OwnershipShareAuthor(Author author, EnumAuthorRole authorRole, WorkRegisteredWithSociety workRegisteredWithSociety)
             : base(workRegisteredWithSociety)
         {
             Author = author;
@@ -18,7 +18,7 @@ namespace MBOClassRepresentation.Classes
         /// <summary>Creates the share and adds it to workRegisteredWithSociety.OwnershipShares.</summary>
         public static OwnershipShareAuthor Create(Author author, EnumAuthorRole authorRole, Work work, WorkRegisteredWithSociety workRegisteredWithSociety)
         {
-            return new OwnershipShareAuthor(author, authorRole, work, workRegisteredWithSociety);
+            return new OwnershipShareAuthor(author, authorRole, workRegisteredWithSociety);
         }
 
         public Author Author { get; }

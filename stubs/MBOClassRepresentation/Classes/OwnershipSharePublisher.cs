@@ -8,7 +8,7 @@ namespace MBOClassRepresentation.Classes
     /// <summary>A publisher's ownership share in a society registration.</summary>
     public class OwnershipSharePublisher : OwnershipShare
     {
-        private OwnershipSharePublisher(Publisher publisher, EnumPublisherRole publisherRole, Work work, WorkRegisteredWithSociety workRegisteredWithSociety)
+        private OwnershipSharePublisher(Publisher publisher, EnumPublisherRole publisherRole, WorkRegisteredWithSociety workRegisteredWithSociety)
             : base(workRegisteredWithSociety)
         {
             Publisher = publisher;
@@ -18,7 +18,7 @@ namespace MBOClassRepresentation.Classes
         /// <summary>Creates the share and adds it to workRegisteredWithSociety.OwnershipShares.</summary>
         public static OwnershipSharePublisher Create(Publisher publisher, EnumPublisherRole publisherRole, Work work, WorkRegisteredWithSociety workRegisteredWithSociety)
         {
-            return new OwnershipSharePublisher(publisher, publisherRole, work, workRegisteredWithSociety);
+            return new OwnershipSharePublisher(publisher, publisherRole, workRegisteredWithSociety);
         }
 
         public Publisher Publisher { get; }
