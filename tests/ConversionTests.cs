@@ -148,5 +148,61 @@ namespace CwrValidator.Tests
             Assert.Empty(reparsed.AllValidationMessages);
             Assert.Equal("00000001", reparsed.Hierarchy.Groups[0].Transactions[0].Records[1].RecordNumber);
         }
+
+        /// <summary>
+        /// The converted sample with the host's IDs, as the host hands its works to the export.
+        /// </summary>
+        private static CwrToMBOParseResult ConvertWithHostIds()
+        {
+            var converted = Convert();
+            int id = 1;
+            foreach (var work in converted.DataSet.OfType<Work>())
+                work.InternalID = "WORK" + id++;
+            foreach (var author in converted.DataSet.OfType<Author>())
+                author.InternalIdentifier = "W" + id++;
+            foreach (var publisher in converted.DataSet.OfType<Publisher>())
+                publisher.InternalID = "P" + id++;
+            return converted;
+        }
+
+        [Fact]
+        public void ExportedWorksParseBackAsOneNewAndOneRevisedWorkWithoutRejection()
+        {
+            var works = ConvertWithHostIds().DataSet.OfType<Work>().ToList();
+            var controlledPublishers = new HashSet<Publisher>(works.SelectMany(w => w.AuthorWorkRightShares).SelectMany(a => a.PublishersRepresentAuthor).Select(p => p.Publisher));
+            var log = new Log();
+
+            var transmission = MBO2CWR.CreateTransmission(new[] { works[0] }, new[] { works[1] }, controlledPublishers, "GEMA", "CONTACT", "C1", BradetroCodes.Instance, log);
+            var lines = transmission.ToRecordList(EnumSenderType.Publisher, 123, "SAMPLE MUSIC PUBLISHING", log).Select(r => r.ToLine(log)).ToList();
+
+            Assert.Equal(0, log.CountByType(EnumLogLevel.Error));
+            var manager = TestData.CreateManager(out var validationManager);
+            var reparsed = manager.Parse(lines, "CW240001123_GEMA.V21", false, validationManager);
+            Assert.Equal(new[] { "NWR", "REV" }, reparsed.Hierarchy.Groups.Select(g => g.Transactions.Single().TransactionType));
+            Assert.DoesNotContain(reparsed.AllValidationMessages, m => m.ValidationMessageType.RejectionLevel <= RejectionLevel.Transaction);
+            var written = (Transaction_Work)reparsed.Hierarchy.Groups[0].Transactions[0];
+            Assert.Equal("WORK1", written.TransactionHeader.SubmitterWorkNumber);
+            Assert.Equal(new[] { "E" }, written.ControlledPublisherInformations.Select(c => c.OriginalPublisherInformation.SPU_PublisherControlledBySubmitter.PublisherType));
+            Assert.Equal(3, written.OPU_OtherPublishers.Count);
+            Assert.Equal(2, written.ControlledWriterInformations.Count(c => c.PWR_PublishersForWriter.Count == 1 && c.SWT_WriterTerritoriesOfControl.Count == 1));
+            Assert.Single(written.OWR_OtherWriters);
+            Assert.Single(written.ALT_AlternateTitleRecords);
+            Assert.Single(written.PER_PerformingArtists);
+            Assert.NotNull(written.REC_RecordingDetail);
+        }
+
+        [Fact]
+        public void WorkWithoutRegistrationForTheReceivingSocietyIsLoggedAndLeftOut()
+        {
+            var works = ConvertWithHostIds().DataSet.OfType<Work>().ToList();
+            works[1].WorkRegisteredWithSocieties.Clear();
+            var log = new Log();
+
+            var transmission = MBO2CWR.CreateTransmission(works, new Work[0], new HashSet<Publisher>(), "GEMA", "CONTACT", "C1", BradetroCodes.Instance, log);
+
+            var written = (Transaction_WorkNWR)Assert.Single(Assert.Single(transmission.Groups).Transactions);
+            Assert.Equal("SAMPLE SONG", written.NWR_Transaction_Record.WorkTitle);
+            Assert.Contains(log.Entries, e => e.Level == EnumLogLevel.Error && e.Message.Contains("[REVISED SONG]"));
+        }
     }
 }

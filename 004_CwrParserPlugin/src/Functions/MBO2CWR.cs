@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using MBOClassRepresentation.Classes;
 using System.Linq;
 using MBOClassRepresentation;
@@ -7,7 +8,11 @@ using MBOClassRepresentation.Individuals;
 using DevFsFunctions.Logging;
 using CwrParser.Model;
 using CwrParser.Model.DetailRecords;
+using CwrParser.Model.TransactionHeaderRecords;
 using CwrParser;
+using CwrParser.Model.Hierarchy;
+using SeldeTo.EDI.Hierarchy;
+using SeldeTo.EDI.Records;
 
 namespace CwrParserPlugin.Functions
 {
@@ -152,6 +157,114 @@ namespace CwrParserPlugin.Functions
             OWR_OtherWriter owrRecord = new OWR_OtherWriter();
             CreateSWR_OWR_RecordBaseFromMbo(owrRecord, awrs, bradetroCodes, workRegisteredWithSociety, log);
             return owrRecord;
+        }
+
+        /// <summary>
+        /// Builds the transmission of a CWR export: one NWR group for the new works and one REV
+        /// group for the updated works, each work from its registration with the receiving
+        /// society. A work without that registration is logged and left out, and a list without
+        /// works gives no group. Controlled publishers give SPU, their writers SWR; all others
+        /// give OPU and OWR.
+        /// </summary>
+        public static Transmission CreateTransmission(IEnumerable<Work> newWorks, IEnumerable<Work> updatedWorks, HashSet<Publisher> controlledPublishers, string receivingSociety, string contactName, string contactId, BradetroCodes bradetroCodes, Log log)
+        {
+            Transmission transmission = new Transmission();
+            AddWorkGroup(transmission, "NWR", newWorks, work => NWR_Transaction_Record.Create(work, contactName, contactId, log), (header, records) => new Transaction_WorkNWR(header, records), controlledPublishers, receivingSociety, bradetroCodes, log);
+            AddWorkGroup(transmission, "REV", updatedWorks, work => REV_Transaction_Record.Create(work, contactName, contactId, log), (header, records) => new Transaction_WorkREV(header, records), controlledPublishers, receivingSociety, bradetroCodes, log);
+            return transmission;
+        }
+
+        /// <summary>
+        /// The transactions hold their records only; they are not parsed, as their records get
+        /// their numbers in Transmission.ToRecordList.
+        /// </summary>
+        private static void AddWorkGroup<THeader>(Transmission transmission, string transactionType, IEnumerable<Work> works, Func<Work, THeader> createHeader, Func<THeader, List<TransactionRecordBase>, Transaction_Work> createTransaction, HashSet<Publisher> controlledPublishers, string receivingSociety, BradetroCodes bradetroCodes, Log log)
+            where THeader : NwrRevIswExcRecord
+        {
+            Group group = new Group();
+            group.Header.TransactionType = transactionType;
+
+            foreach (Work work in works)
+            {
+                WorkRegisteredWithSociety workRegisteredWithSociety = work.WorkRegisteredWithSocieties.FirstOrDefault(x => x.CopyrightCollectingSociety.Display == receivingSociety);
+                if (workRegisteredWithSociety == null)
+                {
+                    log.Add("The work [" + work.NameDisplay + "] is not registered with the society [" + receivingSociety + "]. It is left out of the CWR file.", EnumLogLevel.Error, LogMsgType.DataNotSet);
+                    continue;
+                }
+
+                // The transaction's records start with its header, as in a parsed file.
+                THeader header = createHeader(work);
+                List<TransactionRecordBase> records = new List<TransactionRecordBase> { header };
+                records.AddRange(CreateWorkRecords(work, workRegisteredWithSociety, controlledPublishers, bradetroCodes, log));
+                group.Transactions.Add(createTransaction(header, records));
+            }
+
+            if (group.Transactions.Count > 0)
+                transmission.Groups.Add(group);
+        }
+
+        /// <summary>
+        /// The detail records of one work, in the order Transaction_Work reads them: SPU with its
+        /// SPTs, OPU, SWR with its SWTs and PWRs, OWR, ALT, VER, PER, REC and COM.
+        /// </summary>
+        private static List<TransactionRecordBase> CreateWorkRecords(Work work, WorkRegisteredWithSociety workRegisteredWithSociety, HashSet<Publisher> controlledPublishers, BradetroCodes bradetroCodes, Log log)
+        {
+            List<TransactionRecordBase> records = new List<TransactionRecordBase>();
+            List<OwnershipSharePublisher> publisherShares = workRegisteredWithSociety.OwnershipShares.OfType<OwnershipSharePublisher>().ToList();
+            int publisherSequenceNumber = 1;
+
+            foreach (OwnershipSharePublisher ownershipSharePublisher in publisherShares.Where(x => controlledPublishers.Contains(x.Publisher)))
+            {
+                records.Add(Create(ContractOnWork(ownershipSharePublisher.Publisher, work), ref publisherSequenceNumber, bradetroCodes, workRegisteredWithSociety, log));
+                int sptSequenceNumber = 1;
+                foreach (var territory in Territories(ownershipSharePublisher))
+                    records.Add(SPT_PublisherTerritoryOfControl.CreateFromMbo(territory.CollectionShare, ownershipSharePublisher.Publisher, ref sptSequenceNumber, territory.Include, territory.TisCode, log));
+            }
+
+            foreach (OwnershipSharePublisher ownershipSharePublisher in publisherShares.Where(x => !controlledPublishers.Contains(x.Publisher)))
+                records.Add(CreateOPUFromMbo(ContractOnWork(ownershipSharePublisher.Publisher, work), ref publisherSequenceNumber, bradetroCodes, workRegisteredWithSociety, log));
+
+            List<AuthorWorkRightShare> controlledWriters = work.AuthorWorkRightShares.Where(x => x.PublishersRepresentAuthor.Any(p => controlledPublishers.Contains(p.Publisher))).ToList();
+            foreach (AuthorWorkRightShare awrs in controlledWriters)
+            {
+                records.Add(CreateSWRFromMBO(awrs, bradetroCodes, workRegisteredWithSociety, log));
+                OwnershipShareAuthor ownershipShareAuthor = workRegisteredWithSociety.OwnershipShares.OfType<OwnershipShareAuthor>().First(x => x.Author.Equals(awrs.Author));
+                int swtSequenceNumber = 1;
+                foreach (var territory in Territories(ownershipShareAuthor))
+                    records.Add(SWT_WriterTerritoryOfControl.Create(territory.CollectionShare, awrs.Author, ref swtSequenceNumber, territory.Include, territory.TisCode, log));
+                foreach (PublishingContractItem publishingContractItem in awrs.PublishersRepresentAuthor.Where(x => controlledPublishers.Contains(x.Publisher)))
+                    records.Add(PWR_PublisherForWriter.CreateFromWelrano(publishingContractItem, awrs.Author, log));
+            }
+
+            foreach (AuthorWorkRightShare awrs in work.AuthorWorkRightShares.Except(controlledWriters))
+                records.Add(Create(awrs, bradetroCodes, workRegisteredWithSociety, log));
+
+            records.AddRange(work.WorkTitles.Skip(1).Select(x => ALT_AlternateTitleRecord.CreateFromMBO(x, log)));
+            if (work.OriginalWork != null)
+                records.Add(VER_OriginalWorkTitleForVersions.CreateFromMbo(work.OriginalWork, null, log));
+            records.AddRange(work.PerformingArtists.Select(x => PER_PerformingArtist.CreateFromWelrano(x, log)));
+            records.AddRange(work.Recordings.Select(x => REC_RecordingDetail.CreateFromWelrano(x, null, log)));
+            // A component that cannot be written is logged by the factory, which then gives null.
+            records.AddRange(work.CompositeComponents.Select(x => COM_CompositeComponent.CreateFromMBO(x, log)).Where(x => x != null));
+            return records;
+        }
+
+        /// <summary>
+        /// The publisher's contract on this work, taken by the SPU or OPU of its share.
+        /// </summary>
+        private static PublishingContractItem ContractOnWork(Publisher publisher, Work work)
+        {
+            return publisher.OwnsWorkRightShares.FirstOrDefault(x => x.Work == work);
+        }
+
+        /// <summary>
+        /// Each including (true) and then each excluding (false) territory of the share's
+        /// collection shares, for its SPT or SWT records.
+        /// </summary>
+        private static IEnumerable<(CollectionShare CollectionShare, bool Include, int TisCode)> Territories(OwnershipShare ownershipShare)
+        {
+            return ownershipShare.CollectionShares.SelectMany(x => x.IncludingTerritory.Select(t => (x, true, t)).Concat(x.ExcludingTerritory.Select(t => (x, false, t))));
         }
 
         #region CWR-Code conversions

@@ -11,9 +11,10 @@ namespace MBOClassRepresentation.Classes
     /// </summary>
     public class PublishingContractItem
     {
-        private PublishingContractItem(Publisher publisher)
+        private PublishingContractItem(Publisher publisher, Work work)
         {
             Publisher = publisher;
+            Work = work;
         }
 
         /// <summary>
@@ -23,7 +24,7 @@ namespace MBOClassRepresentation.Classes
         /// </summary>
         public static PublishingContractItem Create(Publisher publisher, PublishingContractItem parent, Work work)
         {
-            return new PublishingContractItem(publisher);
+            return new PublishingContractItem(publisher, work);
         }
 
         /// <summary>
@@ -32,13 +33,15 @@ namespace MBOClassRepresentation.Classes
         /// </summary>
         public static PublishingContractItem Create(Publisher publisher, AuthorWorkRightShare authorWorkRightShare, Work work)
         {
-            var item = new PublishingContractItem(publisher);
+            var item = new PublishingContractItem(publisher, work);
             if (authorWorkRightShare != null)
                 authorWorkRightShare.PublishersRepresentAuthor.Add(item);
             return item;
         }
 
         public Publisher Publisher { get; }
+        /// <summary>The work this contract is on (the MBO2CWR export finds a publisher's contract by it).</summary>
+        public Work Work { get; }
 
         public EnumPublisherRole PublisherRole { get; set; }
         public EnumPublisherAgreementType PublisherAgreementType { get; set; }
