@@ -24,10 +24,9 @@ namespace CwrParserPlugin.Functions
     {
         private static void CreateSWR_OWR_RecordBaseFromMbo(SWR_OWR_RecordBase swrOwrRecord, AuthorWorkRightShare awrs, BradetroCodes bradetroCodes, WorkRegisteredWithSociety workRegisteredWithSociety, Log log)
         {
-            // The ownership share is found by matching the author among the work's shares. If no
-            // share belongs to this author the result is null, and the society and share lines
-            // below throw.
-            OwnershipShareAuthor ownershipShareAuthor = workRegisteredWithSociety.OwnershipShares.FirstOrDefault(x => (x as OwnershipShareAuthor)?.Author.Equals(awrs.Author) ?? false) as OwnershipShareAuthor;
+            // If no share belongs to this author the result is null, and the society and share
+            // lines below throw.
+            OwnershipShareAuthor ownershipShareAuthor = OwnershipShareOf(awrs, workRegisteredWithSociety);
 
             swrOwrRecord.InterestedPartyNumber = awrs.Author.InternalIdentifier;
             swrOwrRecord.WriterLastName = awrs.Author.LastName;
@@ -229,9 +228,8 @@ namespace CwrParserPlugin.Functions
             foreach (AuthorWorkRightShare awrs in controlledWriters)
             {
                 records.Add(CreateSWRFromMBO(awrs, bradetroCodes, workRegisteredWithSociety, log));
-                OwnershipShareAuthor ownershipShareAuthor = workRegisteredWithSociety.OwnershipShares.OfType<OwnershipShareAuthor>().First(x => x.Author.Equals(awrs.Author));
                 int swtSequenceNumber = 1;
-                foreach (var territory in Territories(ownershipShareAuthor))
+                foreach (var territory in Territories(OwnershipShareOf(awrs, workRegisteredWithSociety)))
                     records.Add(SWT_WriterTerritoryOfControl.Create(territory.CollectionShare, awrs.Author, ref swtSequenceNumber, territory.Include, territory.TisCode, log));
                 foreach (PublishingContractItem publishingContractItem in awrs.PublishersRepresentAuthor.Where(x => controlledPublishers.Contains(x.Publisher)))
                     records.Add(PWR_PublisherForWriter.CreateFromWelrano(publishingContractItem, awrs.Author, log));
@@ -256,6 +254,15 @@ namespace CwrParserPlugin.Functions
         private static PublishingContractItem ContractOnWork(Publisher publisher, Work work)
         {
             return publisher.OwnsWorkRightShares.FirstOrDefault(x => x.Work == work);
+        }
+
+        /// <summary>
+        /// The author's ownership share, found by matching the author among the work's shares;
+        /// null when none belongs to this author.
+        /// </summary>
+        private static OwnershipShareAuthor OwnershipShareOf(AuthorWorkRightShare awrs, WorkRegisteredWithSociety workRegisteredWithSociety)
+        {
+            return workRegisteredWithSociety.OwnershipShares.FirstOrDefault(x => (x as OwnershipShareAuthor)?.Author.Equals(awrs.Author) ?? false) as OwnershipShareAuthor;
         }
 
         /// <summary>
