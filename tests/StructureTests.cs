@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using CwrParser.Model.DetailRecords;
 using CwrParser.Model.Hierarchy;
@@ -105,6 +106,22 @@ namespace CwrValidator.Tests
             Assert.Equal("AGR001", agreement.AGR_Transaction_Record.SubmitterAgreementNumber);
             Assert.Equal(2, Assert.Single(agreement.Territory_Information).AcquirerInformations.Count);
             Assert.Equal(0, result.Log.CountByType(DevFsFunctions.Logging.EnumLogLevel.Error));
+        }
+
+        [Fact]
+        public void AcknowledgedWorksReadTheirExcerptBlocks()
+        {
+            var rows = File.ReadAllLines(TestData.Path("CW240013GEM_SAM.V21")).ToList();
+            var works = File.ReadAllLines(TestData.Path("CW240011SAM_GEM.V21"));
+            // EXC and EWT after the acknowledged NWR; REV, EXC and EWT of the second transaction after
+            // the REV acknowledgement's message.
+            rows.InsertRange(12, new[] { works[2], works[13], works[14] }.Select(r => r.Substring(0, 3) + "00000001" + r.Substring(11)));
+            rows.InsertRange(10, new[] { works[13], works[14] });
+
+            var transactions = TestData.CreateManager().Parse(rows, "CW240013GEM_SAM.V21", false, null).Hierarchy.Groups[0].Transactions;
+
+            Assert.Equal("ENTIRE WORK", Assert.IsType<Transaction_ACK4NWR>(transactions[0]).Transaction_WorkEXC.InformationForExcerpts.EWT_EntireWorkTitleForExcerpts.EntireWorkTitle);
+            Assert.Equal("ENTIRE WORK", Assert.IsType<Transaction_ACK4REV>(transactions[1]).Transaction_WorkEXC.InformationForExcerpts.EWT_EntireWorkTitleForExcerpts.EntireWorkTitle);
         }
 
         [Fact]

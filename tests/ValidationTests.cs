@@ -85,6 +85,40 @@ namespace CwrValidator.Tests
         }
 
         [Fact]
+        public void RecordsLeftOutsideTheirBlockAreValidatedWithoutFailing()
+        {
+            var rows = File.ReadAllLines(TestData.Path("CW240015SAM_GEM.V21")).ToList();
+            // An agreement party's NPA and an acquirer SPU after the work's last record belong to
+            // no party or publisher chain.
+            var acquirer = rows[3].Substring(0, 76) + "AQ" + rows[3].Substring(78);
+            rows.InsertRange(rows.Count - 2, new[] { File.ReadAllLines(TestData.Path("CW240012SAM_GEM.V21"))[5], acquirer });
+            var manager = TestData.CreateManager(out var validationManager);
+
+            var result = manager.Parse(rows, "CW240015SAM_GEM.V21", false, validationManager);
+
+            Assert.Equal(0, result.Log.CountByType(EnumLogLevel.Error));
+            Assert.Contains(result.AllValidationMessages, m => m.ValidationMessageType.Id == "SPU-32" && m.Line == rows.Count - 2);
+        }
+
+        [Fact]
+        public void BlankOrWellFormedOptionalFieldsAreNotReportedAsInvalid()
+        {
+            var manager = TestData.CreateManager(out var validationManager);
+            var work = File.ReadAllLines(TestData.Path("CW240015SAM_GEM.V21"));
+            // A work that is no composite leaves composite type and count blank.
+            work[2] = work[2].Substring(0, 139) + "   " + work[2].Substring(142, 55) + "   " + work[2].Substring(200);
+            var agreement = File.ReadAllLines(TestData.Path("CW240012SAM_GEM.V21"));
+            // Prior royalties from 2022-12-01 and post-term collection until 2030-01-01.
+            agreement[2] = agreement[2].Substring(0, 74) + "D20221201D20300101" + agreement[2].Substring(92);
+
+            var workMessages = manager.Parse(work, "CW240015SAM_GEM.V21", false, validationManager).AllValidationMessages;
+            var agreementMessages = manager.Parse(agreement, "CW240012SAM_GEM.V21", false, validationManager).AllValidationMessages;
+
+            Assert.DoesNotContain(workMessages, m => m.ValidationMessageType.Id == "NWR/REV/ISW/EXC-20");
+            Assert.DoesNotContain(agreementMessages, m => m.ValidationMessageType.Id.StartsWith("AGR-"));
+        }
+
+        [Fact]
         public void WronglyNamedFileGivesFilenameMessagesAmongAllMessages()
         {
             var rows = File.ReadAllLines(TestData.Path("CW240015SAM_GEM.V21"));

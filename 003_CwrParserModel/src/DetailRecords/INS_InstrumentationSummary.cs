@@ -43,9 +43,9 @@ namespace CwrParser.Model.DetailRecords
                         "], so the Instrumentation Description [" + InstrumentationDescription + "] will be ignored.", LineNumber,
                         ValidatedFields.Create(this, nameof(StandardInstrumentation), this, nameof(InstrumentationDescription)));
 
-            // This warning fires whenever IND records exist, even when the description is empty.
-            // It reuses warning number 7.
-            if (parent.IND_InstrumentationDetails.Count > 0)
+            // This warning fires when IND records exist beside a description. It reuses warning
+            // number 7.
+            if (parent.IND_InstrumentationDetails.Count > 0 && !string.IsNullOrWhiteSpace(InstrumentationDescription))
                 ValidationResult.Add("INS", ValidationLevel.Warning, 7, "There are [" + parent.IND_InstrumentationDetails.Count.ToString() + "] [IND] records, " +
                     "so the Instrumentation Description [" + InstrumentationDescription + "] will be ignored.", LineNumber, 
                     ValidatedFields.Create(this, nameof(InstrumentationDescription)));

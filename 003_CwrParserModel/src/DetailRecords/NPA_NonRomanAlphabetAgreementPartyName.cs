@@ -58,11 +58,11 @@ namespace CwrParser.Model.DetailRecords
         var t = validationManager.GetParent(validationManager.GetParent(this)) as TerritoryInformation;
         var a = validationManager.GetParent(t) as Transaction_AGR;
         // The record just before this NPA within the agreement transaction is treated as the IPA
-        // whose party this NPA names.
-        var i = a.GetPreviousRecord(this) as IPA_InterestedPartyOfAgreement;
+        // whose party this NPA names; an NPA outside an agreement's party has none to compare with.
+        var i = a?.GetPreviousRecord(this) as IPA_InterestedPartyOfAgreement;
         // The comparison is exact and ordinal, so padding or case differences count as a mismatch.
         // For example, "000123" and "123" differ.
-        if (!i.SubmittersInterestedPartyNumber.Equals(SubmittersInterestedPartyNumber))
+        if (i != null && !i.SubmittersInterestedPartyNumber.Equals(SubmittersInterestedPartyNumber))
           ValidationResult.Add(RecordType, ValidationLevel.Warning, 1, "Submitters Interested Party Number of the preceding IPA record is [" + i.SubmittersInterestedPartyNumber + "], but the Submitters Interested Party Number of this record is [" + SubmittersInterestedPartyNumber + "].", LineNumber,
             ValidatedFields.Create(i, nameof(IPA_InterestedPartyOfAgreement.SubmittersInterestedPartyNumber), this, nameof(SubmittersInterestedPartyNumber)));
       }

@@ -74,10 +74,11 @@ namespace CwrParser.Model.DetailRecords
             if (PublisherType.Equals("AQ"))
             {
                 // Walks two levels up, from the publisher block holding it (the parser starts a
-                // chain with an AQ) to the controlled publisher block.
+                // chain with an AQ) to the controlled publisher block; an AQ outside a chain is
+                // not its first record.
                 PublisherInformation sp = validationManager.GetParent(this) as PublisherInformation;
                 ControlledPublisherInformation cp = validationManager.GetParent(sp) as ControlledPublisherInformation;
-                if (!this.Equals(cp.SubpublisherInformations.FirstOrDefault()?.SPU_PublisherControlledBySubmitter))
+                if (!this.Equals(cp?.SubpublisherInformations.FirstOrDefault()?.SPU_PublisherControlledBySubmitter))
                     ValidationResult.Add("SPU", ValidationLevel.Warning, 32, "The [SPU] record with pulisher type [AQ] has to be the first [SPU] record in the (sub)publisher chain, but it's not.", LineNumber, ValidatedFields.Create(this, nameof(PublisherType)));
                 else if (!cp.OriginalPublisherInformation.SPU_PublisherControlledBySubmitter.PublisherType.Equals("E"))
                     ValidationResult.Add("SPU", ValidationLevel.Warning, 32, $"The [SPU] record with pulisher type [AQ] has to be in the publisher chain of an Original Publisher [E], but publisher type is [{cp.OriginalPublisherInformation.SPU_PublisherControlledBySubmitter.PublisherType}].", LineNumber, ValidatedFields.Create(this, nameof(PublisherType), cp.OriginalPublisherInformation.SPU_PublisherControlledBySubmitter, nameof(PublisherType)));

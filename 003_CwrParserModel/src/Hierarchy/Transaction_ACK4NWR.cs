@@ -71,9 +71,9 @@ namespace CwrParser.Model.Hierarchy
                         nwrBodyRecord = parserWorker.CurrentItem<TransactionRecordBase>();
                     }
 
-                    // Unlike the NWR, the EXC block is not parsed here, so its detail lists stay
-                    // empty.
+                    // Like the NWR, the EXC block is parsed into its detail lists.
                     this.Transaction_WorkEXC = new Transaction_WorkEXC(excHeaderRecord, excBodyRecords);
+                    this.Transaction_WorkEXC.Parse();
 
                 }
             }

@@ -69,8 +69,9 @@ namespace CwrParser.Model.Hierarchy
                         repBodyRecord = parserWorker.CurrentItem<TransactionRecordBase>();
                     }
 
-                    // The EXC block is not parsed here, so its detail lists stay empty.
+                    // Like the REV, the EXC block is parsed into its detail lists.
                     this.Transaction_WorkEXC = new Transaction_WorkEXC(excHeaderRecord, excBodyRecords);
+                    this.Transaction_WorkEXC.Parse();
 
                 }
             }

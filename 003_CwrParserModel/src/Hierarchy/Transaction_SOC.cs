@@ -39,7 +39,7 @@ namespace CwrParser.Model.Hierarchy
             // Transaction_WorkNWR stays null.
             var parserWorker = new BradetroEDIParserWorkerData(new List<BradetroEDIRecordBase>(Records), ValidationResult);
             parserWorker.NextRecord();
-            NWR_Transaction_Record nwrHeaderRecord = parserWorker.CurrentItem<NWR_Transaction_Record>("ACK", ValidationLevel.Warning, RejectionCode.UnexpectedRecordEncounteredOrRecordOutOfOrder);
+            NWR_Transaction_Record nwrHeaderRecord = parserWorker.CurrentItem<NWR_Transaction_Record>("SOC", ValidationLevel.Warning, RejectionCode.UnexpectedRecordEncounteredOrRecordOutOfOrder);
             if (nwrHeaderRecord != null)
             {
                 var nwrBodyRecords = new List<TransactionRecordBase>();

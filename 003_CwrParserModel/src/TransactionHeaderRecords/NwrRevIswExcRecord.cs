@@ -270,8 +270,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
 
             #region Film work
             found = false;
-            // Only the first ORN record is examined, because the loop breaks whether or not it has
-            // a title. A later ORN with a production title does not satisfy the check.
+            // The loop stops at the first ORN record with a production title.
             if (this.CwrWorkType.Equals("FM"))
             {
                 foreach (TransactionRecordBase record in transaction.Records)
@@ -279,8 +278,10 @@ namespace CwrParser.Model.TransactionHeaderRecords
                     if (record is ORN_WorkOrigin origin)
                     {
                         if (!String.IsNullOrWhiteSpace(origin.ProductionTitle))
+                        {
                             found = true;
-                        break;
+                            break;
+                        }
                     }
                 }
                 if (!found)
@@ -383,9 +384,9 @@ namespace CwrParser.Model.TransactionHeaderRecords
                         ValidationResult.Add("NWR/REV/ISW/EXC", ValidationLevel.Warning, 19, "Composite Component Count is entered, but Composite Type is not.", LineNumber, ValidatedFields.Create(this, "CompositeComponentCount", this, "CompositeType"));
                     }
             }
-            // This runs regardless of composite type. A count of exactly 1 warns, and any count
-            // that does not parse warns, including an empty or blank field, so an unparsed count
-            // can be reported by both this block and the one above.
+            // This runs regardless of composite type. A count of exactly 1 warns, and any entered
+            // count that does not parse warns, so an unparsed count can be reported by both this
+            // block and the one above; a blank count is not entered.
             if (Int32.TryParse(this.CompositeComponentCount,out int cc))
             {
                 if (cc==1)
@@ -393,7 +394,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
                     ValidationResult.Add("NWR/REV/ISW/EXC",ValidationLevel.Warning,20,"Composite Component Count is entered, but is ["+cc.ToString()+"].",LineNumber,ValidatedFields.Create(this,"CompositeComponentCount"));
                 }
             }
-            else
+            else if (!String.IsNullOrWhiteSpace(this.CompositeComponentCount))
             {
                 ValidationResult.Add("NWR/REV/ISW/EXC", ValidationLevel.Warning, 20, "Composite Component Count is entered, but [" + CompositeComponentCount + "] is not a number.", LineNumber, ValidatedFields.Create(this, "CompositeComponentCount"));
             }
