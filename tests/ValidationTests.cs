@@ -84,20 +84,23 @@ namespace CwrValidator.Tests
             Assert.Equal(new[] { "in line(s) [27].", "in line(s) [3]." }, messages.OrderBy(m => m.Line).Select(m => m.Reason.Substring(m.Reason.IndexOf("in line(s)"))));
         }
 
-        [Fact]
-        public void RecordsLeftOutsideTheirBlockAreValidatedWithoutFailing()
+        [Theory]
+        [InlineData("CW240032SAM_GEM.V21", 3)]
+        [InlineData("CW240013GEM_SAM.V21", 13)]
+        public void RecordsLeftOutsideTheirBlockAreValidatedWithoutFailing(string file, int strayIndex)
         {
-            var rows = File.ReadAllLines(TestData.Path("CW240015SAM_GEM.V21")).ToList();
-            // An agreement party's NPA and an acquirer SPU after the work's last record belong to
-            // no party or publisher chain.
-            var acquirer = rows[3].Substring(0, 76) + "AQ" + rows[3].Substring(78);
-            rows.InsertRange(rows.Count - 2, new[] { File.ReadAllLines(TestData.Path("CW240012SAM_GEM.V21"))[5], acquirer });
+            var rows = File.ReadAllLines(TestData.Path(file)).ToList();
+            // An agreement party's NPA after the work header, or between an ACK and its AGR,
+            // leaves itself and every later record of the transaction outside their blocks.
+            var npa = File.ReadAllLines(TestData.Path("CW240012SAM_GEM.V21"))[5];
+            rows.Insert(strayIndex, npa.Substring(0, 3) + rows[strayIndex].Substring(3, 16) + npa.Substring(19));
             var manager = TestData.CreateManager(out var validationManager);
 
-            var result = manager.Parse(rows, "CW240015SAM_GEM.V21", false, validationManager);
+            var result = manager.Parse(rows, file, false, validationManager);
 
             Assert.Equal(0, result.Log.CountByType(EnumLogLevel.Error));
-            Assert.Contains(result.AllValidationMessages, m => m.ValidationMessageType.Id == "SPU-32" && m.Line == rows.Count - 2);
+            // The acquirer SPU of the work is no chain's first record.
+            Assert.Equal(file == "CW240032SAM_GEM.V21", result.AllValidationMessages.Any(m => m.ValidationMessageType.Id == "SPU-32" && m.Line == 12));
         }
 
         [Fact]

@@ -23,15 +23,14 @@ namespace CwrParser.Model.DetailRecords
 
         public override void FieldLevelValidation(ValidationManagerBase validationManager)
         {
-            // The hierarchy is COM, then InformationForComponents, then Transaction_Work. If
-            // either cast fails, the header access below throws a NullReferenceException instead
-            // of logging a warning.
+            // The hierarchy is COM, then InformationForComponents, then Transaction_Work. A COM
+            // left outside that block has no work header to look at.
             InformationForComponents parent = validationManager.GetParent(this) as InformationForComponents;
             Transaction_Work transactionParent = validationManager.GetParent(parent) as Transaction_Work;
 
             // A component is expected only under a composite work, so an empty composite type in
             // the header is flagged here.
-            if (string.IsNullOrWhiteSpace(transactionParent.TransactionHeader.CompositeType))
+            if (transactionParent != null && string.IsNullOrWhiteSpace(transactionParent.TransactionHeader.CompositeType))
                 ValidationResult.Add("COM", ValidationLevel.Warning, 1, "No Composite Type entered in the Transaction Header.",
                     LineNumber, ValidatedFields.Create(transactionParent.TransactionHeader, nameof(NwrRevIswExcRecord.CompositeType)));
 

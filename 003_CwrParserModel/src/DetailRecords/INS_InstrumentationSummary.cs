@@ -20,15 +20,15 @@ namespace CwrParser.Model.DetailRecords
 
         public override void FieldLevelValidation(ValidationManagerBase validationManager)
         {
-            // The hierarchy is INS, then InstrumentationInformation, then Transaction_Work. A
-            // failed cast leads to a NullReferenceException below.
+            // The hierarchy is INS, then InstrumentationInformation, then Transaction_Work. An INS
+            // left outside that block has no work or IND records to look at.
             InstrumentationInformation parent = validationManager.GetParent(this) as InstrumentationInformation;
             Transaction_Work transactionParent = validationManager.GetParent(parent) as Transaction_Work;
 
             // Equals throws if the distribution category is null. For SER works, some form of
             // instrumentation is expected: a standard type, a description, or at least one IND
             // detail.
-            if (transactionParent.TransactionHeader.MusicalWorkDistributionCategory.Equals("SER"))
+            if (transactionParent != null && transactionParent.TransactionHeader.MusicalWorkDistributionCategory.Equals("SER"))
                 if (string.IsNullOrWhiteSpace(StandardInstrumentation) && parent.IND_InstrumentationDetails.Count == 0 && string.IsNullOrWhiteSpace(InstrumentationDescription))
                     ValidationResult.Add("INS", ValidationLevel.Warning, 6, "Musical Work Distribution Category is [SER], but Standard Instrumentation Type and " 
                         + "Instrumentation Description are not entered and there are no IND records.",
@@ -45,7 +45,7 @@ namespace CwrParser.Model.DetailRecords
 
             // This warning fires when IND records exist beside a description. It reuses warning
             // number 7.
-            if (parent.IND_InstrumentationDetails.Count > 0 && !string.IsNullOrWhiteSpace(InstrumentationDescription))
+            if (parent?.IND_InstrumentationDetails.Count > 0 && !string.IsNullOrWhiteSpace(InstrumentationDescription))
                 ValidationResult.Add("INS", ValidationLevel.Warning, 7, "There are [" + parent.IND_InstrumentationDetails.Count.ToString() + "] [IND] records, " +
                     "so the Instrumentation Description [" + InstrumentationDescription + "] will be ignored.", LineNumber, 
                     ValidatedFields.Create(this, nameof(InstrumentationDescription)));

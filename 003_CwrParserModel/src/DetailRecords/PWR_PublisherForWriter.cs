@@ -22,10 +22,11 @@ namespace CwrParser.Model.DetailRecords
 
         public override void FieldLevelValidation(ValidationManagerBase validationManager)
         {
-            // Two levels up: writer block, then work transaction. If either cast fails, the result
-            // is null and the later dereferences throw.
+            // Two levels up: writer block, then work transaction. A PWR left outside a writer
+            // block has no writer or work to compare with.
             ControlledWriterInformation writerInfo = validationManager.GetParent(this) as ControlledWriterInformation;
             Transaction_Work trans = validationManager.GetParent(writerInfo) as Transaction_Work;
+            if (trans == null) return;
 
             SPU_OPU_RecordBase owningPublisher = null;
 

@@ -70,19 +70,20 @@ namespace CwrParser.Model.DetailRecords
                     ValidationResult.Add("SPT", ValidationLevel.Error, 1, $"The Inclusion/Exclusion Indicator is [I], but all shares are zero.", LineNumber, fields);
                 }
 
-            // The cast yields null if the parent is not a PublisherInformation, and the loops
-            // below then throw. An SPT is only expected to be validated inside a publisher block.
+            // The cast yields null if the parent is not a PublisherInformation: an SPT left
+            // outside a publisher block has no siblings or SPU to compare with.
             PublisherInformation parent = validationManager.GetParent(this) as PublisherInformation;
             // Compares against every sibling, so two SPTs with the same TIS code each get an error
             // pointing at the other's line. Equality with this record is what skips the record
             // itself.
+            if (parent != null)
             foreach (SPT_PublisherTerritoryOfControl spt in parent.SPT_PublisherTerritoriesOfControl)
                 if (!spt.Equals(this) && spt.TisNumericCode.Equals(this.TisNumericCode))
                     ValidationResult.Add("SPT", ValidationLevel.Error, 5, $"There is another [SPT] record with the TIS-Code [{TisNumericCode}] at line [{spt.LineNumber}].", LineNumber, ValidatedFields.Create(this, "TisNumericCode", spt, "TisNumericCode"));
 
             // The SPT is expected to repeat the IP number of the SPU it follows. A mismatch is
             // only a warning, and it is attached to the sequence number field.
-            if (!parent.SPU_PublisherControlledBySubmitter.InterestedPartyNumber.Equals(this.InterestedPartyNumber))
+            if (parent != null && !parent.SPU_PublisherControlledBySubmitter.InterestedPartyNumber.Equals(this.InterestedPartyNumber))
                 ValidationResult.Add("SPT", ValidationLevel.Warning, 2, $"The Interested Party Number of this record is [{InterestedPartyNumber}], but it is [{parent.SPU_PublisherControlledBySubmitter.InterestedPartyNumber}] in the preceding [SPU] record.", LineNumber, ValidatedFields.Create(this, "SequenceNumber"));
 
             // The performance limit is 5000 (50.00%) while mechanical and synchronisation allow
@@ -99,6 +100,7 @@ namespace CwrParser.Model.DetailRecords
 
             // The sequence number must equal this record's 1-based position among its siblings,
             // zero padded to three digits. The third SPT must carry "003", and "3" or "004" warns.
+            if (parent != null)
             for (int i=0; i<parent.SPT_PublisherTerritoriesOfControl.Count; i++)
                 if (parent.SPT_PublisherTerritoriesOfControl[i].Equals(this) && !SequenceNumber.Equals((i+1).ToString("000")))
                     ValidationResult.Add("SPT", ValidationLevel.Warning, 13, $"This is the [{(i+1).ToString()}.] [SPT] entry after the [SPU], but the Sequence Number is [{this.SequenceNumber}].", LineNumber, ValidatedFields.Create(this, nameof(SequenceNumber)));

@@ -39,11 +39,12 @@ namespace CwrParser.Model.DetailRecords
                     ValidationResult.Add("SWT", ValidationLevel.Warning, 1, "The Inclusion/Exclusion Indicator is [I], but all shares are zero.", LineNumber, validatedFields);
                 }
 
-            // The parent is assumed to be a ControlledWriterInformation. Any other parent makes
-            // swrr null and the loop throws.
+            // Any parent other than a ControlledWriterInformation makes swrr null: an SWT left
+            // outside a writer block has no siblings or SWR to compare with.
             var swrr = validationManager.GetParent(this) as Hierarchy.ControlledWriterInformation;
             // Each duplicate pair is reported from both sides, since every SWT runs this loop
             // against its siblings.
+            if (swrr != null)
             foreach (var swt in swrr.SWT_WriterTerritoriesOfControl)
                 if (!swt.Equals(this))
                     if (swt.TisNumericCode.Equals(TisNumericCode))
@@ -63,7 +64,7 @@ namespace CwrParser.Model.DetailRecords
 
             // The party number must match the owning SWR exactly, including padding, because this
             // is a plain string comparison.
-            if (!swrr.SWR_WriterControlledBySubmitter.InterestedPartyNumber.Equals(InterestedPartyNumber))
+            if (swrr != null && !swrr.SWR_WriterControlledBySubmitter.InterestedPartyNumber.Equals(InterestedPartyNumber))
                 ValidationResult.Add("SWT", ValidationLevel.Error, 2, "The Interested Party Number of this record is [" + InterestedPartyNumber + "], but it is [" + swrr.SWR_WriterControlledBySubmitter.InterestedPartyNumber + "] in the preceding [SWR] record.",
                     LineNumber, ValidatedFields.Create(this, nameof(InterestedPartyNumber), swrr.SWR_WriterControlledBySubmitter, nameof(InterestedPartyNumber)));
 
@@ -77,6 +78,7 @@ namespace CwrParser.Model.DetailRecords
                 ValidationResult.Add("SWT", ValidationLevel.Error, 5, "The Synchronisation Collection Share is [" + (System.Convert.ToDouble(srCollectionShare) / 100).ToString("0.00") + "%].", LineNumber, ValidatedFields.Create(this, nameof(SrCollectionShare)));
             // The expected sequence number is the 1-based position among sibling SWTs, zero-padded
             // to three digits. The third SWT must read "003".
+            if (swrr != null)
             for (var x = 0; x < swrr.SWT_WriterTerritoriesOfControl.Count; x++)
                 if (swrr.SWT_WriterTerritoriesOfControl[x].Equals(this))
                     if (!SequenceNumber.Equals((x + 1).ToString("000")))

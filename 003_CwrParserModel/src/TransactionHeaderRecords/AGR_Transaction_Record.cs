@@ -45,8 +45,8 @@ namespace CwrParser.Model.TransactionHeaderRecords
 
         /// <summary>
         /// Adds findings to ValidationResult rather than throwing. The parent lookups are cast with
-        /// "as" and dereferenced without a null check, so this record must sit inside a
-        /// Transaction_AGR whose parent is a Group.
+        /// "as"; an AGR outside a Transaction_AGR has no territories, and one outside a Group has
+        /// no other agreements to compare with.
         /// </summary>
         public override void FieldLevelValidation(ValidationManagerBase validationManager)
         {
@@ -56,6 +56,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
 
             // Each territory is totalled on its own. A share that is valid in one territory never
             // offsets another.
+            if (transactionGroup != null)
             foreach (var territoryInformation in transactionGroup.Territory_Information)
             {
                 // Shares are whole numbers in hundredths of a percent. 10000 means 100.00 and 5000
