@@ -5,7 +5,10 @@ using CwrParser.Functions;
 using CwrParser.Model.TransactionHeaderRecords;
 using DevFsFunctions.Documentation;
 using DevFsFunctions.Logging;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+using SeldeTo.EDI.JSON;
 using Xunit;
 
 namespace CwrValidator.Tests
@@ -31,6 +34,25 @@ namespace CwrValidator.Tests
             Assert.Contains("ALT-1", messages);
             Assert.Equal("TitleType", (string)transaction["ALT_AlternateTitleRecords"][0]["ValidationResult"][0]["ValidatedFields"][0]["PropertyName"]);
             Assert.NotEmpty(json["Log"]["Entries"]);
+        }
+
+        /// <summary>
+        /// Text held in public fields instead of properties.
+        /// </summary>
+        private class FieldHolder
+        {
+            public string Title = "SAMPLE SONG";
+            public string Blank = " ";
+        }
+
+        [Fact]
+        public void StringFieldsFollowTheBlankRuleInBothForms()
+        {
+            foreach (var resolver in new DefaultContractResolver[] { JsonSerializationRules.Instance, JsonShortSerializer.Instance })
+            {
+                var json = JObject.Parse(JsonConvert.SerializeObject(new FieldHolder(), new JsonSerializerSettings { ContractResolver = resolver }));
+                Assert.Equal(new[] { "Title" }, json.Properties().Select(p => p.Name));
+            }
         }
 
         [Fact]

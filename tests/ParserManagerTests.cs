@@ -46,6 +46,12 @@ namespace CwrValidator.Tests
             Assert.Contains(unknownLine.ValidationResult.Items, m => m.ValidationMessageType.Id == "Prefix-1" && m.Reason.Contains("[XYZ]"));
             Assert.DoesNotContain(unknownLine.Flat, r => r.RecordType == "XYZ");
             Assert.Equal(1, unknownLine.Log.CountByType(EnumLogLevel.Error));
+
+            // The group header is followed by a publisher record instead of a transaction header.
+            var rows = File.ReadAllLines(TestData.Path("CW240015SAM_GEM.V21")).Where(r => !r.StartsWith("NWR")).ToList();
+            var noTransactionHeader = TestData.CreateManager().Parse(rows, "CW240015SAM_GEM.V21", false, null);
+            Assert.Contains(noTransactionHeader.ValidationResult.Items, m => m.ValidationMessageType.Id == "Transaction-1");
+            Assert.Equal(0, noTransactionHeader.Log.CountByType(EnumLogLevel.Error));
         }
 
         [Fact]

@@ -345,17 +345,19 @@ namespace SeldeTo.EDI
 		/// </summary>
 		DateTime _start;
 		/// <summary>
-		/// Shared by all Parse calls on this instance and merged into every result, so log entries
-		/// from earlier runs carry over into later results.
+		/// The current Parse call's start log, merged into its result: the record class cache's
+		/// entries and this run's start message.
 		/// </summary>
 		private Log _initLog;
+		private readonly Log _classCacheLog = new Log();
 
 		public BradetroEDIParserManager()
 		{
 			_initLog = new Log();
 			_cwrRecordAttributeCache = new BradetroEDIRecordAttributeCache();
 			_ediClassCache = new BradetroEDIRecordClassAttributeCache();
-			_ediClassCache.Init(_initLog);
+			_ediClassCache.Init(_classCacheLog);
+			_initLog.Merge(_classCacheLog);
 
 			_start = DateTime.MaxValue;
 		}
@@ -645,6 +647,8 @@ namespace SeldeTo.EDI
 		private BradetroEDIParserResult InitializeParserStart(string startMessage, string filename)
 		{
 			_start = DateTime.Now;
+			_initLog = new Log();
+			_initLog.Merge(_classCacheLog);
 			_initLog.Add(startMessage, EnumLogLevel.Info, LogMsgType.ParsingProgress);
 
 			//Is BradetroCodes ready?

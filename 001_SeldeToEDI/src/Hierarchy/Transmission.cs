@@ -40,10 +40,10 @@ namespace SeldeTo.EDI.Hierarchy
             Header.SenderName = senderName;
             // Always written as the fixed value "01.10", whatever header was read in.
             Header.EdiStandardVersionNumber = "01.10"; //static value
-            // DateTime.Now is read twice, so date and time can come from different seconds around
-            // midnight.
-            Header.CreationDate = DateTime.Now.ToString("yyyyMMdd");
-            Header.CreationTime = DateTime.Now.ToString("HHmmss");
+            // DateTime.Now is read once, so date and time come from the same moment.
+            var now = DateTime.Now;
+            Header.CreationDate = now.ToString("yyyyMMdd");
+            Header.CreationTime = now.ToString("HHmmss");
             Header.TransmissionDate = Header.CreationDate;
 
             // Group IDs start at 1 and are five digits, so the first group becomes "00001".

@@ -19,9 +19,9 @@ namespace SeldeTo.EDI.JSON {
         protected override JsonProperty CreateProperty( MemberInfo member, MemberSerialization memberSerialization) {
             JsonProperty property = base.CreateProperty( member, memberSerialization );
             if(property.PropertyType == typeof(string)) {
-                // Null, empty and whitespace-only strings are omitted. The value is looked up by
-                // name on the runtime type at every write.
-                property.ShouldSerialize = instance => !string.IsNullOrWhiteSpace( instance.GetType().GetProperty( member.Name ).GetValue( instance, null ) as string );
+                // Null, empty and whitespace-only strings are omitted. The value is read through
+                // the member's value provider at every write, for a property or a field alike.
+                property.ShouldSerialize = instance => !string.IsNullOrWhiteSpace( property.ValueProvider.GetValue( instance ) as string );
             } else if(typeof(IEnumerable).IsAssignableFrom(property.PropertyType)) {
                 // Only properties and fields get a rule; other member kinds keep the default
                 // behaviour.

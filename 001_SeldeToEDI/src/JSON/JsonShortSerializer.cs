@@ -18,8 +18,8 @@ namespace SeldeTo.EDI.JSON {
         protected override JsonProperty CreateProperty( MemberInfo member, MemberSerialization memberSerialization) {
             JsonProperty property = base.CreateProperty( member, memberSerialization );
             if(property.PropertyType == typeof(string)) {
-                // Null, empty and whitespace-only strings are omitted.
-                property.ShouldSerialize = instance => !string.IsNullOrWhiteSpace( instance.GetType().GetProperty( member.Name ).GetValue( instance, null ) as string );
+                // Null, empty and whitespace-only strings are omitted, for a property or a field.
+                property.ShouldSerialize = instance => !string.IsNullOrWhiteSpace( property.ValueProvider.GetValue( instance ) as string );
             } else if(typeof(IEnumerable).IsAssignableFrom(property.PropertyType)) {
                 switch(member.MemberType) {
                     case MemberTypes.Property :
@@ -33,8 +33,8 @@ namespace SeldeTo.EDI.JSON {
                 }
             }
 
-            // The rename comes after the ShouldSerialize rules. Those rules look members up by CLR
-            // name, so the short name does not affect them.
+            // The rename comes after the ShouldSerialize rules. Those rules read the member itself,
+            // so the short name does not affect them.
             var shortAttr = member.GetCustomAttribute<JsonShortAttribute>();
             if(shortAttr != null) property.PropertyName = shortAttr.ShortName;
             return property;
