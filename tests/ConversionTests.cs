@@ -94,6 +94,24 @@ namespace CwrValidator.Tests
         }
 
         [Fact]
+        public void FailingAsyncConversionFinishesWithoutResult()
+        {
+            var transmission = TestData.CreateManager().Parse(TestData.Path("CW240030GEM_SAM.V21"), false, null).Hierarchy;
+            // A transmission built in code may leave the sender type unset.
+            transmission.Header.SenderType = null;
+            var converter = new CwrToMBO();
+            var payload = new CwrToMBOParseResult();
+            using (var finished = new ManualResetEventSlim())
+            {
+                converter.ParserFinished += (s, e) => { payload = e.theArgument; finished.Set(); };
+                Assert.Null(converter.Parse(transmission, true));
+                Assert.True(finished.Wait(TimeSpan.FromSeconds(30)));
+            }
+
+            Assert.Null(payload);
+        }
+
+        [Fact]
         public void RecordsBuiltFromTheObjectsWriteTheOriginalFields()
         {
             var converted = Convert();
@@ -189,6 +207,26 @@ namespace CwrValidator.Tests
             Assert.Single(written.ALT_AlternateTitleRecords);
             Assert.Single(written.PER_PerformingArtists);
             Assert.NotNull(written.REC_RecordingDetail);
+        }
+
+        [Fact]
+        public void PartiesWithoutAnOwnershipShareAreWrittenWithZeroShares()
+        {
+            var work = ConvertWithHostIds().DataSet.OfType<Work>().First();
+            var registration = work.WorkRegisteredWithSocieties[0];
+            var writer = work.AuthorWorkRightShares.First(a => a.Author.NameDisplay == "ANNA WRITER");
+            var publisher = writer.PublishersRepresentAuthor[0].Publisher;
+            foreach (var share in registration.OwnershipShares.Where(s => (s as OwnershipShareAuthor)?.Author == writer.Author || (s as OwnershipSharePublisher)?.Publisher == publisher).ToList())
+                registration.OwnershipShares.Remove(share);
+            var log = new Log();
+            int sequence = 1;
+
+            var transmission = MBO2CWR.CreateTransmission(new[] { work }, new Work[0], new HashSet<Publisher> { publisher }, "GEMA", "CONTACT", "C1", BradetroCodes.Instance, log);
+            var spu = MBO2CWR.Create(writer.PublishersRepresentAuthor[0], ref sequence, BradetroCodes.Instance, registration, log);
+
+            var swr = Assert.Single(transmission.Groups).Transactions.Single().Records.OfType<SWR_WriterControlledBySubmitter>().Single(r => r.WriterLastName == "WRITER");
+            Assert.Equal(new[] { "000", "00000", "00000" }, new[] { swr.PrAffiliationSocietyNumber, swr.PrOwnershipShare, swr.MrOwnershipShare });
+            Assert.Equal(new[] { "00000", "00000", "" }, new[] { spu.PrOwnershipShare, spu.SrOwnershipShare, spu.SpecialAgreementsIndicator });
         }
 
         [Fact]

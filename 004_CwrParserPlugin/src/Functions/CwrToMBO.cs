@@ -78,9 +78,9 @@ namespace CwrParserPlugin.Functions
 
         private void ParserCompletedHandler(object sender, RunWorkerCompletedEventArgs e)
         {
-            // If the worker threw, e.Result is not a parse result, so the cast yields null and
-            // ParserFinished is raised with a null payload.
-            ParserFinished?.Invoke(sender, new EventArgs<CwrToMBOParseResult>(e.Result as CwrToMBOParseResult));
+            // If the worker threw, e.Result would rethrow its error, so ParserFinished is raised
+            // with a null payload instead.
+            ParserFinished?.Invoke(sender, new EventArgs<CwrToMBOParseResult>(e.Error == null ? e.Result as CwrToMBOParseResult : null));
         }
 
         private void ParserProgressHandler(object sender, ProgressChangedEventArgs e)

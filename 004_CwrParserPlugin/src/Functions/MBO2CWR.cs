@@ -24,8 +24,8 @@ namespace CwrParserPlugin.Functions
     {
         private static void CreateSWR_OWR_RecordBaseFromMbo(SWR_OWR_RecordBase swrOwrRecord, AuthorWorkRightShare awrs, BradetroCodes bradetroCodes, WorkRegisteredWithSociety workRegisteredWithSociety, Log log)
         {
-            // If no share belongs to this author the result is null, and the society and share
-            // lines below throw.
+            // If no share belongs to this author the result is null, and the writer is written
+            // with no society and zero shares.
             OwnershipShareAuthor ownershipShareAuthor = OwnershipShareOf(awrs, workRegisteredWithSociety);
 
             swrOwrRecord.InterestedPartyNumber = awrs.Author.InternalIdentifier;
@@ -46,16 +46,16 @@ namespace CwrParserPlugin.Functions
 
             // With no society set, the field gets "000". When a society is set but the code list
             // has no matching name, the field is null instead of "000".
-            swrOwrRecord.PrAffiliationSocietyNumber = ownershipShareAuthor.PerformanceShareSociety != null ? bradetroCodes.GetInformationByName("Society Code", ownershipShareAuthor.PerformanceShareSociety.NameDisplay, log)?.Code : "000";
+            swrOwrRecord.PrAffiliationSocietyNumber = ownershipShareAuthor?.PerformanceShareSociety != null ? bradetroCodes.GetInformationByName("Society Code", ownershipShareAuthor.PerformanceShareSociety.NameDisplay, log)?.Code : "000";
             // Shares are written as 5 characters with 2 implied decimals, so a share of 33.33
             // becomes "03333" when Converter.Double2Cwr pads with zeros.
-            swrOwrRecord.PrOwnershipShare = Converter.Double2Cwr(ownershipShareAuthor.OwnershipSharePerformance, 5, 2, log);
+            swrOwrRecord.PrOwnershipShare = Converter.Double2Cwr(ownershipShareAuthor?.OwnershipSharePerformance, 5, 2, log);
 
-            swrOwrRecord.MrSociety = ownershipShareAuthor.MechanicalShareSociety != null ? bradetroCodes.GetInformationByName("Society Code", ownershipShareAuthor.MechanicalShareSociety.NameDisplay, log)?.Code : "000";
-            swrOwrRecord.MrOwnershipShare = Converter.Double2Cwr(ownershipShareAuthor.OwnershipShareMechanical, 5, 2, log);
-            swrOwrRecord.SrSociety = ownershipShareAuthor.SynchronisationShareSociety != null ? bradetroCodes.GetInformationByName("Society Code", ownershipShareAuthor.SynchronisationShareSociety.NameDisplay, log)?.Code : "000";
-            swrOwrRecord.SrOwnershipShare = Converter.Double2Cwr(ownershipShareAuthor.OwnershipShareSynchronisation, 5, 2, log);
-            swrOwrRecord.ReversionaryIndicator = Converter.NullableBool2Cwr(ownershipShareAuthor.ReversionaryRights, false);
+            swrOwrRecord.MrSociety = ownershipShareAuthor?.MechanicalShareSociety != null ? bradetroCodes.GetInformationByName("Society Code", ownershipShareAuthor.MechanicalShareSociety.NameDisplay, log)?.Code : "000";
+            swrOwrRecord.MrOwnershipShare = Converter.Double2Cwr(ownershipShareAuthor?.OwnershipShareMechanical, 5, 2, log);
+            swrOwrRecord.SrSociety = ownershipShareAuthor?.SynchronisationShareSociety != null ? bradetroCodes.GetInformationByName("Society Code", ownershipShareAuthor.SynchronisationShareSociety.NameDisplay, log)?.Code : "000";
+            swrOwrRecord.SrOwnershipShare = Converter.Double2Cwr(ownershipShareAuthor?.OwnershipShareSynchronisation, 5, 2, log);
+            swrOwrRecord.ReversionaryIndicator = Converter.NullableBool2Cwr(ownershipShareAuthor?.ReversionaryRights, false);
             // A null flag counts as false, so the field is always "Y" or "N" and never empty.
             swrOwrRecord.FirstRecordingRefusalIndicator = awrs.FirstRecordingRefusal == true ? "Y" : "N";
             swrOwrRecord.WorkForHireIndicator = awrs.WorkForHire == true ? "Y" : "N";
@@ -73,8 +73,8 @@ namespace CwrParserPlugin.Functions
         /// </summary>
         private static void CreateSPU_OPU_RecordBaseFromMbo(SPU_OPU_RecordBase spuOpuRecord, PublishingContractItem publishingContractItem, ref int publisherSequenceNumber, BradetroCodes bradetroCodes, WorkRegisteredWithSociety workRegisteredWithSociety, Log log)
         {
-            // Like the writer lookup, a publisher with no matching ownership share gives null and
-            // the share lines below throw.
+            // Like the writer lookup, a publisher with no matching ownership share gives null, and
+            // the publisher is written with no society and zero shares.
             OwnershipSharePublisher ownershipSharePublisher = workRegisteredWithSociety.OwnershipShares.FirstOrDefault(x => (x as OwnershipSharePublisher)?.Publisher.Equals(publishingContractItem.Publisher) ?? false) as OwnershipSharePublisher;
 
             // Formatted to two digits: 1 becomes "01". From 100 on the text grows to three
@@ -89,12 +89,12 @@ namespace CwrParserPlugin.Functions
             spuOpuRecord.SubmitterAgreementNumber = publishingContractItem.AgreementNumberByPublisher;
             // Unlike the writer records, a missing publisher society is not replaced by "000". The
             // name lookup receives null and the field ends up with whatever the lookup returns.
-            spuOpuRecord.PrAffiliationSocietyNumber = bradetroCodes.GetInformationByName("Society Code", ownershipSharePublisher.PerformanceShareSociety?.NameDisplay, log)?.Code;
-            spuOpuRecord.PrOwnershipShare = Converter.Double2Cwr(ownershipSharePublisher.OwnershipSharePerformance, 5, 2, log);
-            spuOpuRecord.MrSociety = bradetroCodes.GetInformationByName("Society Code", ownershipSharePublisher.MechanicalShareSociety?.NameDisplay, log)?.Code;
-            spuOpuRecord.MrOwnershipShare = Converter.Double2Cwr(ownershipSharePublisher.OwnershipShareMechanical, 5, 2, log);
-            spuOpuRecord.SrSociety = bradetroCodes.GetInformationByName("Society Code", ownershipSharePublisher.SynchronisationShareSociety?.NameDisplay, log)?.Code;
-            spuOpuRecord.SrOwnershipShare = Converter.Double2Cwr(ownershipSharePublisher.OwnershipShareSynchronisation, 5, 2, log);
+            spuOpuRecord.PrAffiliationSocietyNumber = bradetroCodes.GetInformationByName("Society Code", ownershipSharePublisher?.PerformanceShareSociety?.NameDisplay, log)?.Code;
+            spuOpuRecord.PrOwnershipShare = Converter.Double2Cwr(ownershipSharePublisher?.OwnershipSharePerformance, 5, 2, log);
+            spuOpuRecord.MrSociety = bradetroCodes.GetInformationByName("Society Code", ownershipSharePublisher?.MechanicalShareSociety?.NameDisplay, log)?.Code;
+            spuOpuRecord.MrOwnershipShare = Converter.Double2Cwr(ownershipSharePublisher?.OwnershipShareMechanical, 5, 2, log);
+            spuOpuRecord.SrSociety = bradetroCodes.GetInformationByName("Society Code", ownershipSharePublisher?.SynchronisationShareSociety?.NameDisplay, log)?.Code;
+            spuOpuRecord.SrOwnershipShare = Converter.Double2Cwr(ownershipSharePublisher?.OwnershipShareSynchronisation, 5, 2, log);
             spuOpuRecord.SpecialAgreementsIndicator = OwnershipShare2SpecialAgreement(ownershipSharePublisher, log);
             spuOpuRecord.FirstRecordingRefusalIndicator = Converter.NullableBool2Cwr(publishingContractItem.FirstRecordingRefusal, false);
             spuOpuRecord.PublisherIpiBaseNumber = publishingContractItem.Publisher.IpiBaseNumber;
@@ -267,11 +267,11 @@ namespace CwrParserPlugin.Functions
 
         /// <summary>
         /// Each including (true) and then each excluding (false) territory of the share's
-        /// collection shares, for its SPT or SWT records.
+        /// collection shares, for its SPT or SWT records; none without a share.
         /// </summary>
         private static IEnumerable<(CollectionShare CollectionShare, bool Include, int TisCode)> Territories(OwnershipShare ownershipShare)
         {
-            return ownershipShare.CollectionShares.SelectMany(x => x.IncludingTerritory.Select(t => (x, true, t)).Concat(x.ExcludingTerritory.Select(t => (x, false, t))));
+            return (ownershipShare?.CollectionShares ?? Enumerable.Empty<CollectionShare>()).SelectMany(x => x.IncludingTerritory.Select(t => (x, true, t)).Concat(x.ExcludingTerritory.Select(t => (x, false, t))));
         }
 
         #region CWR-Code conversions
@@ -335,11 +335,11 @@ namespace CwrParserPlugin.Functions
         /// </summary>
         private static string OwnershipShare2SpecialAgreement(OwnershipSharePublisher ownershipSharePublisher, Log log)
         {
-            if (ownershipSharePublisher.ReversionaryRights == true && ownershipSharePublisher.LeadingPublisher == true)
+            if (ownershipSharePublisher?.ReversionaryRights == true && ownershipSharePublisher.LeadingPublisher == true)
                 return "B";
-            if (ownershipSharePublisher.ReversionaryRights == true)
+            if (ownershipSharePublisher?.ReversionaryRights == true)
                 return "R";
-            if (ownershipSharePublisher.LeadingPublisher == true)
+            if (ownershipSharePublisher?.LeadingPublisher == true)
                 return "L";
             return string.Empty;
         }

@@ -280,6 +280,7 @@ namespace CwrParserPlugin.Models
             {
                 _updatedPreset.RuleIds.Remove(id);
             }
+            OnPropertyChanged("DisplayedName");
         }
         internal void AddValidationMessageId(string id)
         {
@@ -296,7 +297,7 @@ namespace CwrParserPlugin.Models
                 
             }
             _updatedPreset.RuleIds.Add(id);
-            
+            OnPropertyChanged("DisplayedName");
         }
     }
 }

@@ -66,11 +66,12 @@ namespace CwrParserPlugin.Views
                 {
                     // The record is expanded before its position is measured.
                     recordView.ShowContent();
-                    // The record's top-left corner, mapped into scroll viewer coordinates, gives
-                    // the vertical offset that brings it to the top.
+                    // The record's top-left corner, mapped into scroll viewer coordinates, is its
+                    // distance from the visible top; added to the current offset it gives the
+                    // vertical offset that brings it to the top.
                     var transformToVisual = recordView.TransformToVisual(ScrollViewer_Main);
                     var point = transformToVisual.Transform(new Point(0, 0));
-                    ScrollViewer_Main.ScrollToVerticalOffset(point.Y);
+                    ScrollViewer_Main.ScrollToVerticalOffset(ScrollViewer_Main.VerticalOffset + point.Y);
                     break;
                 }
             }

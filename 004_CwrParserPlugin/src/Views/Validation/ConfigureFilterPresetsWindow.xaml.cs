@@ -503,9 +503,9 @@ namespace CwrParserPlugin.Views.Validation
                         var validationMessage = button.DataContext as ValidationMessageType;
                         if (validationMessage != null)
                         {
-                            // The removal goes to the preset directly and the view is then rebuilt
-                            // from it. This also drops any unsaved additions in the list view that
-                            // were not yet written back.
+                            // The edits in the view are written back first, then the removal goes
+                            // to the preset and the view is rebuilt from it.
+                            this.WriteUpdatedData();
                             this._activePreset.RemoveValidationMessage(validationMessage.Id);
                             this.DisplayPresetData(this._activePreset);
                         }

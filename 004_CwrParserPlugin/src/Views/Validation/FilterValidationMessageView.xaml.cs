@@ -64,9 +64,9 @@ namespace CwrParserPlugin.Views.Validation
             view.Refresh();
 
             // A manual toggle means the list no longer matches a preset, so the preset selection
-            // is cleared.
-            Controller.Instance.CurrentFilterPresetChanged = true;
+            // is cleared; the flag is set after that, as clearing the selection resets it.
             ComboBox_FilterPresets.SelectedItem = null;
+            Controller.Instance.CurrentFilterPresetChanged = true;
         }
 
         internal void Refresh()
