@@ -99,9 +99,9 @@ namespace DrabeTix.Helper
 
         string Excape4Mailto(string source)
         {
-            // EscapeUriString leaves '&' alone. Unescaped, it would start a new mailto parameter
-            // and cut the body short.
-            return Uri.EscapeUriString(source).Replace("&", "%26");
+            // EscapeUriString leaves '&' and '#' alone. Unescaped, '&' would start a new mailto
+            // parameter and '#' a fragment, and either would cut the body short.
+            return Uri.EscapeUriString(source).Replace("&", "%26").Replace("#", "%23");
         }
 
         /// <summary>

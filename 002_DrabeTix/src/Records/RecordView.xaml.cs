@@ -112,6 +112,7 @@ namespace DrabeTix.Records
         public void Refresh(HashSet<string> filteredMessageIds)
         {
             RecordOverview_Object.Refresh(filteredMessageIds);
+            _filteredValidationIds = filteredMessageIds;
             // This rebuilds the details immediately, even while they are collapsed.
             InitRecordDisplay();
         }
