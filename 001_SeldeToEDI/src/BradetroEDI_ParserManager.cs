@@ -357,7 +357,6 @@ namespace SeldeTo.EDI
 			_cwrRecordAttributeCache = new BradetroEDIRecordAttributeCache();
 			_ediClassCache = new BradetroEDIRecordClassAttributeCache();
 			_ediClassCache.Init(_classCacheLog);
-			_initLog.Merge(_classCacheLog);
 
 			_start = DateTime.MaxValue;
 		}
