@@ -30,8 +30,7 @@ namespace DrabeTix.Helper
         /// </summary>
         private void Button_Close_Click(object sender, RoutedEventArgs e)
         {
-            var result = MessageBox.Show("Your feedback has not been sent to your eMail program yet. Are you sure you want to cancel your feedback?", "Close Window", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No);
-            if (result == MessageBoxResult.Yes)
+            if (MessageBox.Show("Your feedback has not been sent to your eMail program yet. Are you sure you want to cancel your feedback?", "Close Window", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
                 Close();
         }
 
@@ -55,14 +54,13 @@ namespace DrabeTix.Helper
         {
             // The simple name is the first comma-separated part of the full name. Invalid path
             // characters are stripped so it works as a folder name.
-            var appNameParts = Assembly.GetEntryAssembly().FullName.Split(",".ToCharArray());
-            var appName = appNameParts[0];
+            var appName = Assembly.GetEntryAssembly().FullName.Split(",".ToCharArray())[0];
             foreach (char c in System.IO.Path.GetInvalidPathChars())
                 appName = appName.Replace(c.ToString(), "");
-            var tmpTransformationDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), appName));
+            var screenshotDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), appName));
             // CreateNew fails if a file of that name already exists. That ends in the catch below
             // and a null result.
-            var screenshotFilename = Path.Combine(tmpTransformationDirectory.FullName, $"tmp-screenshot-{DateTime.Now.ToString().Replace(":", "").Replace(".", "").Replace("/", "")}.jpg");
+            var screenshotFilename = Path.Combine(screenshotDirectory.FullName, $"tmp-screenshot-{DateTime.Now.ToString().Replace(":", "").Replace(".", "").Replace("/", "")}.jpg");
 
             var window = Owner;
             var renderTargetBitmap = new RenderTargetBitmap(Convert.ToInt32(window.ActualWidth), Convert.ToInt32(window.ActualHeight), 96.0d, 96.0d, System.Windows.Media.PixelFormats.Pbgra32);
@@ -91,13 +89,13 @@ namespace DrabeTix.Helper
             string email = "feedback@validator.example";
             string subject = "Cwr-Validator-Feedback";
             // Message and details are separated by a blank line, which is two CR LF pairs.
-            string message = $"{Excape4Mailto(TextBox_Message.Text)}%0D%0A%0D%0A{Excape4Mailto(TextBox_Details.Text)}"; // %0D%0A ... new line
+            string message = $"{Escape4Mailto(TextBox_Message.Text)}%0D%0A%0D%0A{Escape4Mailto(TextBox_Details.Text)}"; // %0D%0A ... new line
 
             string uri = $"mailto:{email}?subject={subject}&body={message}";
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(uri) { UseShellExecute = true });
         }
 
-        string Excape4Mailto(string source)
+        string Escape4Mailto(string source)
         {
             // EscapeUriString leaves '&' and '#' alone. Unescaped, '&' would start a new mailto
             // parameter and '#' a fragment, and either would cut the body short.
@@ -118,17 +116,16 @@ namespace DrabeTix.Helper
 
         private void Button_IncludeScreenshot_Click(object sender, RoutedEventArgs e)
         {
-            var screenShotFilename = CreateScreenshot();
-            if(!String.IsNullOrWhiteSpace(screenShotFilename))
-                System.Diagnostics.Process.Start("explorer.exe", "/select, " + screenShotFilename);
+            var screenshotFilename = CreateScreenshot();
+            if(!String.IsNullOrWhiteSpace(screenshotFilename))
+                System.Diagnostics.Process.Start("explorer.exe", "/select, " + screenshotFilename);
         }
 
         private void Window_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Escape)
             {
-                var result = MessageBox.Show("Your feedback has not been sent to your eMail program yet. Are you sure you want to cancel your feedback?", "Close Window", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No);
-                if (result == MessageBoxResult.Yes)
+                if (MessageBox.Show("Your feedback has not been sent to your eMail program yet. Are you sure you want to cancel your feedback?", "Close Window", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
                     Close();
             }
         }

@@ -33,21 +33,21 @@ namespace DrabeTix.MainViews
             RecordView_Trailer.Init(group.Trailer, filteredValidationIds, xmlDocumentation);
             // The count is text only, and the transactions themselves are not rendered by this
             // view.
-            TextBlock_TransactionCount.Text = $"This Group contains [{group.Transactions.Count.ToString()}] Transactions.";
+            TextBlock_TransactionCount.Text = $"This Group contains [{group.Transactions.Count}] Transactions.";
         }
 
         /// <summary>
-        /// Expands the record that equals item and collapses the header otherwise. When the header
+        /// Expands the record that equals the given one and collapses the header otherwise. When the header
         /// matches, the trailer is left as it is.
         /// </summary>
-        public void Navigate2Record(SeldeTo.EDI.Records.BradetroEDIRecordBase item)
+        public void Navigate2Record(SeldeTo.EDI.Records.BradetroEDIRecordBase record)
         {
-            if (RecordView_Header.Record.Equals(item))
+            if (RecordView_Header.Record.Equals(record))
                 RecordView_Header.ShowContent();
             else
             {
                 RecordView_Header.HideContent();
-                if (RecordView_Trailer.Record.Equals(item))
+                if (RecordView_Trailer.Record.Equals(record))
                     RecordView_Trailer.ShowContent();
                 else
                     RecordView_Trailer.HideContent();

@@ -24,35 +24,35 @@ namespace DrabeTix.MainViews
         }
 
         /// <summary>
-        /// Rebuilds the group list from validationGrouping and reapplies the filter.
+        /// Rebuilds the group list from validationGroupings and reapplies the filter.
         /// </summary>
         public void Init(
-            List<ValidationGrouping> validationGrouping,
+            List<ValidationGrouping> validationGroupings,
             HashSet<string> filteredMessageIds)
         {
             // Handlers of the old views are detached before the views are discarded, so they no
             // longer raise events into this view.
-            foreach (ValidationGroupView vg in StackPanel_ValidationGroups.Children)
+            foreach (ValidationGroupView groupView in StackPanel_ValidationGroups.Children)
             {
-                vg.ValidationMessageSelected -= ValidationMessageSelectedHandler;
-                vg.Expanded -= ValidationGroupView_ExpandedHandler;
+                groupView.ValidationMessageSelected -= ValidationMessageSelectedHandler;
+                groupView.Expanded -= ValidationGroupView_ExpandedHandler;
             }
 
             StackPanel_ValidationGroups.Children.Clear();
 
-            HashSet<ValidationGroupView> validationGroupsSortedByMessageCount = new HashSet<ValidationGroupView>();
-            foreach (ValidationGrouping group in validationGrouping)
+            HashSet<ValidationGroupView> groupViews = new HashSet<ValidationGroupView>();
+            foreach (ValidationGrouping group in validationGroupings)
             {
                 var groupView = new ValidationGroupView(group);
                 groupView.Margin = new Thickness(0, 10, 0, 0);
                 groupView.ValidationMessageSelected += ValidationMessageSelectedHandler;
                 groupView.Expanded += ValidationGroupView_ExpandedHandler;
-                validationGroupsSortedByMessageCount.Add(groupView);
+                groupViews.Add(groupView);
             }
 
             // Groups with the most messages come first. Equal counts are ordered by rejection
             // level, lowest first.
-            foreach (ValidationGroupView groupView in validationGroupsSortedByMessageCount
+            foreach (ValidationGroupView groupView in groupViews
                 .OrderByDescending(x => x.ValidationGrouping.Count)
                 .ThenBy(x => x.ValidationGrouping.ValidationMessageType.RejectionLevel))
             {
@@ -88,7 +88,7 @@ namespace DrabeTix.MainViews
             {
                 var validationGroupCopy = selectedExpandedGroupView.CreateCopy();
                 validationGroupCopy.Expand();
-                validationGroupCopy.Collapsed += ValidationMessageTypeViewCollapsedHandler;
+                validationGroupCopy.Collapsed += ValidationGroupCopy_CollapsedHandler;
                 validationGroupCopy.ValidationMessageSelected += ValidationMessageSelectedHandler;
                 Border_ValidationMessageTypeDisplay.Child = validationGroupCopy;
                 ContentControl_ValidationMessageTypeDisplay.Visibility = Visibility.Visible;
@@ -100,7 +100,7 @@ namespace DrabeTix.MainViews
         /// <summary>
         /// Collapsing the copy empties and hides the bottom area again.
         /// </summary>
-        private void ValidationMessageTypeViewCollapsedHandler(object sender, EventArgs e)
+        private void ValidationGroupCopy_CollapsedHandler(object sender, EventArgs e)
         {
             Border_ValidationMessageTypeDisplay.Child = null;
             ContentControl_ValidationMessageTypeDisplay.Visibility = Visibility.Collapsed;
@@ -137,17 +137,17 @@ namespace DrabeTix.MainViews
             int groupsHiddenCount = 0;
             int messagesHiddenCount = 0;
             // Set visible or hidden
-            foreach (ValidationGroupView gv in StackPanel_ValidationGroups.Children)
+            foreach (ValidationGroupView groupView in StackPanel_ValidationGroups.Children)
             {
-                if (gv != null)
-                    if (filteredMessageIds.Contains(gv.ValidationGrouping.ValidationMessageType.Id))
+                if (groupView != null)
+                    if (filteredMessageIds.Contains(groupView.ValidationGrouping.ValidationMessageType.Id))
                     {
-                        gv.Visibility = Visibility.Collapsed;
+                        groupView.Visibility = Visibility.Collapsed;
                         groupsHiddenCount++;
-                        messagesHiddenCount += gv.ValidationGrouping.ValidationMessages.Count;
+                        messagesHiddenCount += groupView.ValidationGrouping.ValidationMessages.Count;
                     }
                     else
-                        gv.Visibility = Visibility.Visible;
+                        groupView.Visibility = Visibility.Visible;
             }
             // With nothing hidden the border is collapsed rather than shown with zeros.
             if (groupsHiddenCount > 0)

@@ -31,12 +31,11 @@ namespace DrabeTix.Records
 			// PadRight fills to the field width so trailing blanks stay visible, and spaces become
 			// dots. For example, "AB" with length 5 shows "AB...". A value longer than length is
 			// not cut.
-			TextBlock_Value.Text = (fieldValue ?? string.Empty).PadRight(length).Replace(" ", ".");
+			TextBox_Value.Text = (fieldValue ?? string.Empty).PadRight(length).Replace(" ", ".");
 
 			if (!string.IsNullOrWhiteSpace(summary))
 			{
-				var tb = new TextBlock { TextWrapping = TextWrapping.Wrap, Text = summary };
-				TextBlock_Label.ToolTip = tb;
+				TextBlock_Label.ToolTip = new TextBlock { TextWrapping = TextWrapping.Wrap, Text = summary };
 			}
 		}
 

@@ -18,14 +18,14 @@ namespace DrabeTix.Records
         /// <summary>
         /// The message icon is decided only here; Refresh never changes it.
         /// </summary>
-        public void Init(BradetroEDIRecordBase item, HashSet<string> filteredValidationIds)
+        public void Init(BradetroEDIRecordBase record, HashSet<string> filteredValidationIds)
         {
-            _record = item;
+            _record = record;
 
-            TextBlock_RecordType.Text = item.RecordType;
-            TextBox_Row.Text = item.RawData?.Replace(" ", ".");
+            TextBlock_RecordType.Text = record.RecordType;
+            TextBox_Row.Text = record.RawData?.Replace(" ", ".");
 
-            if (item.Messages.Count == 0)
+            if (record.Messages.Count == 0)
                 MsgRecordIcon_Object.Visibility = Visibility.Hidden;
 
             Refresh(filteredValidationIds);
@@ -39,27 +39,27 @@ namespace DrabeTix.Records
         {
             if (filteredMessageIds == null)
             {
-                ValidationMessage_Object.Visibility = Visibility.Hidden;
+                ValidationMessageIcon_Object.Visibility = Visibility.Hidden;
                 Border_InactiveCount.Visibility = Visibility.Hidden;
             }
             else
             {
-                var matched = 0;
-                // matched counts the validation messages whose type Id is in the filter, that is,
+                var filteredCount = 0;
+                // filteredCount counts the validation messages whose type Id is in the filter, that is,
                 // the hidden ones.
                 foreach (ValidationMessage message in _record.ValidationResult.Items)
-                    if (filteredMessageIds?.Contains(message.ValidationMessageType.Id) ?? false) matched++;
+                    if (filteredMessageIds.Contains(message.ValidationMessageType.Id)) filteredCount++;
 
                 // The icon shows only while at least one message is unfiltered. For example, 3
                 // messages with 2 filtered shows the icon and a badge of "2".
-                if (_record.ValidationResult.Count > matched)
-                    ValidationMessage_Object.Visibility = Visibility.Visible;
+                if (_record.ValidationResult.Count > filteredCount)
+                    ValidationMessageIcon_Object.Visibility = Visibility.Visible;
                 else
-                    ValidationMessage_Object.Visibility = Visibility.Hidden;
+                    ValidationMessageIcon_Object.Visibility = Visibility.Hidden;
 
-                if (matched > 0)
+                if (filteredCount > 0)
                 {
-                    TextBlock_Inactive.Text = matched.ToString();
+                    TextBlock_Inactive.Text = filteredCount.ToString();
                     Border_InactiveCount.Visibility = Visibility.Visible;
                 }
                 else

@@ -20,13 +20,12 @@ namespace DrabeTix.Records
     public partial class RecordView : UserControl
     {
         private PropertyXMLDocumentation _xmlDocumentation;
-        private bool _isInitialized;
+        private bool _isRecordDisplayBuilt;
         private HashSet<string> _filteredValidationIds;
 
         public RecordView()
         {
             InitializeComponent();
-            _isInitialized = false;
         }
 
         public BradetroEDIRecordBase Record { get; private set; }
@@ -47,16 +46,16 @@ namespace DrabeTix.Records
         /// <summary>
         /// Initialisieren der in diesem RecordView
         /// </summary>
-        /// <param name="transactionRecord">Records bzw. ErrorRecord, der dieser View zugeordnet wird</param>
-        public void Init(BradetroEDIRecordBase transactionRecord, HashSet<string> filteredValidationIds, PropertyXMLDocumentation xmlDocumentation)
+        /// <param name="record">Records bzw. ErrorRecord, der dieser View zugeordnet wird</param>
+        public void Init(BradetroEDIRecordBase record, HashSet<string> filteredValidationIds, PropertyXMLDocumentation xmlDocumentation)
         {
-            Record = transactionRecord;
+            Record = record;
             _filteredValidationIds = filteredValidationIds;
             _xmlDocumentation = xmlDocumentation;
-            RecordOverview_Object.Init(transactionRecord, filteredValidationIds);
+            RecordOverview_Object.Init(record, filteredValidationIds);
 
             // MSG_xyz Records speziell hervorheben
-            if (transactionRecord is MSG_Message)
+            if (record is MSG_Message)
             {
                 Border_Header.Background = new SolidColorBrush(Colors.White);
                 Border_Header.BorderBrush = new SolidColorBrush(Colors.Gray);
@@ -91,11 +90,11 @@ namespace DrabeTix.Records
 
                 // The field display is built lazily on the first expand only; later expands reuse
                 // it unless Refresh rebuilds it.
-                if (!_isInitialized)
+                if (!_isRecordDisplayBuilt)
                 {
                     InitRecordDisplay();
 
-                    _isInitialized = true;
+                    _isRecordDisplayBuilt = true;
                 }
 
                 StackPanel_RecordDisplay.Visibility = Visibility.Visible;
@@ -138,7 +137,7 @@ namespace DrabeTix.Records
                 foreach (ValidationMessage validationMessage in Record.ValidationResult.Items)
                 {
                     // Wenn Filter uebergeben wurde, ggf. ausblenden
-                    if (_filteredValidationIds?.Contains(validationMessage.ValidationMessageType.Id) ?? false)
+                    if (_filteredValidationIds.Contains(validationMessage.ValidationMessageType.Id))
                         continue;
 
                     MessageItemDisplay messageItemDisplay = new MessageItemDisplay();
@@ -189,10 +188,8 @@ namespace DrabeTix.Records
             // Felder des Records
             // -------
 
-            PropertyInfo[] recordProperties = Record.GetType().GetProperties();
-
             // alle Properties mit Positionsangabe, ggf. mit zugeordneten Validierungsmeldungen
-            foreach (PropertyInfo recordProperty in recordProperties)
+            foreach (PropertyInfo recordProperty in Record.GetType().GetProperties())
             {
                 // Only properties with a StringPositionAttribute are shown; all others on the
                 // record type are skipped.
