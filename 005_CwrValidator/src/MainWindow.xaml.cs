@@ -56,18 +56,18 @@ namespace CwrValidator
                 var versionNode = doc.DocumentNode.SelectSingleNode("//span[@id='version']");
                 // Drops the first character, then splits on dots; a missing node throws and ends
                 // up as false.
-                var version = versionNode.InnerText.Substring(1).Split(".".ToCharArray());
+                var versionParts = versionNode.InnerText.Substring(1).Split(".".ToCharArray());
                 var currentVersion = Assembly.GetAssembly(typeof(CwrImportPlugin)).GetName().Version;
 
                 // The first differing part decides: page 2.3.1 against installed 2.4.0 stops at
                 // minor 3 < 4 and returns false. An unparseable part is skipped.
-                if (int.TryParse(version.ElementAtOrDefault(0), out int vMajor))
+                if (int.TryParse(versionParts.ElementAtOrDefault(0), out int vMajor))
                     if (vMajor != currentVersion.Major)
                         return vMajor > currentVersion.Major;
-                if (int.TryParse(version.ElementAtOrDefault(1), out int vMinor))
+                if (int.TryParse(versionParts.ElementAtOrDefault(1), out int vMinor))
                     if (vMinor != currentVersion.Minor)
                         return vMinor > currentVersion.Minor;
-                if (int.TryParse(version.ElementAtOrDefault(2), out int vBuild))
+                if (int.TryParse(versionParts.ElementAtOrDefault(2), out int vBuild))
                     if (vBuild > currentVersion.Build)
                         return true;
             }
