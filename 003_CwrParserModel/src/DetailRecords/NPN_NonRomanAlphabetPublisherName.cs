@@ -56,7 +56,7 @@ namespace CwrParser.Model.DetailRecords
       var t = p as TransactionBase;
       // An NPN must directly follow the publisher record it describes, so only the immediately
       // preceding record is examined.
-      var r = t.GetPreviousRecord(this) as TransactionRecordBase;
+      var r = t.GetPreviousRecord(this);
       // SPU_OPU_RecordBase covers both SPU and OPU, so a single branch handles either predecessor.
       if (r is SPU_OPU_RecordBase spu)
       {

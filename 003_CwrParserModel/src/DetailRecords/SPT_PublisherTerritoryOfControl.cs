@@ -90,13 +90,13 @@ namespace CwrParser.Model.DetailRecords
             // 10000 (100.00%). The message shows the value divided by 100, for example 6000 shows
             // as "60.00%".
             if (prShare > 5000)
-                ValidationResult.Add("SPT", ValidationLevel.Warning, 6, $"The Performance Collection Share is [{(Convert.ToDouble(prShare) / (double)100).ToString("0.00")}%].", LineNumber, ValidatedFields.Create(this, nameof(PrCollectionShare)));
+                ValidationResult.Add("SPT", ValidationLevel.Warning, 6, $"The Performance Collection Share is [{(Convert.ToDouble(prShare) / 100).ToString("0.00")}%].", LineNumber, ValidatedFields.Create(this, nameof(PrCollectionShare)));
 
             if (mrShare > 10000)
-                ValidationResult.Add("SPT", ValidationLevel.Warning, 7, $"The Mechanicals Collection Share is [{(Convert.ToDouble(mrShare) / (double)100).ToString("0.00")}%].", LineNumber, ValidatedFields.Create(this, nameof(MrCollectionShare)));
+                ValidationResult.Add("SPT", ValidationLevel.Warning, 7, $"The Mechanicals Collection Share is [{(Convert.ToDouble(mrShare) / 100).ToString("0.00")}%].", LineNumber, ValidatedFields.Create(this, nameof(MrCollectionShare)));
 
             if (srShare > 10000)
-                ValidationResult.Add("SPT", ValidationLevel.Warning, 8, $"The Synchronisation Collection Share is [{(Convert.ToDouble(srShare) / (double)100).ToString("0.00")}%].", LineNumber, ValidatedFields.Create(this, nameof(SrCollectionShare)));
+                ValidationResult.Add("SPT", ValidationLevel.Warning, 8, $"The Synchronisation Collection Share is [{(Convert.ToDouble(srShare) / 100).ToString("0.00")}%].", LineNumber, ValidatedFields.Create(this, nameof(SrCollectionShare)));
 
             // The sequence number must equal this record's 1-based position among its siblings,
             // zero padded to three digits. The third SPT must carry "003", and "3" or "004" warns.

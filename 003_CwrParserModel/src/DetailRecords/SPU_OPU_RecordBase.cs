@@ -61,21 +61,21 @@ namespace CwrParser.Model.DetailRecords
                 if (int.TryParse(PrOwnershipShare, out rightsOwnershipShare))
                     if (rightsOwnershipShare > 0)
                     {
-                        fields += $"Performance Ownership Share is [{(Convert.ToDouble(rightsOwnershipShare) / (double)100).ToString("0.00")}], ";
+                        fields += $"Performance Ownership Share is [{(Convert.ToDouble(rightsOwnershipShare) / 100).ToString("0.00")}], ";
                         vf.Add(this, nameof(PrOwnershipShare));
 					}
 
 				if (int.TryParse(MrOwnershipShare, out rightsOwnershipShare))
 					if (rightsOwnershipShare > 0)
 					{
-						fields += $"Mechanicals Ownership Share is [{(Convert.ToDouble(rightsOwnershipShare) / (double)100).ToString("0.00")}], ";
+						fields += $"Mechanicals Ownership Share is [{(Convert.ToDouble(rightsOwnershipShare) / 100).ToString("0.00")}], ";
 						vf.Add(this, nameof(MrOwnershipShare));
 					}
 
 				if (int.TryParse(SrOwnershipShare, out rightsOwnershipShare))
 					if (rightsOwnershipShare > 0)
 					{
-						fields += $"Synchronisation Ownership Share is [{(Convert.ToDouble(rightsOwnershipShare) / (double)100).ToString("0.00")}], ";
+						fields += $"Synchronisation Ownership Share is [{(Convert.ToDouble(rightsOwnershipShare) / 100).ToString("0.00")}], ";
 						vf.Add(this, nameof(SrOwnershipShare));
 					}
 
@@ -110,7 +110,7 @@ namespace CwrParser.Model.DetailRecords
                 // The performance ownership limit is 5000 (50.00%). Mechanical and synchronisation
                 // allow up to 10000 (100.00%).
                 if (prShare > 5000)
-                    ValidationResult.Add("SPU/OPU", ValidationLevel.Warning, 13, $"The Performance Right Ownership Share is [{(Convert.ToDouble(prShare) / (double)100).ToString("0.00")}%].", LineNumber, ValidatedFields.Create(this, nameof(PrOwnershipShare)));
+                    ValidationResult.Add("SPU/OPU", ValidationLevel.Warning, 13, $"The Performance Right Ownership Share is [{(Convert.ToDouble(prShare) / 100).ToString("0.00")}%].", LineNumber, ValidatedFields.Create(this, nameof(PrOwnershipShare)));
             }
             else
                 ValidationResult.Add("SPU/OPU", ValidationLevel.Warning, 13, $"The Performance Right Ownership Share [{PrOwnershipShare}] is not a number", LineNumber, ValidatedFields.Create(this, nameof(PrOwnershipShare)));
@@ -119,7 +119,7 @@ namespace CwrParser.Model.DetailRecords
             if (int.TryParse(MrOwnershipShare, out mrShare))
             {
                 if (mrShare > 10000)
-                    ValidationResult.Add("SPU/OPU", ValidationLevel.Warning, 16, $"The Mechanicals Right Ownership Share is [{(Convert.ToDouble(mrShare) / (double)100).ToString("0.00")}%].", LineNumber, ValidatedFields.Create(this, nameof(MrOwnershipShare)));
+                    ValidationResult.Add("SPU/OPU", ValidationLevel.Warning, 16, $"The Mechanicals Right Ownership Share is [{(Convert.ToDouble(mrShare) / 100).ToString("0.00")}%].", LineNumber, ValidatedFields.Create(this, nameof(MrOwnershipShare)));
             }
             else
                 ValidationResult.Add("SPU/OPU", ValidationLevel.Warning, 16, $"The Mechanicals Right Ownership Share [{MrOwnershipShare}] is not a number", LineNumber, ValidatedFields.Create(this, nameof(MrOwnershipShare)));
@@ -128,7 +128,7 @@ namespace CwrParser.Model.DetailRecords
             if (int.TryParse(SrOwnershipShare, out srShare))
             {
                 if (srShare > 10000)
-                    ValidationResult.Add("SPU/OPU", ValidationLevel.Warning, 18, $"The Synchronisation Right Ownership Share is [{(Convert.ToDouble(srShare) / (double)100).ToString("0.00")}%].", LineNumber, ValidatedFields.Create(this, nameof(SrOwnershipShare)));
+                    ValidationResult.Add("SPU/OPU", ValidationLevel.Warning, 18, $"The Synchronisation Right Ownership Share is [{(Convert.ToDouble(srShare) / 100).ToString("0.00")}%].", LineNumber, ValidatedFields.Create(this, nameof(SrOwnershipShare)));
             }
             else
                 ValidationResult.Add("SPU/OPU", ValidationLevel.Warning, 18, $"The Synchronisation Right Ownership Share [{SrOwnershipShare}] is not a number", LineNumber, ValidatedFields.Create(this, nameof(SrOwnershipShare)));

@@ -27,7 +27,7 @@ namespace CwrParser.Model.Dokumentation
 
         private PropertyDocumentItem(Type type, System.Reflection.PropertyInfo property, string shortName, string summary) : base()
         {
-            StringPositionAttribute positionAttribute = property.GetCustomAttribute(typeof(StringPositionAttribute)) as StringPositionAttribute;
+            StringPositionAttribute positionAttribute = property.GetCustomAttribute<StringPositionAttribute>();
             if (positionAttribute != null)
             {
                 this.Start = positionAttribute.Start;

@@ -155,8 +155,6 @@ namespace CwrParser.Model.Validation
             // Expected shape: CW, two-digit year, four-digit sequence, then _label, e.g.
             // CW231234_ABC.
             var fileName = Path.GetFileNameWithoutExtension(cwrParserResult.FileName); //CWr1234_Label.extension
-            // SaveSubString(1, 0) drops the leading dot; a name with no extension gives "".
-            var fileExtension = Path.GetExtension(cwrParserResult.FileName).SaveSubString(1, 0); //fileNane CWr1234_Label.extension --> extension.Substring(1) --> .extension --> extension
 
             // The version is checked independently of the name, so a wrong version and a malformed
             // name can both be reported.

@@ -64,9 +64,7 @@ namespace CwrParser.Functions
                 log.Add($"Cannot convert string [{cwrDate}] to date. CWR date strings have to contain 8 numbers in the form [YYYYMMDD]", EnumLogLevel.Warning, LogMsgType.DateFormat);
                 return null;
             }
-            var dateTime = new DateTime(year, month, day);
-            var valueWrapper = new DateTimeValueWrapper(dateTime, null);
-            return valueWrapper;
+            return new DateTimeValueWrapper(new DateTime(year, month, day), null);
         }
 
         /// <summary>
@@ -85,17 +83,16 @@ namespace CwrParser.Functions
             string s = d.ToString("F" + decimals, CultureInfo.InvariantCulture);
             // The decimal point is implied by the field width, e.g. 12.5 with 2 decimals gives
             // "12.50", then "1250".
-            string s1 = s.Replace(".", "");
-            string s2 = s1.PadLeft(length, '0');
+            string digits = s.Replace(".", "").PadLeft(length, '0');
             // PadLeft never truncates, so a value with too many digits shows up here as a string
             // longer than the field; it is logged and null is returned.
-            if (s2.Length > length)
+            if (digits.Length > length)
             {
                 log.Add($"Can't convert the double value [{s}] to cwr format. The request asked " +
-                        $"for a string of size [{length}] but the conversion of the double value would result in a length of [{s2.Length}].", EnumLogLevel.Warning, LogMsgType.NumberTooLong);
+                        $"for a string of size [{length}] but the conversion of the double value would result in a length of [{digits.Length}].", EnumLogLevel.Warning, LogMsgType.NumberTooLong);
                 return null;
             }
-            return s2;
+            return digits;
         }
 
         /// <summary>
