@@ -85,7 +85,7 @@ namespace CwrParser.Model.DetailRecords
             return result;
         }
         #endregion
-        #region //--- AlternativeTitleType2CwrCode --------------------
+        #region //--- WorkTitleType2CwrCode --------------------
         /// <summary>
         /// Maps a catalogue title type to its two-letter CWR code. Unknown gives an empty code with
         /// no log entry; unmapped values are logged as errors and also return empty.

@@ -109,45 +109,45 @@ namespace CwrParser.Model.DetailRecords
         /// </summary>
         public static COM_CompositeComponent CreateFromMBO(WorkComponent component, Log log)
         {
-            COM_CompositeComponent New = new COM_CompositeComponent();
+            COM_CompositeComponent result = new COM_CompositeComponent();
             if (component.UsedWork == null)
             {
                 log.Add("The work used for the CompositeComponent is not set. Unable to create CWR", EnumLogLevel.Error, LogMsgType.DataNotSet);                
                 return null;
             }
-            New.Title = component.UsedWork.NameDisplay;
-            New.IswcOfComponent = component.UsedWork.Iswc;
+            result.Title = component.UsedWork.NameDisplay;
+            result.IswcOfComponent = component.UsedWork.Iswc;
             // The submitter work number is the component's own internal ID, not the used work's
             // catalogue number.
-            New.SubmitterWorkNumber = component.InternalID;
-            New.Duration = component.DurationOfUsage;
+            result.SubmitterWorkNumber = component.InternalID;
+            result.Duration = component.DurationOfUsage;
             // Writer 1 last name is mandatory, so a used work with no authors cannot produce a
             // valid COM record.
             if (component.UsedWork.AuthorWorkRightShares.Count == 0)
             {
-                log.Add("No author set for the used component ["+ New.Title + "]. Unable to create CWR", EnumLogLevel.Error, LogMsgType.DataNotSet);
+                log.Add("No author set for the used component ["+ result.Title + "]. Unable to create CWR", EnumLogLevel.Error, LogMsgType.DataNotSet);
                 return null;
             }            
             // Only the first two author shares map onto the record's two writer slots, and any
             // further authors are dropped.
-            New.Writer1LastName = component.UsedWork.AuthorWorkRightShares[0].Author.LastName;
-            New.Writer1FirstName = component.UsedWork.AuthorWorkRightShares[0].Author.FirstName;
-            New.Writer1IpiBaseNr = component.UsedWork.AuthorWorkRightShares[0].Author.IpiBaseNumber;
+            result.Writer1LastName = component.UsedWork.AuthorWorkRightShares[0].Author.LastName;
+            result.Writer1FirstName = component.UsedWork.AuthorWorkRightShares[0].Author.FirstName;
+            result.Writer1IpiBaseNr = component.UsedWork.AuthorWorkRightShares[0].Author.IpiBaseNumber;
             // Only the first IPI name number is kept. The field stays null when the author has
             // none.
             if (component.UsedWork.AuthorWorkRightShares[0].Author.IpiNameNumbers.Count > 0)
-                New.Writer1IpiNameNr = component.UsedWork.AuthorWorkRightShares[0].Author.IpiNameNumbers[0];
+                result.Writer1IpiNameNr = component.UsedWork.AuthorWorkRightShares[0].Author.IpiNameNumbers[0];
             // Writer 2 is filled only when a second author share exists, and otherwise stays
             // empty.
             if (component.UsedWork.AuthorWorkRightShares.Count > 1)
             {
-                New.Writer2LastName = component.UsedWork.AuthorWorkRightShares[1].Author.LastName;
-                New.Writer2FirstName = component.UsedWork.AuthorWorkRightShares[1].Author.FirstName;
-                New.Writer2IpiBaseNr = component.UsedWork.AuthorWorkRightShares[1].Author.IpiBaseNumber;
+                result.Writer2LastName = component.UsedWork.AuthorWorkRightShares[1].Author.LastName;
+                result.Writer2FirstName = component.UsedWork.AuthorWorkRightShares[1].Author.FirstName;
+                result.Writer2IpiBaseNr = component.UsedWork.AuthorWorkRightShares[1].Author.IpiBaseNumber;
                 if (component.UsedWork.AuthorWorkRightShares[1].Author.IpiNameNumbers.Count > 0)
-                    New.Writer2IpiNameNr = component.UsedWork.AuthorWorkRightShares[1].Author.IpiNameNumbers[0];
+                    result.Writer2IpiNameNr = component.UsedWork.AuthorWorkRightShares[1].Author.IpiNameNumbers[0];
             }
-            return New;
+            return result;
         }
 
     }

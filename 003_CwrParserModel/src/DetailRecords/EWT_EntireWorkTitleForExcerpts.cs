@@ -99,32 +99,32 @@ namespace CwrParser.Model.DetailRecords
         /// </summary>
         public static EWT_EntireWorkTitleForExcerpts CreateFromMBO(Work excerptOf, string sourceOfOriginalWork, Log log)
         {
-            EWT_EntireWorkTitleForExcerpts New = new EWT_EntireWorkTitleForExcerpts();
-            New.EntireWorkTitle = excerptOf.NameDisplay;
-            New.IswcOfEntireWork = excerptOf.Iswc;
-            New.LanguageCode = excerptOf.TextLanguage;
+            EWT_EntireWorkTitleForExcerpts result = new EWT_EntireWorkTitleForExcerpts();
+            result.EntireWorkTitle = excerptOf.NameDisplay;
+            result.IswcOfEntireWork = excerptOf.Iswc;
+            result.LanguageCode = excerptOf.TextLanguage;
             if (excerptOf.AuthorWorkRightShares.Count > 0)
             {
-                New.Writer1LastName = excerptOf.AuthorWorkRightShares[0].Author.LastName;
-                New.Writer1FirstName = excerptOf.AuthorWorkRightShares[0].Author.FirstName;
-                New.Writer1IpiBaseNr = excerptOf.AuthorWorkRightShares[0].Author.IpiBaseNumber;
+                result.Writer1LastName = excerptOf.AuthorWorkRightShares[0].Author.LastName;
+                result.Writer1FirstName = excerptOf.AuthorWorkRightShares[0].Author.FirstName;
+                result.Writer1IpiBaseNr = excerptOf.AuthorWorkRightShares[0].Author.IpiBaseNumber;
                 // Only the first IPI name number of each author is used.
                 if (excerptOf.AuthorWorkRightShares[0].Author.IpiNameNumbers.Count > 0)
-                    New.Writer1IpiNameNr = excerptOf.AuthorWorkRightShares[0].Author.IpiNameNumbers[0];
+                    result.Writer1IpiNameNr = excerptOf.AuthorWorkRightShares[0].Author.IpiNameNumbers[0];
             }
             // Authors after the second one have no slot in the record.
             if (excerptOf.AuthorWorkRightShares.Count > 1)
             {
-                New.Writer2LastName = excerptOf.AuthorWorkRightShares[1].Author.LastName;
-                New.Writer2FirstName = excerptOf.AuthorWorkRightShares[1].Author.FirstName;
-                New.Writer2IpiBaseNr = excerptOf.AuthorWorkRightShares[1].Author.IpiBaseNumber;
+                result.Writer2LastName = excerptOf.AuthorWorkRightShares[1].Author.LastName;
+                result.Writer2FirstName = excerptOf.AuthorWorkRightShares[1].Author.FirstName;
+                result.Writer2IpiBaseNr = excerptOf.AuthorWorkRightShares[1].Author.IpiBaseNumber;
                 if (excerptOf.AuthorWorkRightShares[1].Author.IpiNameNumbers.Count > 0)
-                    New.Writer2IpiNameNr = excerptOf.AuthorWorkRightShares[1].Author.IpiNameNumbers[0];
+                    result.Writer2IpiNameNr = excerptOf.AuthorWorkRightShares[1].Author.IpiNameNumbers[0];
             }
             // Here the submitter work number comes from the entire work's catalogue number.
-            New.SubmitterWorkNumber = excerptOf.WorkCatalogueNumber;
-            New.Source = sourceOfOriginalWork;
-            return New;
+            result.SubmitterWorkNumber = excerptOf.WorkCatalogueNumber;
+            result.Source = sourceOfOriginalWork;
+            return result;
         }
 
     }

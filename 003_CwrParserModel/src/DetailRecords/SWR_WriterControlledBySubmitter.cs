@@ -60,7 +60,7 @@ namespace CwrParser.Model.DetailRecords
                             // any non-zero share. This record itself never qualifies, because its
                             // designation is not in that set.
                             var anySwr = false;
-                            foreach (var controlledWriterInformation in (parent as Hierarchy.Transaction_Work).ControlledWriterInformations)
+                            foreach (var controlledWriterInformation in transactionWork.ControlledWriterInformations)
                                 if (controlledWriterInformation.SWR_WriterControlledBySubmitter.WriterDesignationCode.Equals("AR")
                                     || controlledWriterInformation.SWR_WriterControlledBySubmitter.WriterDesignationCode.Equals("TR")
                                     || controlledWriterInformation.SWR_WriterControlledBySubmitter.WriterDesignationCode.Equals("SA")
@@ -70,10 +70,10 @@ namespace CwrParser.Model.DetailRecords
                                     // Unparseable shares count as zero here too. For example,
                                     // shares of "00000", "00000" and "00500" sum to 500 and
                                     // satisfy the rule.
-                                    int.TryParse(controlledWriterInformation.SWR_WriterControlledBySubmitter.PrOwnershipShare, out var x);
-                                    int.TryParse(controlledWriterInformation.SWR_WriterControlledBySubmitter.MrOwnershipShare, out var y);
-                                    int.TryParse(controlledWriterInformation.SWR_WriterControlledBySubmitter.SrOwnershipShare, out var z);
-                                    if (x + y + z > 0)
+                                    int.TryParse(controlledWriterInformation.SWR_WriterControlledBySubmitter.PrOwnershipShare, out var otherPrShare);
+                                    int.TryParse(controlledWriterInformation.SWR_WriterControlledBySubmitter.MrOwnershipShare, out var otherMrShare);
+                                    int.TryParse(controlledWriterInformation.SWR_WriterControlledBySubmitter.SrOwnershipShare, out var otherSrShare);
+                                    if (otherPrShare + otherMrShare + otherSrShare > 0)
                                     {
                                         anySwr = true;
                                         break;

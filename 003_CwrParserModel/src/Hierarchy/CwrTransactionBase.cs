@@ -86,7 +86,7 @@ namespace CwrParser.Model.Hierarchy
         }
 
         [JsonIgnore]
-        public string NorvedexNumber
+        public string RecipientCreationNumber
         {
             // Records are read in order, and the first ACK or SOC record found supplies its
             // RecipientCreationNumber.

@@ -29,13 +29,13 @@ namespace CwrParser.Model.Hierarchy
         /// Returns null when there is no EWT record, so a group always starts from an entire work
         /// title record.
         /// </summary>
-        public static InformationForExcerpts Create(EWT_EntireWorkTitleForExcerpts eWT_EntireWorkTitleForExcerpts)
+        public static InformationForExcerpts Create(EWT_EntireWorkTitleForExcerpts currentRecord)
         {
-            if (eWT_EntireWorkTitleForExcerpts == null)
+            if (currentRecord == null)
                 return null;
 
             InformationForExcerpts result = new InformationForExcerpts();
-            result.EWT_EntireWorkTitleForExcerpts = eWT_EntireWorkTitleForExcerpts;
+            result.EWT_EntireWorkTitleForExcerpts = currentRecord;
             return result;
         }
     }

@@ -40,18 +40,18 @@ namespace CwrParser.Model.Hierarchy
             REV_Transaction_Record revHeaderRecord = parserWorker.CurrentItem<REV_Transaction_Record>("ACK", SeldeTo.EDI.Validation.ValidationLevel.Warning, SeldeTo.EDI.Validation.RejectionCode.UnexpectedRecordEncounteredOrRecordOutOfOrder);
             if (revHeaderRecord != null)
             {
-                var repBodyRecords = new List<TransactionRecordBase>();
-                TransactionRecordBase repBodyRecord = parserWorker.CurrentItem<TransactionRecordBase>();
+                var revBodyRecords = new List<TransactionRecordBase>();
+                TransactionRecordBase revBodyRecord = parserWorker.CurrentItem<TransactionRecordBase>();
                 // Every record up to the first EXC belongs to the REV body; the EXC record itself
                 // stays current for the next step.
-                while ( (repBodyRecord != null) && (!(repBodyRecord.GetType().Equals(typeof(EXC_Transaction_Record)))) )
+                while ( (revBodyRecord != null) && (!(revBodyRecord.GetType().Equals(typeof(EXC_Transaction_Record)))) )
                 {
-                    repBodyRecords.Add(repBodyRecord);
+                    revBodyRecords.Add(revBodyRecord);
                     parserWorker.NextRecord();
-                    repBodyRecord = parserWorker.CurrentItem<TransactionRecordBase>();
+                    revBodyRecord = parserWorker.CurrentItem<TransactionRecordBase>();
                 }
 
-                this.Transaction_WorkREV = new Transaction_WorkREV(revHeaderRecord, repBodyRecords);
+                this.Transaction_WorkREV = new Transaction_WorkREV(revHeaderRecord, revBodyRecords);
                 this.Transaction_WorkREV.Parse();
 
 
@@ -61,12 +61,12 @@ namespace CwrParser.Model.Hierarchy
                     List<TransactionRecordBase> excBodyRecords = new List<TransactionRecordBase>();
                     // The EXC header is re-read as the first body record, so it also appears in
                     // excBodyRecords.
-                    repBodyRecord = parserWorker.CurrentItem<TransactionRecordBase>();
-                    while (repBodyRecord != null)
+                    revBodyRecord = parserWorker.CurrentItem<TransactionRecordBase>();
+                    while (revBodyRecord != null)
                     {
-                        excBodyRecords.Add(repBodyRecord);
+                        excBodyRecords.Add(revBodyRecord);
                         parserWorker.NextRecord();
-                        repBodyRecord = parserWorker.CurrentItem<TransactionRecordBase>();
+                        revBodyRecord = parserWorker.CurrentItem<TransactionRecordBase>();
                     }
 
                     // Like the REV, the EXC block is parsed into its detail lists.

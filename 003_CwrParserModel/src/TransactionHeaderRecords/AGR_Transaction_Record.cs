@@ -38,8 +38,8 @@ namespace CwrParser.Model.TransactionHeaderRecords
         /// </summary>
         /// <param name="parserResultItem">The parser result item.</param>
         /// <param name="cache">The cache with all BradetroEDIRecordAttributes of all record according to the BRADETRO standard</param>
-        public AGR_Transaction_Record(string line, int lineNuber, BradetroEDIParserResult parserResultItem, BradetroEDIRecordAttributeCache cache)
-            : base("AGR", line, lineNuber, parserResultItem, cache)
+        public AGR_Transaction_Record(string line, int lineNumber, BradetroEDIParserResult parserResultItem, BradetroEDIRecordAttributeCache cache)
+            : base("AGR", line, lineNumber, parserResultItem, cache)
         {
         }
 
@@ -52,12 +52,12 @@ namespace CwrParser.Model.TransactionHeaderRecords
         {
             // The territories and the records used for share highlighting both come from the
             // enclosing agreement transaction, not from this record.
-            var transactionGroup = validationManager.GetParent(this) as Transaction_AGR;
+            var agreementTransaction = validationManager.GetParent(this) as Transaction_AGR;
 
             // Each territory is totalled on its own. A share that is valid in one territory never
             // offsets another.
-            if (transactionGroup != null)
-            foreach (var territoryInformation in transactionGroup.Territory_Information)
+            if (agreementTransaction != null)
+            foreach (var territoryInformation in agreementTransaction.Territory_Information)
             {
                 // Shares are whole numbers in hundredths of a percent. 10000 means 100.00 and 5000
                 // means 50.00.
@@ -133,7 +133,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
                         5,
                         $"The sum of all performance right shares have to be 100.00 or 0.00 but is [{System.Convert.ToDouble(totalPerformance) / 100.0}] for aggreement [{this.SubmitterAgreementNumber}].",
                         LineNumber,
-                        ValidatedFields.CreateValidatedFieldItemForShare(transactionGroup.Records, new HashSet<System.Type>(new System.Type[] { typeof(IPA_InterestedPartyOfAgreement) }), nameof(IPA_InterestedPartyOfAgreement.PerformingRightsShare)));
+                        ValidatedFields.CreateValidatedFieldItemForShare(agreementTransaction.Records, new HashSet<System.Type>(new System.Type[] { typeof(IPA_InterestedPartyOfAgreement) }), nameof(IPA_InterestedPartyOfAgreement.PerformingRightsShare)));
                 // The mechanical total is checked independently, so one territory can report up to
                 // three findings, one per right type.
                 if (totalMechanicalRightsForFields.Count > 0)
@@ -152,7 +152,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
                         5,
                         $"The sum of all mechanical right shares have to be 100.00 or 0.00 but is [{System.Convert.ToDouble(totalMechanicalRights) / 100.0}] for aggreement [{this.SubmitterAgreementNumber}].",
                         LineNumber,
-                        ValidatedFields.CreateValidatedFieldItemForShare(transactionGroup.Records, new HashSet<System.Type>(new System.Type[] { typeof(IPA_InterestedPartyOfAgreement) }), nameof(IPA_InterestedPartyOfAgreement.MechanicalRightsShare)));
+                        ValidatedFields.CreateValidatedFieldItemForShare(agreementTransaction.Records, new HashSet<System.Type>(new System.Type[] { typeof(IPA_InterestedPartyOfAgreement) }), nameof(IPA_InterestedPartyOfAgreement.MechanicalRightsShare)));
                 // A total of exactly 0 is accepted as "right not covered"; any other value besides
                 // 10000 is flagged. For example, 9950 is reported as 99.5.
                 if (totalSyncForFields.Count > 0)
@@ -170,21 +170,21 @@ namespace CwrParser.Model.TransactionHeaderRecords
                         5,
                         $"The sum of all synchronization right shares have to be 100.00 or 0.00 but is [{System.Convert.ToDouble(totalSync) / 100.0}] for aggreement[{this.SubmitterAgreementNumber}].",
                         LineNumber,
-                        ValidatedFields.CreateValidatedFieldItemForShare(transactionGroup.Records, new HashSet<System.Type>(new System.Type[] { typeof(IPA_InterestedPartyOfAgreement) }), nameof(IPA_InterestedPartyOfAgreement.SynchronizationRightsShare)));
+                        ValidatedFields.CreateValidatedFieldItemForShare(agreementTransaction.Records, new HashSet<System.Type>(new System.Type[] { typeof(IPA_InterestedPartyOfAgreement) }), nameof(IPA_InterestedPartyOfAgreement.SynchronizationRightsShare)));
             }
 
             // Moves up one more level to the group, to compare this agreement against its sibling
             // transactions.
-            var groupTransaction = validationManager.GetParent(transactionGroup) as Group;
+            var group = validationManager.GetParent(agreementTransaction) as Group;
 
             // The number of comparisons grows with the square of the number of agreements, because
             // every AGR record runs this loop against all siblings. A duplicate is reported once
             // on each of the records involved. An AGR inside an ACK has no group to compare with.
-            if (groupTransaction != null)
-            foreach (var transaction in groupTransaction.Transactions)
+            if (group != null)
+            foreach (var transaction in group.Transactions)
             {
                 // Skips non-agreement transactions in the group.
-                if (transaction is Transaction_AGR agreement && agreement != null)
+                if (transaction is Transaction_AGR agreement)
                 {
                     // Skips this record itself so it is not reported as a duplicate of itself.
                     if (agreement.AGR_Transaction_Record.Equals(this))
@@ -203,7 +203,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
             }
 
             // AGR - Agreement CheckRetention End Date must be after the Agreement End Date
-            if (System.DateTime.TryParseExact(this.RetentionEndDate, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var retetionEndDate))
+            if (System.DateTime.TryParseExact(this.RetentionEndDate, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var retentionEnd))
             {
                 // The order check runs only when both dates parse. A missing or malformed date
                 // produces no warning here.
@@ -211,12 +211,12 @@ namespace CwrParser.Model.TransactionHeaderRecords
                 {
                     // Equal dates pass. Only a retention end strictly before the agreement end is
                     // flagged.
-                    if (retetionEndDate < agreementEndDate)
+                    if (retentionEnd < agreementEndDate)
                         this.ValidationResult.Add(
                             TAG,
                             ValidationLevel.Warning,
                             7,
-                            $"The retention end date is [{retetionEndDate.ToLongDateString()}] and the agreement end date is [{agreementEndDate.ToLongDateString()}].",
+                            $"The retention end date is [{retentionEnd.ToLongDateString()}] and the agreement end date is [{agreementEndDate.ToLongDateString()}].",
                             this.LineNumber,
                             ValidatedFields.Create(this, nameof(this.RetentionEndDate), this, nameof(this.AgreementEndDate)));
                 }
@@ -356,7 +356,7 @@ namespace CwrParser.Model.TransactionHeaderRecords
                 {
                     // The parsed value is not used. This check only confirms that the date is
                     // well-formed.
-                    if (!System.DateTime.TryParseExact(this.PosttermCollectionEndDate, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out var posTermCollectionEndDate))
+                    if (!System.DateTime.TryParseExact(this.PosttermCollectionEndDate, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out _))
                         this.ValidationResult.Add(
                             TAG,
                             ValidationLevel.Warning,

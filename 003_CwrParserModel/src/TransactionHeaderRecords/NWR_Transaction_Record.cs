@@ -14,8 +14,8 @@ namespace CwrParser.Model.TransactionHeaderRecords
         public NWR_Transaction_Record()
             : base("NWR") { }
 
-        public NWR_Transaction_Record(string line, int lineNuber, SeldeTo.EDI.BradetroEDIParserResult parserResultItem, BradetroEDIRecordAttributeCache cache)
-            : base("NWR", line, lineNuber, parserResultItem, cache) { }
+        public NWR_Transaction_Record(string line, int lineNumber, SeldeTo.EDI.BradetroEDIParserResult parserResultItem, BradetroEDIRecordAttributeCache cache)
+            : base("NWR", line, lineNumber, parserResultItem, cache) { }
 
         /// <summary>
         /// Builds an outgoing NWR from a Work by filling an empty record through the shared base

@@ -135,8 +135,8 @@ namespace CwrParser.Functions
 
         internal static ControlledWriterInformation ParseControlledWriterInformation(BradetroEDIParserWorkerData workerData)
         {
-            SWR_WriterControlledBySubmitter spu = workerData.CurrentItem<SWR_WriterControlledBySubmitter>();
-            var cwi = ControlledWriterInformation.Create(spu);
+            SWR_WriterControlledBySubmitter swr = workerData.CurrentItem<SWR_WriterControlledBySubmitter>();
+            var cwi = ControlledWriterInformation.Create(swr);
 
             if (cwi != null)
             {
@@ -225,8 +225,8 @@ namespace CwrParser.Functions
 
         internal static InformationForComponents ParseInformationForComponent(BradetroEDIParserWorkerData workerData)
         {
-            COM_CompositeComponent ins = workerData.CurrentItem<COM_CompositeComponent>();
-            var i = InformationForComponents.Create(ins); // since we expect COM in this situation, if there was none, we would not get here and parse this method.
+            COM_CompositeComponent com = workerData.CurrentItem<COM_CompositeComponent>();
+            var i = InformationForComponents.Create(com); // since we expect COM in this situation, if there was none, we would not get here and parse this method.
             if (i != null)
             {
                 workerData.NextRecord();
