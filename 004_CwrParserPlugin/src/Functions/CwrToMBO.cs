@@ -37,22 +37,22 @@ namespace CwrParserPlugin.Functions
             // mode, and neither ParserFinished nor ParserProgressChanged is raised.
             if (transmission == null || transmission.TotalTransactionCount == 0)
             {
-                CwrToMBOParseResult resul = new CwrToMBOParseResult();
-                resul.Log.Add("No transaction data in base data.", EnumLogLevel.Warning, LogMsgType.DataNotSet);
-                return resul;
+                CwrToMBOParseResult result = new CwrToMBOParseResult();
+                result.Log.Add("No transaction data in base data.", EnumLogLevel.Warning, LogMsgType.DataNotSet);
+                return result;
             }
 
             // In async mode the method returns null right away. The real result only reaches
             // callers through ParserFinished, and progress through ParserProgressChanged.
             if (async)
             {
-                BackgroundWorker bw = new BackgroundWorker();
-                bw.WorkerReportsProgress = true;
-                bw.RunWorkerCompleted += ParserCompletedHandler;
-                bw.ProgressChanged += ParserProgressHandler;
-                bw.DoWork += ParseTransmissionDoHandler;
+                BackgroundWorker worker = new BackgroundWorker();
+                worker.WorkerReportsProgress = true;
+                worker.RunWorkerCompleted += ParserCompletedHandler;
+                worker.ProgressChanged += ParserProgressHandler;
+                worker.DoWork += ParseTransmissionDoHandler;
                 // actually do something
-                bw.RunWorkerAsync(transmission);
+                worker.RunWorkerAsync(transmission);
             }
             else
             {
@@ -95,9 +95,9 @@ namespace CwrParserPlugin.Functions
         /// Parses data synchroneously.
         /// </summary>
         /// <param name="transmission">The transmission to be parsed.</param>
-        /// <param name="bw">Optional backgroundworker to report progress for asynchroneous events.</param>
+        /// <param name="worker">Optional backgroundworker to report progress for asynchroneous events.</param>
         /// <returns>A classr representing the MBOI set.</returns>
-        public CwrToMBOParseResult ParseTransmission(Transmission transmission, BackgroundWorker bw)
+        public CwrToMBOParseResult ParseTransmission(Transmission transmission, BackgroundWorker worker)
         {
             CwrToMBOParseResult result = new CwrToMBOParseResult();
             // Every share conversion looks up society codes in BradetroCodes, so the whole run stops
@@ -138,8 +138,8 @@ namespace CwrParserPlugin.Functions
                 {
                     transDone++;
                     // send progress
-                    if (bw != null && transCount!=0)
-                        bw.ReportProgress(Convert.ToInt32(Math.Round(transDone / transCount * 100, 0)), "Processed [" + transDone.ToString() + "] of [" + transCount.ToString() + "] transactions.");
+                    if (worker != null && transCount!=0)
+                        worker.ReportProgress(Convert.ToInt32(Math.Round(transDone / transCount * 100, 0)), "Processed [" + transDone.ToString() + "] of [" + transCount.ToString() + "] transactions.");
 
                     // try to convert
                     if (transaction.Records.Count() == 0)
@@ -164,39 +164,39 @@ namespace CwrParserPlugin.Functions
         private void HierarchicalModel2MBO(CwrTransactionBase transaction, CwrToMBOParseResult result, CopyrightCollectingSociety society)
         {
             // determine message type
-            if (transaction is Transaction_Work)
+            if (transaction is Transaction_Work work)
             {
-                WorkRegistration2MBO((transaction as Transaction_Work), result, society);
+                WorkRegistration2MBO(work, result, society);
                 return;
             }
 
-            if (transaction is Transaction_AGR)
+            if (transaction is Transaction_AGR agreement)
             {
-                Agreement2MBO((transaction as Transaction_AGR), result);
+                Agreement2MBO(agreement, result);
                 return;
             }
 
-            if (transaction is Transaction_ACK4NWR)
+            if (transaction is Transaction_ACK4NWR ack4Nwr)
             {
-                Acknowledgement4NWR2MBO((transaction as Transaction_ACK4NWR), result, society);
+                Acknowledgement4NWR2MBO(ack4Nwr, result, society);
                 return;
             }
 
-            if (transaction is Transaction_ACK4REV)
+            if (transaction is Transaction_ACK4REV ack4Rev)
             {
-                Acknowledgement4REV2MBO((transaction as Transaction_ACK4REV), result, society);
+                Acknowledgement4REV2MBO(ack4Rev, result, society);
                 return;
             }
 
-            if (transaction is Transaction_ACK4AGR)
+            if (transaction is Transaction_ACK4AGR ack4Agreement)
             {
-                Acknowledgement4Agreement2MBO((transaction as Transaction_ACK4AGR), result, society);
+                Acknowledgement4Agreement2MBO(ack4Agreement, result, society);
                 return;
             }
 
-            if (transaction is Transaction_SOC)
+            if (transaction is Transaction_SOC soc)
             {
-                Soc2MBO((transaction as Transaction_SOC), result, society);
+                Soc2MBO(soc, result, society);
                 return;
             }
 
@@ -212,9 +212,6 @@ namespace CwrParserPlugin.Functions
         private void Soc2MBO(Transaction_SOC transactionSOC, CwrToMBOParseResult result, CopyrightCollectingSociety society)
         {
             result.Log.Add("Importing Data from SOC records is NOT recomended, as they are incomplete and wrong. Please try other means, for example GEMA-IWA and GEMA-XML", EnumLogLevel.Notice, LogMsgType.VersionNotSupported);
-            // The creation number is read here but not used; SOC transactions add no work to the
-            // result.
-            string recipientCreationNumber = transactionSOC.SOC_AcknowledgementOfTransaction.RecipientCreationNumber;
         }
 
         /// <summary>
@@ -265,9 +262,9 @@ namespace CwrParserPlugin.Functions
                 {
                     // Admin and sub publishers are parsed with the original publisher's contract
                     // item as their parent.
-                    KeyValuePair<PublishingContractItem, OwnershipSharePublisher> resultAdminPubliserContract = SpuOpuRecordParser(administratorPublisherInformation.SPU_PublisherControlledBySubmitter, work, targetSociety, publisherContract, result);
-                    PublishingContractItem adminPublisherContract = resultAdminPubliserContract.Key;
-                    OwnershipSharePublisher adminOwnershipSharePublisher = resultAdminPubliserContract.Value;
+                    KeyValuePair<PublishingContractItem, OwnershipSharePublisher> resultAdminPublisherContract = SpuOpuRecordParser(administratorPublisherInformation.SPU_PublisherControlledBySubmitter, work, targetSociety, publisherContract, result);
+                    PublishingContractItem adminPublisherContract = resultAdminPublisherContract.Key;
+                    OwnershipSharePublisher adminOwnershipSharePublisher = resultAdminPublisherContract.Value;
                     // shares are optional for this publisher type
                     if (adminOwnershipSharePublisher != null)
                     {
@@ -284,9 +281,9 @@ namespace CwrParserPlugin.Functions
                 // subpublisher info
                 foreach (SubPublisherInformation subpublisherInformation in controlledPublisherInformation.SubpublisherInformations)
                 {
-                    KeyValuePair<PublishingContractItem, OwnershipSharePublisher> resultsubpublisherContract = SpuOpuRecordParser(subpublisherInformation.SPU_PublisherControlledBySubmitter, work, targetSociety, publisherContract, result);
-                    PublishingContractItem subpublisherContract = resultsubpublisherContract.Key;
-                    OwnershipSharePublisher subOwnershipSharePublisher = resultsubpublisherContract.Value;
+                    KeyValuePair<PublishingContractItem, OwnershipSharePublisher> resultSubpublisherContract = SpuOpuRecordParser(subpublisherInformation.SPU_PublisherControlledBySubmitter, work, targetSociety, publisherContract, result);
+                    PublishingContractItem subpublisherContract = resultSubpublisherContract.Key;
+                    OwnershipSharePublisher subOwnershipSharePublisher = resultSubpublisherContract.Value;
                     // shares are optional for this publisher type
                     if (subOwnershipSharePublisher != null)
                     {
@@ -313,9 +310,7 @@ namespace CwrParserPlugin.Functions
             {
                 // Other publishers are parsed without a parent contract. Their contract item is
                 // kept so PWR matching can find them too.
-                KeyValuePair<PublishingContractItem, OwnershipSharePublisher> result2 = SpuOpuRecordParser(opu, work, targetSociety, null, result);
-                PublishingContractItem pci2 = result2.Key;
-                publisherContracts.Add(pci2);
+                publisherContracts.Add(SpuOpuRecordParser(opu, work, targetSociety, null, result).Key);
             }
 
             // Controlled writers
@@ -348,7 +343,7 @@ namespace CwrParserPlugin.Functions
                     if (pci == null)
                         continue;
                     // create 'secondluft' contract right
-                    PublishingContractItem writerContractRight = PublishingContractItem.Create(pci.Publisher, authorWorkRightShare, work);
+                    PublishingContractItem.Create(pci.Publisher, authorWorkRightShare, work);
                 }
             }
 
@@ -763,19 +758,19 @@ namespace CwrParserPlugin.Functions
 
                 // A society code that cannot be resolved leaves that right's society unset, but
                 // the share percentage is still converted.
-                var societyNumberString = SeldeTo.BradetroCodes.Instance.GetInformationByCode("Society Code", spu.PrAffiliationSocietyNumber, result.Log);
-                if (societyNumberString != null)
-                    ownershipSharePublisher.PerformanceShareSociety = result.GetSociety(societyNumberString.Name);
+                var societyCode = SeldeTo.BradetroCodes.Instance.GetInformationByCode("Society Code", spu.PrAffiliationSocietyNumber, result.Log);
+                if (societyCode != null)
+                    ownershipSharePublisher.PerformanceShareSociety = result.GetSociety(societyCode.Name);
                 ownershipSharePublisher.OwnershipSharePerformance = ConvertShareString(spu.PrOwnershipShare, spu.LineNumber, result);
 
-                societyNumberString = SeldeTo.BradetroCodes.Instance.GetInformationByCode("Society Code", spu.MrSociety, result.Log);
-                if (societyNumberString != null)
-                    ownershipSharePublisher.MechanicalShareSociety = result.GetSociety(societyNumberString.Name);
+                societyCode = SeldeTo.BradetroCodes.Instance.GetInformationByCode("Society Code", spu.MrSociety, result.Log);
+                if (societyCode != null)
+                    ownershipSharePublisher.MechanicalShareSociety = result.GetSociety(societyCode.Name);
                 ownershipSharePublisher.OwnershipShareMechanical = ConvertShareString(spu.MrOwnershipShare, spu.LineNumber, result);
 
-                societyNumberString = SeldeTo.BradetroCodes.Instance.GetInformationByCode("Society Code", spu.SrSociety, result.Log);
-                if (societyNumberString != null)
-                    ownershipSharePublisher.SynchronisationShareSociety = result.GetSociety(societyNumberString.Name);
+                societyCode = SeldeTo.BradetroCodes.Instance.GetInformationByCode("Society Code", spu.SrSociety, result.Log);
+                if (societyCode != null)
+                    ownershipSharePublisher.SynchronisationShareSociety = result.GetSociety(societyCode.Name);
                 ownershipSharePublisher.OwnershipShareSynchronisation = ConvertShareString(spu.SrOwnershipShare, spu.LineNumber, result);
             }
 
@@ -838,15 +833,15 @@ namespace CwrParserPlugin.Functions
 
             // "I" means the territory is included and "E" means it is excluded. Any other value is
             // logged and no territory is recorded, though the collection share already exists.
-            bool? inout = null;
+            bool? excluded = null;
             if (spt.InclusionExclusionIndicator.Equals("I"))
-                inout = false;
+                excluded = false;
             else if (spt.InclusionExclusionIndicator.Equals("E"))
-                inout = true;
+                excluded = true;
 
-            if (inout.HasValue)
+            if (excluded.HasValue)
             {
-                if (inout == false)
+                if (excluded == false)
                     cs.IncludingTerritory.Add(Convert.ToInt32(spt.TisNumericCode));
                 else
                     cs.ExcludingTerritory.Add(Convert.ToInt32(spt.TisNumericCode));
@@ -922,19 +917,19 @@ namespace CwrParserPlugin.Functions
 
                 // A society code that does not resolve, or resolves to a blank name, leaves the
                 // society unset while the percentage is still converted.
-                var socString = SeldeTo.BradetroCodes.Instance.GetInformationByCode("Society Code", swr.PrAffiliationSocietyNumber, result.Log)?.Name;
-                if (!string.IsNullOrWhiteSpace(socString)) ownershipShareAuthor.PerformanceShareSociety = result.GetSociety(socString);
+                var societyName = SeldeTo.BradetroCodes.Instance.GetInformationByCode("Society Code", swr.PrAffiliationSocietyNumber, result.Log)?.Name;
+                if (!string.IsNullOrWhiteSpace(societyName)) ownershipShareAuthor.PerformanceShareSociety = result.GetSociety(societyName);
                 ownershipShareAuthor.OwnershipSharePerformance = ConvertShareString(swr.PrOwnershipShare, swr.LineNumber, result);
 
 
-                socString = SeldeTo.BradetroCodes.Instance.GetInformationByCode("Society Code", swr.MrSociety, result.Log)?.Name;
-                if (!string.IsNullOrWhiteSpace(socString))
-                    ownershipShareAuthor.MechanicalShareSociety = result.GetSociety(socString);
+                societyName = SeldeTo.BradetroCodes.Instance.GetInformationByCode("Society Code", swr.MrSociety, result.Log)?.Name;
+                if (!string.IsNullOrWhiteSpace(societyName))
+                    ownershipShareAuthor.MechanicalShareSociety = result.GetSociety(societyName);
                 ownershipShareAuthor.OwnershipShareMechanical = ConvertShareString(swr.MrOwnershipShare, swr.LineNumber, result);
 
-                socString = SeldeTo.BradetroCodes.Instance.GetInformationByCode("Society Code", swr.SrSociety, result.Log)?.Name;
-                if (!string.IsNullOrWhiteSpace(socString))
-                    ownershipShareAuthor.SynchronisationShareSociety = result.GetSociety(socString);
+                societyName = SeldeTo.BradetroCodes.Instance.GetInformationByCode("Society Code", swr.SrSociety, result.Log)?.Name;
+                if (!string.IsNullOrWhiteSpace(societyName))
+                    ownershipShareAuthor.SynchronisationShareSociety = result.GetSociety(societyName);
                 ownershipShareAuthor.OwnershipShareSynchronisation = ConvertShareString(swr.SrOwnershipShare, swr.LineNumber, result);
             }
 
@@ -971,15 +966,15 @@ namespace CwrParserPlugin.Functions
 
             cs.SharesChange = ConvertBooleanString(swt.SharesChange, swt.LineNumber, result);
 
-            bool? inout = null;
+            bool? excluded = null;
             if (swt.InclusionExclusionIndicator.Equals("I"))
-                inout = false;
+                excluded = false;
             else if (swt.InclusionExclusionIndicator.Equals("E"))
-                inout = true;
+                excluded = true;
 
-            if (inout.HasValue)
+            if (excluded.HasValue)
             {
-                if (inout == false)
+                if (excluded == false)
                     cs.IncludingTerritory.Add(Convert.ToInt32(swt.TisNumericCode));
                 else
                     cs.ExcludingTerritory.Add(Convert.ToInt32(swt.TisNumericCode));

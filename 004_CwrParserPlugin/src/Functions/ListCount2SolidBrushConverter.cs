@@ -12,9 +12,8 @@ namespace CwrParserPlugin.Functions
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            if(value is Int32)
+            if(value is Int32 numberOfItems)
             {
-                Int32 numberOfItems = (Int32)value;
                 // A zero count is green whatever the parameter, so the parameter is only read when
                 // there are entries.
                 if (numberOfItems == 0)
