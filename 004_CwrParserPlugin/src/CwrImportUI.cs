@@ -74,9 +74,9 @@ namespace CwrParserPlugin
             AboutWindow_Object.Close += AboutWindowCloseHandler;
         }
 
-        public void SetUpdateAvailable(bool b)
+        public void SetUpdateAvailable(bool updateAvailable)
         {
-            this.Border_UpdateAvailable.Visibility = b ? Visibility.Visible : Visibility.Collapsed;
+            this.Border_UpdateAvailable.Visibility = updateAvailable ? Visibility.Visible : Visibility.Collapsed;
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace CwrParserPlugin
         /// </summary>
         internal void Init(BradetroEDIParserResult bradetroEDIParserResult)
         {
-            List<ValidationGrouping> tempList = new List<ValidationGrouping>();
+            List<ValidationGrouping> groupings = new List<ValidationGrouping>();
 
             // we need to preserve the previous visibility setting
             if (_validationGrouping != null)
@@ -101,27 +101,27 @@ namespace CwrParserPlugin
                         // longer occurs keeps its hidden state without counting anything.
                         newVg.IsVisible = false;
 
-                        tempList.Add(newVg);
+                        groupings.Add(newVg);
                     }
             }
 
             // Counts every message, including those in hidden groups, so the header total ignores
             // the filter.
-            int vMsgsCount = 0;
+            int validationMessageCount = 0;
             foreach (ValidationMessage validationMessage in bradetroEDIParserResult.AllValidationMessages)
             {
-                vMsgsCount++;
+                validationMessageCount++;
 
                 // Messages are matched to groups by type, so a type hidden before the reload gets
                 // its messages added to the carried-over group and stays hidden.
-                ValidationGrouping vg = tempList.FirstOrDefault(x => x.ValidationMessageType.Equals(validationMessage.ValidationMessageType));
+                ValidationGrouping vg = groupings.FirstOrDefault(x => x.ValidationMessageType.Equals(validationMessage.ValidationMessageType));
 
                 if (vg == null)
                 {
                     // create our new group
                     vg = ValidationGrouping.Create(validationMessage);
 
-                    tempList.Add(vg);
+                    groupings.Add(vg);
                 }
                 else
                 {
@@ -130,7 +130,7 @@ namespace CwrParserPlugin
             }
 
             // set the result
-            _validationGrouping = tempList.OrderByDescending(x => x.Count)
+            _validationGrouping = groupings.OrderByDescending(x => x.Count)
                 .ThenBy(x => x.RejectionLevel)
                 .ThenBy(x => x.ValidationMessageType.Id)
                 .ToList();
@@ -144,20 +144,20 @@ namespace CwrParserPlugin
             TextBlock_ViewImportLog_Details.Text = bradetroEDIParserResult.Log.CountByType(DevFsFunctions.Logging.EnumLogLevel.Error).ToString() + " errors, "
                 + bradetroEDIParserResult.Log.CountByType(DevFsFunctions.Logging.EnumLogLevel.Warning).ToString() + " warnings";
 
-            TextBlock_ViewValidationResult_Details.Text = vMsgsCount.ToString() + " validation messages";
+            TextBlock_ViewValidationResult_Details.Text = validationMessageCount.ToString() + " validation messages";
             TextBlock_ViewCwrData_Details.Text = bradetroEDIParserResult.TransactionCount.ToString() + " transactions";
 
             TextBlock_ExportCwr_Details.Text = "Export results to JSON";
 
             // Looks up the loaded assembly named "CwrParser" to read property documentation; if it
             // is not loaded, a null is what gets passed on.
-            Assembly a = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(x => x.GetName().Name.Equals("CwrParser"));
+            Assembly cwrParserAssembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(x => x.GetName().Name.Equals("CwrParser"));
 
-            PropertyXMLDocumentation xMLDocumentation = PropertyXMLDocumentation.Create(a, bradetroEDIParserResult.Log);
+            PropertyXMLDocumentation xmlDocumentation = PropertyXMLDocumentation.Create(cwrParserAssembly, bradetroEDIParserResult.Log);
 
             // pass info to sub views
             _validationView.Init(_validationGrouping, GetFilteredMessageIds());
-            _cwrView.Init(bradetroEDIParserResult, GetFilteredMessageIds(), xMLDocumentation);
+            _cwrView.Init(bradetroEDIParserResult, GetFilteredMessageIds(), xmlDocumentation);
             _exportView.Init(bradetroEDIParserResult);
 
             // only display once - no refresh necessary
@@ -284,10 +284,10 @@ namespace CwrParserPlugin
         /// </summary>
         private void RefreshDisplayWithFilter()
         {
-            HashSet<string> IgnoredMessageIds = GetFilteredMessageIds();
+            HashSet<string> ignoredMessageIds = GetFilteredMessageIds();
 
-            _validationView.Refresh(IgnoredMessageIds);
-            _cwrView.Refresh(IgnoredMessageIds);
+            _validationView.Refresh(ignoredMessageIds);
+            _cwrView.Refresh(ignoredMessageIds);
         }
 
         /// <summary>
@@ -297,13 +297,13 @@ namespace CwrParserPlugin
         private HashSet<string> GetFilteredMessageIds()
         {
             // collect the message type ids of all hidden groups
-            HashSet<string> hs = new HashSet<string>();
+            HashSet<string> filteredIds = new HashSet<string>();
             if (_validationGrouping != null)
                 foreach (ValidationGrouping vg in _validationGrouping)
                     if (!vg.IsVisible)
-                        hs.Add(vg.ValidationMessageType.Id);
+                        filteredIds.Add(vg.ValidationMessageType.Id);
 
-            return hs;
+            return filteredIds;
         }
 
         #endregion
@@ -355,43 +355,43 @@ namespace CwrParserPlugin
 
         private void Button_ShowMenu_Click(object sender, RoutedEventArgs e)
         {
-            Border_MenuDispay.Visibility = Visibility.Visible;
+            Border_MenuDisplay.Visibility = Visibility.Visible;
             MainMenuView_Object.Focus();
         }
 
-        private void Border_MenuDispay_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        private void Border_MenuDisplay_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            Border_MenuDispay.Visibility = Visibility.Collapsed;
+            Border_MenuDisplay.Visibility = Visibility.Collapsed;
         }
 
         private void MenuFeedbackHandler(object sender, EventArgs e)
         {
             // hide the menu window
-            Border_MenuDispay.Visibility = Visibility.Collapsed;
+            Border_MenuDisplay.Visibility = Visibility.Collapsed;
 
             // display the send feedback window
 
-            SendFeedbackView svw = new SendFeedbackView
+            SendFeedbackView feedbackView = new SendFeedbackView
             {
                 Owner = Window.GetWindow(this)
             };
             // we pass on the current file, so it can be downloaded and send to us as well
-            svw.SetFeedback(Controller.Instance.BradetroEDIParserResult?.FullFilename);
+            feedbackView.SetFeedback(Controller.Instance.BradetroEDIParserResult?.FullFilename);
 
-            svw.ShowDialog();
+            feedbackView.ShowDialog();
         }
 
         private void MenuLoadCwrHandler(object sender, EventArgs e)
         {
             // hide the menu window
-            Border_MenuDispay.Visibility = Visibility.Collapsed;
+            Border_MenuDisplay.Visibility = Visibility.Collapsed;
             LoadNewCwrFile();
         }
 
         private void MenuAboutHandler(object sender, EventArgs e)
         {
             // hide the menu window
-            Border_MenuDispay.Visibility = Visibility.Collapsed;
+            Border_MenuDisplay.Visibility = Visibility.Collapsed;
 
             Border_AboutDisplay.Visibility = Visibility.Visible;
             AboutWindow_Object.Focus();
@@ -400,7 +400,7 @@ namespace CwrParserPlugin
         private void MenuConfigureFilterPresetsHandler(object sender, EventArgs e)
         {
             // hide the menu window
-            this.Border_MenuDispay.Visibility = Visibility.Collapsed;
+            this.Border_MenuDisplay.Visibility = Visibility.Collapsed;
 
             // The window gets the current hidden ids so a preset can be made from the present
             // filter.
@@ -449,7 +449,7 @@ namespace CwrParserPlugin
         private void MainMenuViewCloseHandler(object sender, EventArgs e)
         {
             // just close the menu and return to main form
-            this.Border_MenuDispay.Visibility = Visibility.Collapsed;
+            this.Border_MenuDisplay.Visibility = Visibility.Collapsed;
         }
 
         private void SetFilterButtonDisplay()
@@ -457,17 +457,17 @@ namespace CwrParserPlugin
             // Before the first Init there are no groups, and the icon keeps its current state.
             if (_validationGrouping != null)
             {
-                bool IsFilterActive = false;
+                bool isFilterActive = false;
 
                 foreach (ValidationGrouping vg in _validationGrouping)
                     if (!vg.IsVisible)
                     {
-                        IsFilterActive = true;
+                        isFilterActive = true;
                         break;
                     }
 
                 // if someone unchecked one, it means we're in a filtered state
-                if (IsFilterActive)
+                if (isFilterActive)
                 {
                     Image_FilterActive.Visibility = Visibility.Visible;
                 }

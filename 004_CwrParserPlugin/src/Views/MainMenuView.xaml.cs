@@ -52,7 +52,7 @@ namespace CwrParserPlugin.Views
             this.MenuConfigureFilterPresets?.Invoke(this, e);
         }
 
-        private void Border_Disclaimer_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        private void Border_MenuAbout_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             this.MenuAbout?.Invoke(this, e);
         }
