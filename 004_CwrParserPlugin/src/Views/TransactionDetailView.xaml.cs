@@ -139,10 +139,10 @@ namespace CwrParserPlugin.Views
         /// </summary>
         private void Border_Goto_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            Border button = sender as Border;
-            if (button != null)
+            Border border = sender as Border;
+            if (border != null)
             {
-                ValidationMessage message = button.DataContext as ValidationMessage;
+                ValidationMessage message = border.DataContext as ValidationMessage;
                 if (message != null)
                     JumpTo(message);
             }

@@ -25,8 +25,8 @@ namespace CwrParserPlugin.Views
         {
             get
             {
-                foreach (DisplayItem delvi in ListView_TransactionList.ItemsSource)
-                    yield return delvi.Transaction;
+                foreach (DisplayItem displayItem in ListView_TransactionList.ItemsSource)
+                    yield return displayItem.Transaction;
             }
         }
 
@@ -53,8 +53,7 @@ namespace CwrParserPlugin.Views
                 ListView_TransactionList.ItemsSource = items;
                 // A new list gets its own default view, so the filter has to be attached again
                 // after every Init.
-                CollectionView collectionView = (CollectionView)CollectionViewSource.GetDefaultView(ListView_TransactionList.ItemsSource);
-                collectionView.Filter = Filter;
+                CollectionViewSource.GetDefaultView(ListView_TransactionList.ItemsSource).Filter = Filter;
             }
         }
 
@@ -65,8 +64,7 @@ namespace CwrParserPlugin.Views
                 items.Add(new DisplayItem(transaction, filteredValidationIds));
 
             ListView_TransactionList.ItemsSource = items;
-            CollectionView collectionView = (CollectionView)CollectionViewSource.GetDefaultView(ListView_TransactionList.ItemsSource);
-            collectionView.Filter = Filter;
+            CollectionViewSource.GetDefaultView(ListView_TransactionList.ItemsSource).Filter = Filter;
         }
 
         /// <summary>
@@ -76,18 +74,18 @@ namespace CwrParserPlugin.Views
         /// </summary>
         private bool Filter(object item)
         {
-            DisplayItem mvi = item as DisplayItem;
-            if (mvi != null)
+            DisplayItem displayItem = item as DisplayItem;
+            if (displayItem != null)
             {
                 if (CheckBox_DisplayValidationOnly.IsChecked == true)
                 {
-                    if (mvi.ActiveValidationMessageCount == 0)
+                    if (displayItem.ActiveValidationMessageCount == 0)
                         return false;
                 }
 
-                if (CultureInfo.CurrentCulture.CompareInfo.IndexOf(mvi.Authors, TextBox_Search.Text, CompareOptions.IgnoreCase) >= 0)
+                if (CultureInfo.CurrentCulture.CompareInfo.IndexOf(displayItem.Authors, TextBox_Search.Text, CompareOptions.IgnoreCase) >= 0)
                     return true;
-                if (CultureInfo.CurrentCulture.CompareInfo.IndexOf(mvi.WorkTitle, TextBox_Search.Text, CompareOptions.IgnoreCase) >= 0)
+                if (CultureInfo.CurrentCulture.CompareInfo.IndexOf(displayItem.WorkTitle, TextBox_Search.Text, CompareOptions.IgnoreCase) >= 0)
                     return true;
             }
             return false;

@@ -34,14 +34,14 @@ namespace CwrParserPlugin.Views.Export
 
         public void Init(IEnumerable<Work> works, Log log)
         {
-            var v = new HashSet<WorkDisplayItem>();
+            var workDisplayItems = new HashSet<WorkDisplayItem>();
 
-            foreach (var w in works)
-                v.Add(new WorkDisplayItem(w, false));
+            foreach (var work in works)
+                workDisplayItems.Add(new WorkDisplayItem(work, false));
 
-            ListView_Works.ItemsSource = v;
+            ListView_Works.ItemsSource = workDisplayItems;
 
-            var collectionView = (CollectionView)CollectionViewSource.GetDefaultView(ListView_Works.ItemsSource);
+            var collectionView = CollectionViewSource.GetDefaultView(ListView_Works.ItemsSource);
 
             // The filter is only re-run when the view is refreshed, which happens on each text
             // change.
@@ -72,9 +72,7 @@ namespace CwrParserPlugin.Views.Export
 
         private void TextBox_Filter_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var collectionView = (CollectionView)CollectionViewSource.GetDefaultView(ListView_Works.ItemsSource);
-
-            collectionView.Refresh();
+            CollectionViewSource.GetDefaultView(ListView_Works.ItemsSource).Refresh();
         }
 
         private void Button_CreateCwr_Click(object sender, RoutedEventArgs e)
@@ -84,9 +82,9 @@ namespace CwrParserPlugin.Views.Export
             {
                 var selected = new HashSet<Work>();
 
-                if (ListView_Works.ItemsSource is HashSet<WorkDisplayItem> hs)
+                if (ListView_Works.ItemsSource is HashSet<WorkDisplayItem> workDisplayItems)
                 {
-                    foreach (var wdi in hs)
+                    foreach (var wdi in workDisplayItems)
                     {
                         if (!wdi.IsSelected)
                             continue;

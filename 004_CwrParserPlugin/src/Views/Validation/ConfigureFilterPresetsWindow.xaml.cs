@@ -13,7 +13,7 @@ namespace CwrParserPlugin.Views.Validation
     /// <summary>
     /// Interaction logic for ConfigureFilterPresetsWindow.
     /// Is used to configure and create <see cref="FilterPresetItem"/>s
-    /// that can be accessed from the <see cref="ControlView"/>.
+    /// that can be accessed from the <see cref="FilterValidationMessageView"/>.
     /// </summary>
     public partial class ConfigureFilterPresetsWindow : UserControl
     {
@@ -500,13 +500,13 @@ namespace CwrParserPlugin.Views.Validation
                     var button = sender as Button;
                     if (button != null)
                     {
-                        var validationMessage = button.DataContext as ValidationMessageType;
-                        if (validationMessage != null)
+                        var validationMessageType = button.DataContext as ValidationMessageType;
+                        if (validationMessageType != null)
                         {
                             // The edits in the view are written back first, then the removal goes
                             // to the preset and the view is rebuilt from it.
                             this.WriteUpdatedData();
-                            this._activePreset.RemoveValidationMessage(validationMessage.Id);
+                            this._activePreset.RemoveValidationMessage(validationMessageType.Id);
                             this.DisplayPresetData(this._activePreset);
                         }
                     }
@@ -533,34 +533,34 @@ namespace CwrParserPlugin.Views.Validation
             // The name is normalised to its base first, so cloning "A (1)" leads to "A  (n)" and
             // not "A (1) (1)".
             var basePresetName = this.GetBasePresetName(presetName);
-            var fPresetName = basePresetName;
-            var numberX = 0;
+            var candidateName = basePresetName;
+            var suffixNumber = 0;
 
             // Rescans from the start after every bump because a later preset may already hold the
             // new candidate. Example: with "New User Preset" and "New User Preset (1)" taken, the
             // result is "New User Preset (2)".
-            var x = true;
-            while (x)
+            var nameTaken = true;
+            while (nameTaken)
             {
-                x = false;
+                nameTaken = false;
                 foreach (var preset in this._changeCache)
                 {
                     // Only user presets are compared, so a new name may equal a factory preset's
                     // name. The comparison is ordinal and case-sensitive.
                     if (!preset.IsFactoryPreset)
                     {
-                        if (preset.CurrentName.Equals(fPresetName))
+                        if (preset.CurrentName.Equals(candidateName))
                         {
-                            x = true;
-                            numberX++;
-                            fPresetName = basePresetName + " (" + numberX.ToString() + ")";
+                            nameTaken = true;
+                            suffixNumber++;
+                            candidateName = basePresetName + " (" + suffixNumber.ToString() + ")";
                             break;
                         }
                     }
                 }
             }
 
-            return fPresetName;
+            return candidateName;
         }
 
         /// <summary>
@@ -585,7 +585,7 @@ namespace CwrParserPlugin.Views.Validation
                         // Each character is parsed on its own, so only the ASCII-style digits that
                         // int.TryParse accepts continue the scan. An empty "()" also counts as a
                         // suffix and is stripped.
-                        if (int.TryParse(presetName[i].ToString(), out int x))
+                        if (int.TryParse(presetName[i].ToString(), out _))
                         {
                             i--;
                         }

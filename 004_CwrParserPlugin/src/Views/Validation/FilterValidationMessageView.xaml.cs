@@ -59,9 +59,7 @@ namespace CwrParserPlugin.Views.Validation
 
             e.Handled = true;
 
-            var view = CollectionViewSource.GetDefaultView(ListView_Validation.ItemsSource);
-
-            view.Refresh();
+            CollectionViewSource.GetDefaultView(ListView_Validation.ItemsSource).Refresh();
 
             // A manual toggle means the list no longer matches a preset, so the preset selection
             // is cleared; the flag is set after that, as clearing the selection resets it.
@@ -93,13 +91,13 @@ namespace CwrParserPlugin.Views.Validation
         {
             if (ComboBox_FilterPresets.SelectedItem is FilterPresetItem filterPresetItem)
             {
-                if (ListView_Validation.ItemsSource is List<ValidationGrouping> lg)
+                if (ListView_Validation.ItemsSource is List<ValidationGrouping> groupings)
                 {
                     // Groupings with no messages are removed before the preset is applied. This
                     // changes the list that was passed to Init.
-                    lg.RemoveAll(x => x.Count == 0);
+                    groupings.RemoveAll(x => x.Count == 0);
 
-                    foreach (var validationGrouping in lg)
+                    foreach (var validationGrouping in groupings)
                     {
                         if (filterPresetItem.RuleIds.Contains(validationGrouping.ValidationMessageType.Id))
                             validationGrouping.IsVisible = false;
@@ -111,12 +109,12 @@ namespace CwrParserPlugin.Views.Validation
                     // rule the preset hides appears in the list, unchecked.
                     foreach (var id in filterPresetItem.RuleIds)
                     {
-                        if (!lg.Any(x => x.ValidationMessageType.Id.Equals(id)))
+                        if (!groupings.Any(x => x.ValidationMessageType.Id.Equals(id)))
                         {
-                            var v = ValidationGrouping.Create(ValidationMessageTypeProvider.Instance.GetById(id));
-                            v.IsVisible = false;
+                            var grouping = ValidationGrouping.Create(ValidationMessageTypeProvider.Instance.GetById(id));
+                            grouping.IsVisible = false;
 
-                            lg.Add(v);
+                            groupings.Add(grouping);
                         }
                     }
                 }
@@ -124,9 +122,7 @@ namespace CwrParserPlugin.Views.Validation
 
             // List<T> raises no change notifications, so added rows and visibility changes only
             // show after a refresh. This also runs when no preset is selected.
-            var view = CollectionViewSource.GetDefaultView(ListView_Validation.ItemsSource);
-
-            view.Refresh();
+            CollectionViewSource.GetDefaultView(ListView_Validation.ItemsSource).Refresh();
 
             Controller.Instance.CurrentFilterPreset = ComboBox_FilterPresets.SelectedItem as FilterPresetItem;
             Controller.Instance.CurrentFilterPresetChanged = false;
@@ -135,17 +131,15 @@ namespace CwrParserPlugin.Views.Validation
 
         private void Button_ShowAll_Click(object sender, RoutedEventArgs e)
         {
-            if (ListView_Validation.ItemsSource is List<ValidationGrouping> lg)
+            if (ListView_Validation.ItemsSource is List<ValidationGrouping> groupings)
             {
-                foreach (var validationGrouping in lg)
+                foreach (var validationGrouping in groupings)
                 {
                     validationGrouping.IsVisible = true;
                 }
             }
 
-            var view = CollectionViewSource.GetDefaultView(ListView_Validation.ItemsSource);
-
-            view.Refresh();
+            CollectionViewSource.GetDefaultView(ListView_Validation.ItemsSource).Refresh();
 
             // After everything is shown, no preset applies any more.
             ComboBox_FilterPresets.SelectedItem = null;

@@ -108,19 +108,18 @@ namespace CwrParserPlugin.Views.Validation
                 if (button.DataContext is ValidationMessageType validationMessageType)
                 {
                     Selected?.Invoke(this, new EventArgs<ValidationMessageType>(validationMessageType));
-                    if (_validationMessages.TryGetValue(selectedContext, out List<ValidationMessageType> types_1))
+                    if (_validationMessages.TryGetValue(selectedContext, out List<ValidationMessageType> contextTypes))
                     {
-                        types_1.Remove(validationMessageType);
-                        ListView_Validation.ItemsSource = types_1;
+                        contextTypes.Remove(validationMessageType);
+                        ListView_Validation.ItemsSource = contextTypes;
                         // Removing from the list raises no change notification, so the default
                         // view is refreshed by hand to drop the row.
-                        System.ComponentModel.ICollectionView collectionView = CollectionViewSource.GetDefaultView(ListView_Validation.ItemsSource);
-                        collectionView.Refresh();
+                        CollectionViewSource.GetDefaultView(ListView_Validation.ItemsSource).Refresh();
                     }
                     // A message sits in its context list and may also sit in "Current", so it is
                     // removed from every list to vanish from both tabs.
-                    foreach (List<ValidationMessageType> types_2 in _validationMessages.Values)
-                        types_2.Remove(validationMessageType);
+                    foreach (List<ValidationMessageType> types in _validationMessages.Values)
+                        types.Remove(validationMessageType);
                 }
         }
 
