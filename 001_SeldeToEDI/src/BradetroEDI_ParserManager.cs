@@ -15,14 +15,14 @@ namespace SeldeTo.EDI
 	public class BradetroEDIParserWorkerData
 	{
 		private int _cursor;
-		List<MSG_Message> _messagesTmp;
+		List<MSG_Message> _pendingMessages;
 		private List<BradetroEDIRecordBase> _records;
 		private Dictionary<TransactionRecordBase, List<TransactionRecordBase>> _transactionCache;
 
 		public BradetroEDIParserWorkerData(List<BradetroEDIRecordBase> records, ValidationResult validation)
 		{
 			_cursor = 0;
-			_messagesTmp = new List<MSG_Message>();
+			_pendingMessages = new List<MSG_Message>();
 			_records = records;
 			_transactionCache = CreateCache(records);
 			this.Validation = validation;
@@ -35,25 +35,25 @@ namespace SeldeTo.EDI
 		/// </summary>
 		private Dictionary<TransactionRecordBase, List<TransactionRecordBase>> CreateCache(List<BradetroEDIRecordBase> records)
 		{
-			Dictionary<TransactionRecordBase, List<TransactionRecordBase>> dic = new Dictionary<TransactionRecordBase, List<TransactionRecordBase>>();
-			List<TransactionRecordBase> listTmp = null;
+			Dictionary<TransactionRecordBase, List<TransactionRecordBase>> runs = new Dictionary<TransactionRecordBase, List<TransactionRecordBase>>();
+			List<TransactionRecordBase> currentRun = null;
 
 			string lastTransactionNumber = string.Empty;
             foreach (var item in records)
 			{
-				if (item is TransactionRecordBase tItem)
+				if (item is TransactionRecordBase transactionRecord)
 				{
 					// A change of number starts a new run keyed by its first record;
 					// GetTransaction later looks runs up by that header instance.
-					if (!lastTransactionNumber.Equals(tItem.TransactionNumber))
+					if (!lastTransactionNumber.Equals(transactionRecord.TransactionNumber))
 					{
-						listTmp = new List<TransactionRecordBase> { tItem };
-						dic.Add(tItem, listTmp);
-						lastTransactionNumber = tItem.TransactionNumber;
+						currentRun = new List<TransactionRecordBase> { transactionRecord };
+						runs.Add(transactionRecord, currentRun);
+						lastTransactionNumber = transactionRecord.TransactionNumber;
 					}
 					else
 					{
-						listTmp?.Add(tItem);
+						currentRun?.Add(transactionRecord);
 					}
 				}
 				else
@@ -64,7 +64,7 @@ namespace SeldeTo.EDI
 				}
 			}
 
-			return dic;
+			return runs;
 		}
 
 		public ValidationResult Validation { get; private set; }
@@ -147,21 +147,15 @@ namespace SeldeTo.EDI
 				curr = CurrentItem<TransactionRecordBase>()
 				)
 			{
-				string messageTmp = string.Empty;
 				// Pending MSG records are attached to the first skipped record so they are not
 				// lost or given to a later record.
-				if (_messagesTmp.Count > 0)
+				if (_pendingMessages.Count > 0)
 				{
-					messageTmp = "There are [MSG] records attached to the [" + curr.RecordType + "] record: ";
-					foreach (var msg in _messagesTmp)
+					foreach (var msg in _pendingMessages)
 					{
-						messageTmp += msg.MessageText + " | ";
 						curr.Messages.Add(msg);
 					}
-
-					// The return value is discarded, so messageTmp stays unchanged.
-					messageTmp.Shorten(3);
-					_messagesTmp.Clear();
+					_pendingMessages.Clear();
 				}
 
 				// Recorded on the transaction's own ValidationResult with the cursor as position,
@@ -185,17 +179,15 @@ namespace SeldeTo.EDI
 			{
 				if (CursorInRange)
 				{
-					var err = _records[_cursor];
-					if (err != null)
+					var found = _records[_cursor];
+					if (found != null)
 					{
-						string text = "A [" + typeof(T).Name + "]-record was expected, but a [" + err.RecordType + "] was found.";
-						this.Validation.Add(context, level, number, text, _cursor, ValidatedFields.Create(err, nameof(err.RecordType)));
+						this.Validation.Add(context, level, number, "A [" + typeof(T).Name + "]-record was expected, but a [" + found.RecordType + "] was found.", _cursor, ValidatedFields.Create(found, nameof(found.RecordType)));
 					}
 				}
 				else
 				{
-					string text = "A [" + typeof(T).Name + "]-record was expected, but the end of the transaction was already reached.";
-					this.Validation.Add(context, level, number, text, _cursor, null);
+					this.Validation.Add(context, level, number, "A [" + typeof(T).Name + "]-record was expected, but the end of the transaction was already reached.", _cursor, null);
 				}
 			}
 			return item;
@@ -216,21 +208,21 @@ namespace SeldeTo.EDI
 			if (_cursor < 0 || _cursor >= _records.Count)
 				return null;
 
-			BradetroEDIRecordBase t = _records[_cursor];
-			while (t is MSG_Message tt)
+			BradetroEDIRecordBase record = _records[_cursor];
+			while (record is MSG_Message message)
 			{
-				_messagesTmp.Add(tt);
+				_pendingMessages.Add(message);
 				NextRecord();
 				// MSG records at the end of the list stay buffered; there is no record to take them.
 				if (!CursorInRange)
 					return null;
-				t = _records[_cursor];
+				record = _records[_cursor];
 			}
 
-			if (t is T result)
+			if (record is T result)
 			{
-				t.Messages.AddRange(_messagesTmp);
-				_messagesTmp.Clear();
+				record.Messages.AddRange(_pendingMessages);
+				_pendingMessages.Clear();
 				return result;
 			}
 			else
@@ -246,8 +238,7 @@ namespace SeldeTo.EDI
 		{
 			int tmpCursor = _cursor;
 
-			var c = _records.ElementAtOrDefault(tmpCursor);
-			TransactionRecordBase t = c as TransactionRecordBase;
+			TransactionRecordBase t = _records.ElementAtOrDefault(tmpCursor) as TransactionRecordBase;
 
 			if (t != null)
 			{
@@ -706,7 +697,7 @@ namespace SeldeTo.EDI
 				do
 				{
 					//Transaction
-					var transactionHeaderRecord = _workerData.CurrentItem<TransactionHeaderRecordBase>("Transaction", ValidationLevel.Transaction, 1);
+					var transactionHeaderRecord = _workerData.CurrentItem<TransactionHeaderRecordBase>("Transaction", ValidationLevel.Transaction, RejectionCode.UnexpectedRecordEncounteredOrRecordOutOfOrder);
 
 					List<TransactionRecordBase> records = _workerData.GetTransaction(transactionHeaderRecord);
 					var trans = TransactionBase.Create(transactionHeaderRecord, records, transactionTypeCache);
@@ -738,8 +729,7 @@ namespace SeldeTo.EDI
 
 		private void ParseStateGRT(Transmission transmission)
 		{
-			GRH_GroupHeader gHeader = _workerData.CurrentItem<GRH_GroupHeader>();
-			if (gHeader != null)
+			if (_workerData.CurrentItem<GRH_GroupHeader>() != null)
 			{
 				// Another GRH starts a further group through recursion, so each group adds a level
 				// to the call stack.
@@ -782,8 +772,7 @@ namespace SeldeTo.EDI
 
 			try
 			{
-				DateTime returnValue = new DateTime(Convert.ToInt32(yearOnly), Convert.ToInt32(monthOnly), Convert.ToInt32(dayOnly));
-				return returnValue;
+				return new DateTime(Convert.ToInt32(yearOnly), Convert.ToInt32(monthOnly), Convert.ToInt32(dayOnly));
 			}
 			catch (Exception)
 			{
