@@ -231,9 +231,9 @@ namespace SeldeTo.EDI
                     SequenceNumber = seqNum;
             }
 
-            var sender_receiver = onlyFilename.SaveSubString(8, 0);
+            var senderReceiver = onlyFilename.SaveSubString(8, 0);
 
-            var senderReceiverSplit = sender_receiver.Split("_".ToCharArray());
+            var senderReceiverSplit = senderReceiver.Split("_".ToCharArray());
             // Sender and receiver are set only when the split yields exactly two parts. Otherwise
             // both keep their previous values.
             if (senderReceiverSplit.Length == 2)
@@ -245,13 +245,13 @@ namespace SeldeTo.EDI
             return Path.GetFileName(filename);
         }
 
-        public string ToJson(bool ommitNullValues, bool transactionsOnly, bool minimize)
+        public string ToJson(bool omitNullValues, bool transactionsOnly, bool minimize)
         {
             var settings = new JsonSerializerSettings
             {
             };
 
-            if (ommitNullValues)
+            if (omitNullValues)
                 settings.NullValueHandling = NullValueHandling.Ignore;
 
             if (minimize)

@@ -41,24 +41,23 @@ namespace SeldeTo.EDI.Hierarchy
                 return null;
 
             var typesForThisRecord = transactionTypeCache.GetTypes(transactionHeader.RecordType);
-            foreach (var ti in typesForThisRecord)
+            foreach (var type in typesForThisRecord)
             {
                 // Each candidate type needs a public constructor taking the header and the record
                 // list; otherwise Activator throws.
-                var retval = Activator.CreateInstance(ti, new object[] { transactionHeader, transactionRecords });
-                var ds = retval as TransactionBase;
-                if (ds != null)
+                var instance = Activator.CreateInstance(type, new object[] { transactionHeader, transactionRecords });
+                if (instance is TransactionBase transaction)
                 {
-                    if (ds.FittingTransaction) //record matches all filters defined for the class
+                    if (transaction.FittingTransaction) //record matches all filters defined for the class
                     {
                         // Parse runs only on the first fitting type; types that do not fit are
                         // created and then dropped.
-                        ds.Parse();
-                        return ds;
+                        transaction.Parse();
+                        return transaction;
                     }
                 }
                 else
-                    throw new Exception("BradetroEDI-Recordfactory: The class [" + retval.GetType().Name + "] doesn't inherit from CwrRecordBase.");
+                    throw new Exception("BradetroEDI-Recordfactory: The class [" + instance.GetType().Name + "] doesn't inherit from CwrRecordBase.");
             }
             // Reached also when the cache returns no types for the record type.
             throw new Exception("No [TransactionBase] found for RecordType [" + transactionHeader.RecordType + "].");

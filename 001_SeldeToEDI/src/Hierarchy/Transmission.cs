@@ -47,15 +47,15 @@ namespace SeldeTo.EDI.Hierarchy
             Header.TransmissionDate = Header.CreationDate;
 
             // Group IDs start at 1 and are five digits, so the first group becomes "00001".
-            int groupCount = 1;
+            int groupNumber = 1;
             int transactionTotal = 0;
             // Starts at 2 for HDR and TRL; each group then adds its records plus its own two.
             int recordTotal = 2; //the header and the trailer record
 
             foreach (var group in Groups)
             {
-                group.Header.GroupID = groupCount.ToString("00000");
-                group.Trailer.GroupID = groupCount.ToString("00000");
+                group.Header.GroupID = groupNumber.ToString("00000");
+                group.Trailer.GroupID = groupNumber.ToString("00000");
                 group.Header.TransactionTypeVersionNumber = "02.10"; //static for transaction type
                 // The group trailer gets the transaction count; an empty group writes "00000000".
                 group.Trailer.TransactionCount = group.Transactions.Count.ToString("00000000");
@@ -82,7 +82,7 @@ namespace SeldeTo.EDI.Hierarchy
 
                 group.Trailer.RecordCount = recordCount.ToString("00000000");
                 recordTotal += recordCount;
-                groupCount++;
+                groupNumber++;
             }
 
             // Assumes at most 99999 groups; larger counts print more than five digits.
@@ -128,8 +128,8 @@ namespace SeldeTo.EDI.Hierarchy
             get
             {
                 var retVal = 0;
-                foreach (Group x in Groups)
-                    retVal += x.Transactions.Count;
+                foreach (Group group in Groups)
+                    retVal += group.Transactions.Count;
                 return retVal;
             }
         }

@@ -37,16 +37,16 @@ namespace SeldeTo.EDI.Meta {
                 var stringPositionAttribute = prop.GetCustomAttribute<StringPositionAttribute>();
                 if(stringPositionAttribute != null) {
 
-                    var ceardCollection = new BradetroEDIRecordAttributeCollection();
+                    var attributes = new BradetroEDIRecordAttributeCollection();
 
-                    ceardCollection.StringPosition = stringPositionAttribute;
+                    attributes.StringPosition = stringPositionAttribute;
                     // Mandatory, DataType and DefaultFormat stay null when their attribute is
                     // absent, so readers must check for null.
-                    ceardCollection.Mandatory = prop.GetCustomAttribute<MandatoryAttribute>();
-                    ceardCollection.DataType = prop.GetCustomAttribute<DataTypeAttribute>();
-                    ceardCollection.DefaultFormat = prop.GetCustomAttribute<DefaultFormatAttribute>();
+                    attributes.Mandatory = prop.GetCustomAttribute<MandatoryAttribute>();
+                    attributes.DataType = prop.GetCustomAttribute<DataTypeAttribute>();
+                    attributes.DefaultFormat = prop.GetCustomAttribute<DefaultFormatAttribute>();
 
-                    result.Add( prop, ceardCollection );
+                    result.Add( prop, attributes );
                 }
             }
             return result;

@@ -67,8 +67,7 @@ namespace SeldeTo.EDI.Records
                     if (it.Value.Mandatory != null)
                         parserResultItem.ValidationResult.Add("Prefix", ValidationLevel.Field, 9, "Not enough characters in line [" + LineNumber + "] to be parsed. Property [" + it.Key.Name + "] is marked from [" + (it.Value.StringPosition.Start + 1) + "] to [" + (it.Value.StringPosition.Start + it.Value.StringPosition.Length) + "], but the line contains only [" + RawData.Length + "] characters.", LineNumber, ValidatedFields.Create(this, ""));
                 }
-                var stemp = RawData.SaveSubString(it.Value.StringPosition.Start, it.Value.StringPosition.Length).Trim();
-                it.Key.SetValue(this, stemp);
+                it.Key.SetValue(this, RawData.SaveSubString(it.Value.StringPosition.Start, it.Value.StringPosition.Length).Trim());
             }
         }
 
@@ -87,22 +86,22 @@ namespace SeldeTo.EDI.Records
                 {
                     if (sb.Length < dpa.Start + dpa.Length)
                         sb.Length = dpa.Start + dpa.Length;
-                    var oo = pi.GetValue(this);
+                    var value = pi.GetValue(this);
 
-                    if (oo != null)
+                    if (value != null)
                     {
-                        var s = oo.ToString();
+                        var s = value.ToString();
                         // Values that are too long are truncated and logged at Info level instead
                         // of being rejected.
                         if (s.Length > dpa.Length)
                         {
-                            log.Add("A string for property [" + pi.Name + "] of record type [" + GetType().Name + "] can only be [" + dpa.Length + "] characters long. The string in your data [" + oo + "] is [" + oo.ToString().Length + "] characters long. Exceeding characters will be cut.", EnumLogLevel.Info, LogMsgType.OriginalStringTooLong);
+                            log.Add("A string for property [" + pi.Name + "] of record type [" + GetType().Name + "] can only be [" + dpa.Length + "] characters long. The string in your data [" + value + "] is [" + s.Length + "] characters long. Exceeding characters will be cut.", EnumLogLevel.Info, LogMsgType.OriginalStringTooLong);
                             s = s.Substring(0, dpa.Length);
                         }
                         // Removes the existing span before inserting, so the line length stays the
                         // same and later offsets do not shift.
                         sb.Remove(dpa.Start, dpa.Length);
-                        sb.Insert(dpa.Start, s.ToString().PadRight(dpa.Length));
+                        sb.Insert(dpa.Start, s.PadRight(dpa.Length));
                     }
                 }
             }

@@ -42,11 +42,11 @@ namespace SeldeTo.EDI.Records
                     LineNumber,
                     ValidatedFields.Create(this, nameof(GroupID), grp.Header, nameof(GroupID)));
 
-            if (int.TryParse(TransactionCount, out var transCount))
+            if (int.TryParse(TransactionCount, out var statedTransactionCount))
             {
                 // GRT-2: Field Level Validation Transaction Count
-                if (!transCount.Equals(grp.Transactions.Count))
-                    ValidationResult.Add(RecordType, ValidationLevel.Field, 2, "The count is [" + transCount + "] but there are [" + grp.Transactions.Count + "] transactions in that group.", LineNumber, ValidatedFields.Create(this, nameof(TransactionCount)));
+                if (!statedTransactionCount.Equals(grp.Transactions.Count))
+                    ValidationResult.Add(RecordType, ValidationLevel.Field, 2, "The count is [" + statedTransactionCount + "] but there are [" + grp.Transactions.Count + "] transactions in that group.", LineNumber, ValidatedFields.Create(this, nameof(TransactionCount)));
             }
             else
                 ValidationResult.Add(RecordType, ValidationLevel.Field, 2, "The transaction count [" + TransactionCount + "] is not a number.", LineNumber, ValidatedFields.Create(this, nameof(TransactionCount)));
@@ -54,14 +54,14 @@ namespace SeldeTo.EDI.Records
 
             // The 2 stands for the group's header and trailer. Example: transactions holding 3 and
             // 4 records give 2 + 7 = 9.
-            var recCount = 2 + grp.Transactions.Sum(trans => trans.Records.Count());
+            var actualRecordCount = 2 + grp.Transactions.Sum(trans => trans.Records.Count());
             // The counts are compared as integers, so leading zeros in the fixed-width field are
             // ignored. For example, "00000009" matches 9.
-            if (int.TryParse(RecordCount, out var recCnt))
+            if (int.TryParse(RecordCount, out var statedRecordCount))
             {
                 // GRT-3: Field Level Validation Record Count
-                if (!recCnt.Equals(recCount))
-                    ValidationResult.Add(RecordType, ValidationLevel.Field, 3, "The count is [" + recCnt + "] but there are [" + recCount + "] records in that group.", LineNumber, ValidatedFields.Create(this, nameof(RecordCount)));
+                if (!statedRecordCount.Equals(actualRecordCount))
+                    ValidationResult.Add(RecordType, ValidationLevel.Field, 3, "The count is [" + statedRecordCount + "] but there are [" + actualRecordCount + "] records in that group.", LineNumber, ValidatedFields.Create(this, nameof(RecordCount)));
             }
             else
                 ValidationResult.Add(RecordType, ValidationLevel.Field, 3, "The record count [" + RecordCount + "] is not a number.", LineNumber, ValidatedFields.Create(this, nameof(RecordCount)));

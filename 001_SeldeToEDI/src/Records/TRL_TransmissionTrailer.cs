@@ -44,15 +44,15 @@ namespace SeldeTo.EDI.Records
 
 
             //  TRL-2
-            var transCount = 0;
+            var actualTransactionCount = 0;
             // Sums the transactions across all groups. An empty transmission gives 0.
             foreach (var grp in transmission.Groups)
-                transCount += grp.Transactions.Count;
-            if (int.TryParse(TransactionCount, out var iTransCount))
+                actualTransactionCount += grp.Transactions.Count;
+            if (int.TryParse(TransactionCount, out var statedTransactionCount))
             {
-                if (!transCount.Equals(iTransCount))
+                if (!actualTransactionCount.Equals(statedTransactionCount))
                     ValidationResult.Add(RecordType, ValidationLevel.Field, 2,
-                        "The transaction count is [" + iTransCount + "] but there are [" + transCount + "] transactions in that transmission.",
+                        "The transaction count is [" + statedTransactionCount + "] but there are [" + actualTransactionCount + "] transactions in that transmission.",
                         LineNumber, ValidatedFields.Create(this, nameof(TransactionCount)));
             }
             else
