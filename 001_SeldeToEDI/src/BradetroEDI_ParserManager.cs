@@ -151,10 +151,7 @@ namespace SeldeTo.EDI
 				// lost or given to a later record.
 				if (_pendingMessages.Count > 0)
 				{
-					foreach (var msg in _pendingMessages)
-					{
-						curr.Messages.Add(msg);
-					}
+					curr.Messages.AddRange(_pendingMessages);
 					_pendingMessages.Clear();
 				}
 
